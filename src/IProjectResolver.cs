@@ -1,0 +1,9 @@
+/// <summary>
+/// ResolveProject maps a channel to a session handle.
+/// </summary>
+internal interface IProjectResolver
+{
+	SessionHandle ResolveProject(ChannelInfo channel);
+	string[] GetReferences();
+	string GetName();
+}

@@ -1,0 +1,224 @@
+using System;
+using System.Globalization;
+using System.IO;
+
+/// <summary>
+/// Table of 6101 entries, indexes 0 to 6100. -1E+10 marks an entry that has not been set.
+/// </summary>
+internal sealed class SampleTable
+{
+  private bool hasSecondary;
+  private bool loaded;
+  public float[] Values;
+  public float[] SecondaryValues;
+  private string sourceName = string.Empty;
+  public SampleTable()
+  {
+    this.Values = new float[6101];
+    this.SecondaryValues = new float[6101];
+    this.hasSecondary = false;
+    this.Reset();
+  }
+
+  public bool HasSecondaryValues()
+  {
+    return this.hasSecondary;
+  }
+
+  public bool IsLoaded()
+  {
+    return this.loaded;
+  }
+
+  public string GetSourceName()
+  {
+    return this.sourceName;
+  }
+
+  /// <summary>
+  /// Unset or out-of-range entries read as 0.
+  /// </summary>
+  internal float GetValue(int index)
+  {
+    if (index < 6101 && this.Values != null && this.Values.Length > index && (double) this.Values[index] != -10000000000.0)
+      return this.Values[index];
+    return 0.0F;
+  }
+
+  /// <summary>
+  /// -10 is the fallback when the index is out of range or the primary entry at that index is
+  /// unset.
+  /// </summary>
+  public float GetSecondaryValue(int index)
+  {
+    if (index < 6101 && this.SecondaryValues != null && (this.SecondaryValues.Length > index && (double) this.Values[index] != -10000000000.0))
+      return this.SecondaryValues[index];
+    return -10f;
+  }
+
+  private string GetHeader()
+  {
+    return StringLookup.cqu(-1873794733);
+  }
+
+  private void Reset()
+  {
+    this.sourceName = string.Empty;
+    this.hasSecondary = false;
+    this.loaded = false;
+    for (int index = 0; index < this.Values.Length; ++index)
+    {
+      this.Values[index] = -1E+10f;
+      this.SecondaryValues[index] = -1E+10f;
+    }
+  }
+
+  /// <summary>
+  /// Leading unset entries become 0, and gaps between two known entries are filled linearly. For
+  /// example, 2 at index 10 and 8 at index 13 give a slope of (8-2)/3 = 2, so index 11 becomes 4
+  /// and index 12 becomes 6. Trailing unset entries hold the last known value.
+  /// </summary>
+  private void Interpolate(ref float[] array)
+  {
+    int num1 = -1;
+    int num2 = -1;
+    float num3 = -1E+10f;
+    float num4 = -1E+10f;
+    for (int index = 0; index < array.Length; ++index)
+    {
+      float num5 = array[index];
+      if ((double) num3 == -10000000000.0)
+      {
+        if ((double) num5 != -10000000000.0)
+        {
+          num3 = num5;
+          num2 = index;
+        }
+        else
+          array[index] = 0.0f;
+      }
+      else if ((double) num4 == -10000000000.0)
+      {
+        if ((double) num5 != -10000000000.0)
+        {
+          num4 = num5;
+          int num6;
+          num1 = num6 = index;
+          if (num6 - num2 > 1)
+          {
+            float num7 = (float) (((double) num4 - (double) num3) / ((double) num1 - (double) num2));
+            int index1 = 1;
+            for (int index2 = num2 + 1; index2 < num1; ++index2)
+            {
+              array[index2] = (float) ((double) num3 + (double) index1 * (double) num7);
+              ++index1;
+            }
+          }
+          num3 = num4;
+          num2 = num1;
+          num4 = -1E+10f;
+          num1 = 0;
+        }
+        else
+          array[index] = num3;
+      }
+    }
+  }
+
+  private void InterpolateValues()
+  {
+    this.Interpolate(ref this.Values);
+  }
+
+  /// <summary>
+  /// Only the two end entries get the -10 default. Interior unset secondary entries keep the
+  /// marker.
+  /// </summary>
+  private void FixSecondaryBounds()
+  {
+    if ((double) this.SecondaryValues[0] == -10000000000.0)
+      this.SecondaryValues[0] = -10f;
+    if ((double) this.SecondaryValues[6100] != -10000000000.0)
+      return;
+    this.SecondaryValues[6100] = -10f;
+  }
+
+  /// <summary>
+  /// Unset entries take the last value seen before them, and leading unset entries take 0.
+  /// </summary>
+  private void FillForward()
+  {
+    float num1 = 0.0f;
+    for (int index = 0; index < this.Values.Length; ++index)
+    {
+      float num2 = this.Values[index];
+      if ((double) num2 == -10000000000.0)
+        this.Values[index] = num1;
+      else
+        num1 = num2;
+    }
+  }
+
+  /// <summary>
+  /// A mismatched first header line returns false without resetting the table. The other line rules
+  /// are below.
+  /// </summary>
+  public bool Load(string a_strFileName)
+  {
+    bool flag = true;
+    using (StreamReader streamReader = new StreamReader(a_strFileName))
+    {
+      if (streamReader.ReadLine().TrimStart(' ') != this.GetHeader())
+        return false;
+      this.Reset();
+      string[] strArray;
+      do
+      {
+        string str;
+        // The replacement is repeated until the searched text no longer occurs, so one pass is not
+        // enough.
+        for (str = streamReader.ReadLine().TrimStart(' ').TrimEnd(' ').Replace('\t', ' '); str.Contains(StringLookup.cqu(-1873794749)); str = str.Replace(StringLookup.cqu(-1873794749), StringLookup.cqu(-1873755931)))
+          ;
+        if (str.Substring(0, 2) != StringLookup.cqu(-1873743686))
+        {
+          // Ends the load with false. Entries read so far stay in place, and loaded stays false.
+          if (str.Contains(StringLookup.cqu(-1873794725)))
+            return false;
+          strArray = str.Split(' ');
+          if (strArray.Length >= 2)
+          {
+            // The first column is the index and must lie within 0 to 6100. The second and third
+            // columns use invariant culture, so the decimal point is a dot.
+            short num = Convert.ToInt16(strArray[0]);
+            this.Values[(int) num] = (float) double.Parse(strArray[1], (IFormatProvider) CultureInfo.InvariantCulture);
+            if (strArray.Length >= 3)
+            {
+              this.SecondaryValues[(int) num] = (float) double.Parse(strArray[2], (IFormatProvider) CultureInfo.InvariantCulture);
+              this.hasSecondary = true;
+            }
+          }
+          else
+            flag = false;
+        }
+      }
+      while (flag && !streamReader.EndOfStream);
+      // A line with fewer than two fields ends the loop and resets the whole table.
+      if (flag)
+      {
+        // The source name is the last backslash-separated segment, upper-cased, with the looked-up
+        // text removed.
+        string[] pathParts = a_strFileName.Split('\\');
+        if (pathParts.Length != 0)
+          this.sourceName = pathParts[pathParts.Length - 1].ToUpper().Replace(StringLookup.cqu(-1873794696), string.Empty);
+        this.loaded = true;
+        this.InterpolateValues();
+        this.FixSecondaryBounds();
+      }
+      else
+      {
+        this.Reset();
+      }
+    }
+    return flag;
+  }
+}

@@ -1,0 +1,24 @@
+using System;
+
+/// <summary>
+/// The text is settable, so handlers can change it for the code that raised the event.
+/// </summary>
+internal sealed class TextEventArgs : System.EventArgs
+{
+    private string text = string.Empty;
+
+    public TextEventArgs(string path)
+    {
+        this.text = path;
+    }
+
+    public string GetText()
+    {
+        return this.text;
+    }
+
+    public void SetText(string value)
+    {
+        this.text = value;
+    }
+}
