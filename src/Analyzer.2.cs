@@ -15,6 +15,10 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Threading;
+using AppMode = TraceData.AppMode;
+using DeviceModel = TraceData.DeviceModel;
+using Marker = TraceData.Marker;
+using ScaleUnit = TraceData.ScaleUnit;
 
 internal sealed partial class Analyzer : IDisposable
 {
@@ -35,11 +39,11 @@ internal sealed partial class Analyzer : IDisposable
         double result = 0.0;
         double power = 0.0;
 
-        if (unit == ScaleUnit.Dbm)
+        if (unit == ScaleUnit.DBM)
         {
             result = MeasureBandPower(record, start, end, marker, true);
         }
-        else if (unit == ScaleUnit.Dbuv)
+        else if (unit == ScaleUnit.DBUV)
         {
             if (marker == Marker.None)
             {
@@ -99,10 +103,10 @@ internal sealed partial class Analyzer : IDisposable
             }
             else
             {
-                result = TraceData.DbmToDbuv(GetFloor());
+                result = TraceData.DbmToDbuv(GetMinimumAmplitude());
             }
         }
-        else if (unit == ScaleUnit.Watt)
+        else if (unit == ScaleUnit.WATT)
         {
             // Same summation as the dBuV branch; only the final conversion differs.
             if (marker == Marker.None)
@@ -148,7 +152,7 @@ internal sealed partial class Analyzer : IDisposable
             {
                 // With nothing summed, the floor level goes through DbToLinear so the result stays
                 // in linear form.
-                result = TraceData.DbToLinear(GetFloor());
+                result = TraceData.DbToLinear(GetMinimumAmplitude());
             }
         }
 
@@ -231,7 +235,7 @@ internal sealed partial class Analyzer : IDisposable
         }
         else
         {
-            result = GetFloor();
+            result = GetMinimumAmplitude();
         }
 
         return result;
@@ -249,7 +253,7 @@ internal sealed partial class Analyzer : IDisposable
         double power = 0.0;
         for (ushort cnt = start; cnt < end; cnt++)
         {
-            power += TraceData.ConvertUnits(GetScaleUnit(), dataByte[cnt], ScaleUnit.Watt);
+            power += TraceData.ConvertUnits(GetMode(), dataByte[cnt], ScaleUnit.WATT);
         }
 
         if (power > 0)
@@ -258,7 +262,7 @@ internal sealed partial class Analyzer : IDisposable
         }
         else
         {
-            result = GetFloor();
+            result = GetMinimumAmplitude();
         }
 
         return result;
@@ -425,7 +429,7 @@ internal sealed partial class Analyzer : IDisposable
     public bool IsFirmwareCompatible()
     {
         bool result = false;
-        if (IsVnaDevice())
+        if (SupportsOptions())
         {
             result = this.IsSerialAtLeast(3.1d) && !this.IsSerialAtLeast(3.19d);
         }
@@ -537,7 +541,7 @@ internal sealed partial class Analyzer : IDisposable
                 }
             }
         }
-        else if (IsGeneratorMode())
+        else if (IsRfGenerator(false))
         {
             // The generator layout reports the stored level, duration and code fields instead of
             // the marker and bin values.
@@ -713,12 +717,12 @@ internal sealed partial class Analyzer : IDisposable
     /// </summary>
     public double GetDisplayMarker()
     {
-        return this.leftBound + this.cableLoss + this.GetLevelOffset();
+        return this.leftBound + this.cableLoss + this.GetPathOffset();
     }
 
     public void SetDisplayMarker(double value)
     {
-        this.leftBound = value - this.cableLoss - this.GetLevelOffset();
+        this.leftBound = value - this.cableLoss - this.GetPathOffset();
     }
 
     public double GetSecondMarker()
@@ -736,12 +740,12 @@ internal sealed partial class Analyzer : IDisposable
     /// </summary>
     public double GetDisplaySecondMarker()
     {
-        return this.rightBound + this.cableLoss + this.GetLevelOffset();
+        return this.rightBound + this.cableLoss + this.GetPathOffset();
     }
 
     public void SetDisplaySecondMarker(double value)
     {
-        this.rightBound = value - this.cableLoss - this.GetLevelOffset();
+        this.rightBound = value - this.cableLoss - this.GetPathOffset();
     }
 
     /// <summary>
@@ -864,7 +868,7 @@ internal sealed partial class Analyzer : IDisposable
         return activeSampler;
     }
 
-    public SweepConfig2 GetSweepSettings()
+    public SweepConfig GetSweepSettings()
     {
         return this.sweepSettings;
     }
@@ -1385,14 +1389,20 @@ internal sealed partial class Analyzer : IDisposable
         return sFull.EndsWith(sEnd, StringComparison.CurrentCultureIgnoreCase);
     }
 
+    private void ResetScale()
+    {
+        this.attenuation = 0.0;
+        this.maximumLevel = 23.438;
+    }
+
     public double GetAbsoluteMarker()
     {
         return this.startOffset + this.searchSpan * binCount;
     }
 
     /// <summary>
-    /// Calls to this method are kept only where NOT_RFETABPRO is defined at the call site. It
-    /// clamps frequencies to the device range and levels to [−120, 35], scales frequencies by 1000
+    /// Calls to this method are kept only where NOT_RFETABPRO is defined at the call site, which
+    /// the project file does for every file. It clamps frequencies to the device range and levels to [−120, 35], scales frequencies by 1000
     /// into uint and truncates levels to short. Both levels are formatted with a sign-dependent
     /// format and padded to four characters. A step is added only when points lies in [3, 620].
     /// Nothing is sent while disconnected.
@@ -1559,7 +1569,7 @@ internal sealed partial class Analyzer : IDisposable
     /// then needed, and channelID + 2 bytes go to the outbox. For example, length 10 needs 14 bytes
     /// and extracts 12. Returning false leaves the buffer as it was so more bytes can arrive.
     /// </summary>
-    private bool TryParseFrame(FrameBuffer frameBuffer, ArrayView<byte> newBytes, int sweepDataLength, char writeType, ushort channelID)
+    private bool TryParseFrame(FrameBuffer frameBuffer, ReadOnlySpan<byte> newBytes, int sweepDataLength, char writeType, ushort channelID)
     {
         bool result = false;
         if (frameBuffer.GetLength() > sweepDataLength && newBytes[1] == writeType)
@@ -1864,7 +1874,11 @@ internal sealed partial class Analyzer : IDisposable
         bool result = this.traceList.Count > 0;
 
         if (result)
-            this.activeSampler = new SampleBuffer(this.traceList.ToArray());
+        {
+            this.activeSampler.SetCapacity((ushort)this.traceList.Count);
+            this.activeSampler.ClearTraces();
+            this.traceList.ForEach(this.activeSampler.AddSweep);
+        }
 
         if (this.errorCount > 0u)
         {
@@ -1905,7 +1919,7 @@ internal sealed partial class Analyzer : IDisposable
             Thread.Sleep(100);
 
             string response;
-            ReadResponse(false, out response);
+            lgc(false, out response);
             result = TakeAckReceived();
         }
         while (!result && !(DateTime.Now - now > new TimeSpan(0, 0, 5)));
@@ -2030,7 +2044,7 @@ internal sealed partial class Analyzer : IDisposable
         Frame buffer = this.frames[1];
 
         string msg;
-        ReadResponse(true, out msg);
+        lgc(true, out msg);
         LogMessage(StringLookup.GetString(-1377233967), false);
         SendCommandFrame(4096u, 0, true);
 
@@ -2040,7 +2054,7 @@ internal sealed partial class Analyzer : IDisposable
             Thread.Sleep(100);
 
             string response;
-            ReadResponse(false, out response);
+            lgc(false, out response);
             result = this.TakeAckReceived();
         }
         while (!result && !(DateTime.Now - now > new TimeSpan(0, 0, 5)));
@@ -2067,7 +2081,7 @@ internal sealed partial class Analyzer : IDisposable
     {
         this.recordCounter = 0;
         string msg;
-        ReadResponse(true, out msg);
+        lgc(true, out msg);
         int harmonicIndex = 0;
         bool flag = true;
         // The scan ends at the first frame whose request fails or has an unknown type, or at the

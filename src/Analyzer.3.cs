@@ -29,12 +29,12 @@ internal sealed partial class Analyzer : IDisposable
                 for (int attempt = 0; attempt < 100 && !replied; attempt++)
                 {
                     System.Threading.Thread.Sleep(50);
-                    ReadReply(false, out reply);
+                    lgc(false, out reply);
                     replied = reply == "(once!)" || reply == "(done!)";
                     if (replied)
                     {
                         LogMessage("dds code: " + reply, true);
-                        result = Convert.ToBoolean(Convert.ToSByte(reply.Substring(reply.Length - 1)));
+                        result = true;
                         if (result)
                         {
                             if (selector == 255)
@@ -75,7 +75,7 @@ internal sealed partial class Analyzer : IDisposable
         SetDisplayMarker(num + 15);
         SetMarkerDistance(activeSampler.GetSweep(0).GetStart());
         searchSpan = activeSampler.GetSweep(0).GetStep();
-        SetMaxIndex((ushort)(activeSampler.GetSweep(0).GetPointCount() - 1));
+        sweepSettings.SetMaxIndex((ushort)(activeSampler.GetSweep(0).GetPointCount() - 1));
         if (activeSampler.GetSweep(0).GetPointCount() == 13 || activeSampler.GetSweep(0).GetPointCount() == 28)
         {
             measureMode = TraceData.AppMode.MODE_WIFI_ANALYZER;
@@ -116,13 +116,13 @@ internal sealed partial class Analyzer : IDisposable
             {
                 frames = new Frame[512];
             }
-            if (auxFrames == null)
+            if (previousFrames == null)
             {
-                auxFrames = new Frame[8];
+                previousFrames = new Frame[8];
             }
-            if (spareFrames == null)
+            if (extraFrames == null)
             {
-                spareFrames = new Frame[8];
+                extraFrames = new Frame[8];
             }
             for (int index = 0; index < frames.Length; index++)
             {
@@ -130,12 +130,12 @@ internal sealed partial class Analyzer : IDisposable
                 frames[index].SetAddress((uint)(index * 4096));
             }
             int auxIndex;
-            for (auxIndex = 0; auxIndex < auxFrames.Length & includeAux; auxIndex++)
+            for (auxIndex = 0; auxIndex < previousFrames.Length & includeAux; auxIndex++)
             {
-                auxFrames[auxIndex] = new Frame();
-                auxFrames[auxIndex].SetAddress((uint)(auxIndex * 4096));
-                spareFrames[auxIndex] = new Frame();
-                spareFrames[auxIndex].SetAddress((uint)(auxIndex * 4096));
+                previousFrames[auxIndex] = new Frame();
+                previousFrames[auxIndex].SetAddress((uint)(auxIndex * 4096));
+                extraFrames[auxIndex] = new Frame();
+                extraFrames[auxIndex].SetAddress((uint)(auxIndex * 4096));
             }
         }
     }
@@ -156,7 +156,7 @@ internal sealed partial class Analyzer : IDisposable
         {
             if (!mainBoard)
             {
-                if (HasExpansionModule() || IsRfGenerator(false))
+                if (HasPlusClassExpansion() || IsRfGenerator(false))
                 {
                     target = 0;
                     send = true;
@@ -166,7 +166,7 @@ internal sealed partial class Analyzer : IDisposable
                     send = true;
                 }
             }
-            else if (HasMainboardModule() && IsSerialAtLeast(3.15))
+            else if (IsNotGenerator(true) && IsSerialAtLeast(3.15))
             {
                 target = 64;
                 send = true;
@@ -174,13 +174,13 @@ internal sealed partial class Analyzer : IDisposable
         }
         else if (mainBoard)
         {
-            if (HasMainboardModule())
+            if (IsNotGenerator(true))
             {
                 target = 0;
                 send = true;
             }
         }
-        else if (HasExpansionModule() && IsSerialAtLeast(3.15))
+        else if (HasPlusClassExpansion() && IsSerialAtLeast(3.15))
         {
             target = 128;
             send = true;
@@ -251,8 +251,7 @@ internal sealed partial class Analyzer : IDisposable
 
     public void RaiseCommandEvent(ushort code, string text)
     {
-        object[] args = new object[] { this, code, text };
-        CommandBus.GetInstance().Post(CommandBus.GetCommandKey(), "", args);
+        SendCommand("$E" + Convert.ToChar(code).ToString() + text);
     }
 
     public void SendStatusRequest()
@@ -269,7 +268,7 @@ internal sealed partial class Analyzer : IDisposable
             bool hasLine;
             do
             {
-                ReadReply(false, out line);
+                lgc(false, out line);
                 hasLine = !string.IsNullOrEmpty(line);
                 found = (hasLine && line == expected);
             }
@@ -280,7 +279,7 @@ internal sealed partial class Analyzer : IDisposable
             }
         }
         string remaining = string.Empty;
-        ReadReply(true, out remaining);
+        lgc(true, out remaining);
         return found;
     }
 
@@ -290,7 +289,7 @@ internal sealed partial class Analyzer : IDisposable
         {
             if (deviceModel == TraceData.DeviceModel.MODEL_NONE)
             {
-                return !analyzerOnly;
+                return secondary;
             }
             return deviceModel == TraceData.DeviceModel.MODEL_RFGEN;
         }
@@ -445,7 +444,7 @@ internal sealed partial class Analyzer : IDisposable
         {
             return;
         }
-        if (detectedModel == TraceData.DeviceModel.MODEL_WSUB3G || HasMainboardModule())
+        if (detectedModel == TraceData.DeviceModel.MODEL_WSUB3G || IsNotGenerator(true))
         {
             if (powered && !invertedInput)
             {
@@ -482,7 +481,10 @@ internal sealed partial class Analyzer : IDisposable
         }
         finally
         {
-            Monitor.Exit(port);
+            if (port != null)
+            {
+                Monitor.Exit(port);
+            }
         }
     }
 
@@ -592,14 +594,14 @@ internal sealed partial class Analyzer : IDisposable
         }
     }
 
-    public CalibrationTable GetLimits()
+    public SampleTable GetLimits()
     {
         return calibrationTable;
     }
 
     public bool HasNamedValue(string name)
     {
-        return calibrationTable.HasName(name);
+        return calibrationTable.GetSourceName() == name;
     }
 
     public float GetValueAt(int index)
@@ -633,7 +635,7 @@ internal sealed partial class Analyzer : IDisposable
                 CalibrationCurve sweep = activeSampler.GetSweep(0);
                 SetMarkerDistance(sweep.GetStart());
                 searchSpan = sweep.GetStep();
-                SetMaxIndex((ushort)(sweep.GetPointCount() - 1));
+                sweepSettings.SetMaxIndex((ushort)(sweep.GetPointCount() - 1));
 
                 if (sweep.HasStandardSampleCount())
                 {
@@ -699,7 +701,7 @@ internal sealed partial class Analyzer : IDisposable
         CalibrationCurve sweep = activeSampler.GetSweep(0);
         SetMarkerDistance(sweep.GetStart());
         searchSpan = sweep.GetStep();
-        SetMaxIndex((ushort)(sweep.GetPointCount() - 1));
+        sweepSettings.SetMaxIndex((ushort)(sweep.GetPointCount() - 1));
         if (sweep.HasStandardSampleCount())
         {
             measureMode = TraceData.AppMode.MODE_WIFI_ANALYZER;
@@ -812,16 +814,6 @@ internal sealed partial class Analyzer : IDisposable
         {
             Monitor.Exit(commandQueue);
         }
-    }
-
-    public bool IsEnabled()
-    {
-        return enabled;
-    }
-
-    public void SetEnabled(bool value)
-    {
-        enabled = value;
     }
 
     public bool IsBusy()
@@ -950,7 +942,7 @@ internal sealed partial class Analyzer : IDisposable
 
     public bool HasCalibrationData()
     {
-        return calibrationData != null && calibrationData.Length != 0;
+        return rawData != null && rawData.Length != 0;
     }
 
     public PowerConverter GetConverter()
@@ -1020,7 +1012,7 @@ internal sealed partial class Analyzer : IDisposable
 
     public void StopTracking()
     {
-        if (measureMode == TraceData.AppMode.None)
+        if (measureMode == TraceData.AppMode.MODE_NONE)
         {
             return;
         }
@@ -1184,7 +1176,10 @@ internal sealed partial class Analyzer : IDisposable
         }
         finally
         {
-            Monitor.Exit(port);
+            if (port != null)
+            {
+                Monitor.Exit(port);
+            }
         }
         if (!quiet && port.IsOpen)
         {
@@ -1209,7 +1204,7 @@ internal sealed partial class Analyzer : IDisposable
             {
                 try
                 {
-                    if (ownerThreadId == Thread.CurrentThread.ManagedThreadId)
+                    if (mainThreadId == Thread.CurrentThread.ManagedThreadId)
                     {
                         OnStatusChanged(new EventArgs());
                     }
@@ -1239,7 +1234,7 @@ internal sealed partial class Analyzer : IDisposable
                             array[7] = rightBound.ToString();
                             SendCommand(string.Concat(array));
                         }
-                        if (measureMode != TraceData.AppMode.None && measureMode != TraceData.AppMode.MODE_SNIFFER)
+                        if (measureMode != TraceData.AppMode.MODE_NONE && measureMode != TraceData.AppMode.MODE_SNIFFER)
                         {
                             SendFlag(false);
                         }
@@ -1269,7 +1264,7 @@ internal sealed partial class Analyzer : IDisposable
             }
             wasConnected = isConnected;
             isConnected = false;
-            if (Volatile.Read(ref ownerThreadId) == Thread.CurrentThread.ManagedThreadId)
+            if (Volatile.Read(ref mainThreadId) == Thread.CurrentThread.ManagedThreadId)
             {
                 OnUpdated(new EventArgs());
             }
@@ -1280,7 +1275,10 @@ internal sealed partial class Analyzer : IDisposable
         }
         finally
         {
-            Monitor.Exit(port);
+            if (port != null)
+            {
+                Monitor.Exit(port);
+            }
         }
         isConnected = false;
         portInitialized = false;
@@ -1301,17 +1299,17 @@ internal sealed partial class Analyzer : IDisposable
         serialNumber = string.Empty;
         firmwareVersion = string.Empty;
         unlocked = false;
-        deviceId = "default";
+        deviceId = StringLookup.GetString(-1377259166);
         lastSweep = null;
         lastConfig = null;
-        calibrationData = null;
+        rawData = null;
         ClearSession();
         powerConverter.Reset();
         ClearRecords();
         errorCount = 0;
         isClosing = false;
         pendingReport = true;
-        if (ownerThreadId == Thread.CurrentThread.ManagedThreadId && wasConnected)
+        if (mainThreadId == Thread.CurrentThread.ManagedThreadId && wasConnected)
         {
             ScanPorts(true);
         }

@@ -284,7 +284,7 @@ internal sealed partial class Analyzer : IDisposable
 
 	/// <summary>
 	/// Reads a text file and reports whether it contains one substring. The answer is cached in the
-	/// static tri-state cachedMarkerTwo, so the file is read at most once per process for this
+	/// static tri-state cachedMarkerOne, so the file is read at most once per process for this
 	/// check. A non-Unix call returns before the cache is touched.
 	/// </summary>
 	public static bool HasMarkerFileOne()
@@ -295,9 +295,9 @@ internal sealed partial class Analyzer : IDisposable
 		}
 		// ScanLevel.Unknown means not checked yet. Any other value answers from the cache without
 		// reading the file.
-		if (cachedMarkerTwo != ScanLevel.Unknown)
+		if (cachedMarkerOne != ScanLevel.Unknown)
 		{
-			return cachedMarkerTwo == ScanLevel.Enabled;
+			return cachedMarkerOne == ScanLevel.Enabled;
 		}
 		bool result = false;
 		try
@@ -322,14 +322,14 @@ internal sealed partial class Analyzer : IDisposable
 			// This runs on every path, including after an exception, so a failed read is cached as
 			// Disabled and not retried. Two concurrent first calls may both read the file, but
 			// both store the same outcome.
-			cachedMarkerTwo = result ? ScanLevel.Enabled : ScanLevel.Disabled;
+			cachedMarkerOne = result ? ScanLevel.Enabled : ScanLevel.Disabled;
 		}
 		return result;
 	}
 
 	/// <summary>
 	/// Same procedure as HasMarkerFileOne, using the same file and a different substring. Its
-	/// answer is cached separately in cachedMarkerOne.
+	/// answer is cached separately in cachedMarkerTwo.
 	/// </summary>
 	public static bool HasMarkerFileTwo()
 	{
@@ -337,9 +337,9 @@ internal sealed partial class Analyzer : IDisposable
 		{
 			return false;
 		}
-		if (cachedMarkerOne != ScanLevel.Unknown)
+		if (cachedMarkerTwo != ScanLevel.Unknown)
 		{
-			return cachedMarkerOne == ScanLevel.Enabled;
+			return cachedMarkerTwo == ScanLevel.Enabled;
 		}
 		bool result = false;
 		try
@@ -358,7 +358,7 @@ internal sealed partial class Analyzer : IDisposable
 		}
 		finally
 		{
-			cachedMarkerOne = result ? ScanLevel.Enabled : ScanLevel.Disabled;
+			cachedMarkerTwo = result ? ScanLevel.Enabled : ScanLevel.Disabled;
 		}
 		return result;
 	}
@@ -961,7 +961,7 @@ internal sealed partial class Analyzer : IDisposable
 		if (signalMeter != null)
 		{
 			// The && short-circuits, so an empty curve never reaches IndexOfMin or GetValue.
-			result = signalMeter.GetPointCount() > 0 && signalMeter.GetValue(signalMeter.IndexOfMin()) > -80.0 + cableLoss + Convert.ToInt32(GetAmplitudeOffset());
+			result = signalMeter.GetPointCount() > 0 && signalMeter.GetValue(signalMeter.IndexOfMin()) > -80.0 + cableLoss + Convert.ToInt32(GetPathOffset());
 		}
 		return result;
 	}

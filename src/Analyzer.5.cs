@@ -226,7 +226,10 @@ internal sealed partial class Analyzer : IDisposable
         }
         finally
         {
-            Monitor.Exit(port);
+            if (port != null)
+            {
+                Monitor.Exit(port);
+            }
         }
         return result;
     }
@@ -406,11 +409,12 @@ internal sealed partial class Analyzer : IDisposable
         calibrationText = StringLookup.GetString(-1377259166);
     }
 
+    /// <summary>
+    /// Sends the two capacitor codes for the device to use at once.
+    /// </summary>
     public void PublishState()
     {
-        object[] array = new object[1];
-        array[0] = this;
-        CommandBus.GetInstance().Dispatch(CommandBus.GetTarget(), "", array);
+        SendCommand("$CW" + Convert.ToChar(coarseCode).ToString() + Convert.ToChar(levelHigh).ToString());
     }
 
     public void SendInitialize()
@@ -423,11 +427,12 @@ internal sealed partial class Analyzer : IDisposable
         SendCommand(StringLookup.GetString(-1377235100));
     }
 
+    /// <summary>
+    /// Asks the device to store the codes in use.
+    /// </summary>
     public void PublishStatus()
     {
-        object[] array = new object[1];
-        array[0] = this;
-        CommandBus.GetInstance().Dispatch(CommandBus.GetTarget(), "", array);
+        SendCommand("$CS");
     }
 
     public void Reserved()
@@ -437,7 +442,7 @@ internal sealed partial class Analyzer : IDisposable
     public void SwitchDirectionUp()
     {
         string text = string.Empty;
-        if (IsReversed())
+        if (IsInverted())
         {
             text = StringLookup.GetString(-1377235053);
         }
@@ -445,14 +450,14 @@ internal sealed partial class Analyzer : IDisposable
         {
             text = StringLookup.GetString(-1377235047);
         }
-        LogMessage(StringLookup.GetString(-1377235057) + (IsReversed() ? StringLookup.GetString(-1377235037) : StringLookup.GetString(-1377235009)), true);
+        LogMessage(StringLookup.GetString(-1377235057) + (IsInverted() ? StringLookup.GetString(-1377235037) : StringLookup.GetString(-1377235009)), true);
         SendCommand(text);
     }
 
     public void SwitchDirectionDown()
     {
         string text = string.Empty;
-        if (IsReversed())
+        if (IsInverted())
         {
             text = StringLookup.GetString(-1377235047);
         }
@@ -460,7 +465,7 @@ internal sealed partial class Analyzer : IDisposable
         {
             text = StringLookup.GetString(-1377235053);
         }
-        LogMessage(StringLookup.GetString(-1377234985) + (IsReversed() ? StringLookup.GetString(-1377235037) : StringLookup.GetString(-1377235009)), true);
+        LogMessage(StringLookup.GetString(-1377234985) + (IsInverted() ? StringLookup.GetString(-1377235037) : StringLookup.GetString(-1377235009)), true);
         SendCommand(text);
     }
 
@@ -485,7 +490,7 @@ internal sealed partial class Analyzer : IDisposable
         LogMessage(StringLookup.GetString(-1377234951) + outgoing.ToString(), false);
         LogMessage(StringLookup.GetString(-1377234705), false);
         int maxAttempts;
-        if (!outgoing && IsLegacyDevice() || IsExtendedDevice())
+        if (!outgoing && !IsOldFirmware() || UsesAltFormat())
         {
             maxAttempts = 100;
         }
@@ -496,7 +501,7 @@ internal sealed partial class Analyzer : IDisposable
         for (attempt = 0; attempt < maxAttempts; attempt++)
         {
             Thread.Sleep(50);
-            ReadResponse(false, out text);
+            lgc(false, out text);
             if (!(text == StringLookup.GetString(-1377235911)) && !(text == StringLookup.GetString(-1377235924)))
             {
                 continue;
@@ -509,7 +514,7 @@ internal sealed partial class Analyzer : IDisposable
                 for (retry = 0; retry < 5; retry++)
                 {
                     Thread.Sleep(100);
-                    ReadResponse(true, out response);
+                    lgc(true, out response);
                 }
             }
             LogMessage(StringLookup.GetString(-1377235885), false);
@@ -759,7 +764,7 @@ internal sealed partial class Analyzer : IDisposable
 
     public void SendGainByMode()
     {
-        if (IsHighGainSelected())
+        if (HasReading())
         {
             SendHighGain();
         }
@@ -810,7 +815,10 @@ internal sealed partial class Analyzer : IDisposable
         }
         finally
         {
-            Monitor.Exit(port);
+            if (port != null)
+            {
+                Monitor.Exit(port);
+            }
         }
         if (traceEnabled || verboseLog)
         {
@@ -853,8 +861,8 @@ internal sealed partial class Analyzer : IDisposable
     private ushort ComputeCrc(string text)
     {
         byte[] bytes = Encoding.GetEncoding(28591).GetBytes(text);
-        Crc16 crc = new Crc16(CrcPolynomial.CRC16_EFA5);
-        ushort value = crc.Compute(bytes);
+        Crc16Calculator crc = new Crc16Calculator(CrcPolynomial.CRC16_EFA5);
+        ushort value = crc.ComputeChecksum(bytes, 0);
         LogMessage(StringLookup.GetString(-1377235482) + value.ToString(StringLookup.GetString(-1377239522)) + StringLookup.GetString(-1377235480) + text + StringLookup.GetString(-1377255801), true);
         return value;
     }
@@ -889,7 +897,10 @@ internal sealed partial class Analyzer : IDisposable
         }
         finally
         {
-            Monitor.Exit(port);
+            if (port != null)
+            {
+                Monitor.Exit(port);
+            }
             if (traceEnabled && burstCount == 0)
             {
                 LogMessage(StringLookup.GetString(-1377238467), true);
@@ -1047,7 +1058,7 @@ internal sealed partial class Analyzer : IDisposable
         }
         if (outputMode != snapshot.Output)
         {
-            SetOutputMode(snapshot.Output);
+            SetInputPath(snapshot.Output);
             Thread.Sleep(100);
         }
         SendSweepRange(snapshot.StartOffset, snapshot.MarkerPosition, snapshot.LeftBound, snapshot.RightBound, 0.0, 500);
@@ -1096,7 +1107,7 @@ internal sealed partial class Analyzer : IDisposable
         {
             Thread.Sleep(1000 * delaySeconds);
             string response;
-            ReadResponse(true, out response);
+            lgc(true, out response);
             OnSampleReceived(null);
             error = Convert.ToInt32(measuredFrequency * 1000.0 * 1000.0 - targetFrequency * 1000.0);
             offset = (double)error / 1000.0;
@@ -1282,7 +1293,7 @@ internal sealed partial class Analyzer : IDisposable
                 Thread.Sleep(10);
                 for (wait = 30; appliedCode != code && wait > 0; wait--)
                 {
-                    ReadResponse(true, out response);
+                    lgc(true, out response);
                     Thread.Sleep(100);
                 }
                 if (appliedCode != code)

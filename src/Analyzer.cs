@@ -101,7 +101,7 @@ internal sealed partial class Analyzer : IDisposable
 
 	private SampleBuffer activeSampler;
 
-	private SweepConfig2 sweepSettings;
+	private SweepConfig sweepSettings;
 
 	private ushort pointIndex;
 
@@ -387,7 +387,7 @@ internal sealed partial class Analyzer : IDisposable
 
 	private bool keepDefaults = true;
 
-	private CalibrationTable calibrationTable = new CalibrationTable();
+	private SampleTable calibrationTable = new SampleTable();
 
 	private bool verboseLogging = true;
 
@@ -427,11 +427,43 @@ internal sealed partial class Analyzer : IDisposable
 
 	private static string[] labels = null;
 
-	private static ScanLevel cachedMarkerOne = ScanLevel.All;
+	private static ScanLevel cachedMarkerOne = ScanLevel.Unknown;
 
-	private static ScanLevel cachedMarkerTwo = ScanLevel.All;
+	private static ScanLevel cachedMarkerTwo = ScanLevel.Unknown;
 
 	private static int mainThreadId = Thread.CurrentThread.ManagedThreadId;
+
+	private bool flag;
+
+	private ushort counter;
+
+	private bool tracking;
+
+	private volatile bool trackingInProgress;
+
+	private volatile bool trackingRequested;
+
+	private ushort trackCount;
+
+	private ushort peakIndex;
+
+	private double savedStartOffset;
+
+	private double savedMarkerPosition;
+
+	private double savedLeftBound;
+
+	private double savedRightBound;
+
+	private bool portInitialized;
+
+	private bool configReceived;
+
+	private int retryCount;
+
+	private CalibrationCurve lastSweep;
+
+	private SweepConfig lastConfig;
 
 	public Analyzer(bool keepDefaults, bool secondary, bool autoProcessing)
 	{
@@ -442,9 +474,10 @@ internal sealed partial class Analyzer : IDisposable
 		SetMode(default(TraceData.ScaleUnit));
 		lastSampleTime = new DateTime(2000, 1, 1);
 		primarySampler = new SampleBuffer(1024);
-		sweepSettings = new SweepConfig2();
+		sweepSettings = new SweepConfig();
 		activeSampler = new SampleBuffer(0);
 		commandQueue = new CommandQueue();
+		state = new AnalyzerState();
 		pointIndex = 0;
 		outbox = new ConcurrentQueue<object>();
 		poller = new SweepProcessor(outbox, commandQueue, activeSampler);
@@ -1320,8 +1353,8 @@ internal sealed partial class Analyzer : IDisposable
 				}
 				if (ok)
 				{
-					Crc16 crc = new Crc16(CrcPolynomial.Default);
-					ok = (crc.lgx(request) & 0xFF) == mask;
+					Crc16Calculator crc = new Crc16Calculator(CrcPolynomial.Default);
+					ok = (crc.ComputeChecksum(request, 0) & 0xFF) == mask;
 				}
 				if (ok)
 				{
@@ -1376,8 +1409,8 @@ internal sealed partial class Analyzer : IDisposable
 				}
 				byte seed = seedBytes[0];
 				byte id = Convert.ToByte(keyIndex);
-				Crc16 crc = new Crc16(CrcPolynomial.Default);
-				ushort checksum = crc.lgx(payload);
+				Crc16Calculator crc = new Crc16Calculator(CrcPolynomial.Default);
+				ushort checksum = crc.ComputeChecksum(payload, 0);
 				LogMessage(StringLookup.GetString(-1377232460) + id + StringLookup.GetString(-1377232473) + seed.ToString(StringLookup.GetString(-1377269870)) + StringLookup.GetString(-1377232469) + checksum.ToString(StringLookup.GetString(-1377239522)), true);
 				string text = StringLookup.GetString(-1377232420) + Convert.ToChar(id);
 				for (int i = 0; i < 8; i++)
@@ -1404,17 +1437,39 @@ internal sealed partial class Analyzer : IDisposable
 		return ok;
 	}
 
+	/// <summary>
+	/// True only after the device itself has checked an unlock response and reported its options
+	/// unlocked on this connection.
+	/// </summary>
 	public bool IsVerified()
 	{
-		return (bool)CommandBus.fih().cqb(CommandBus.fif(), "", new object[1] { this });
+		return isConnected && unlocked;
 	}
 
 	public string GetVerificationText()
 	{
-		return (string)CommandBus.fih().cqb(CommandBus.fif(), "", new object[1] { this });
+		return IsVerified() ? FormatSerial(serialNumber) + " " + optionFlags.ToString("X2") : string.Empty;
 	}
 
-	public string GetSerialNumber()
+	public bool IsAnalyzerActive()
+	{
+		return isConnected && IsNotGenerator(true) && !IsRfGenerator(true);
+	}
+
+	private bool HasMinimumRange()
+	{
+		return IsPlusModel();
+	}
+
+	/// <summary>
+	/// Suspends every reader thread while set, so that WaitForReply can read the port itself.
+	/// </summary>
+	public static void lgk(bool suspend)
+	{
+		globalStop = suspend;
+	}
+
+	public string GetMainboardSerial()
 	{
 		if (!isConnected)
 		{

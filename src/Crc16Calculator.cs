@@ -1,9 +1,21 @@
+internal enum CrcPolynomial
+{
+    Default,
+    CRC16_EFA5
+}
+
 internal sealed class Crc16Calculator
 {
     private ushort[] table = new ushort[256];
-    public Crc16Calculator()
+    public Crc16Calculator() : this(CrcPolynomial.Default)
     {
-        // Reflected CRC-16 with polynomial 0xA001 (40961), starting from 0, with no final XOR.
+    }
+
+    public Crc16Calculator(CrcPolynomial polynomial)
+    {
+        // Reflected CRC-16 with polynomial 0xA001 (40961), or 0xEFA5 for CRC16_EFA5, starting from
+        // 0, with no final XOR.
+        int constant = polynomial == CrcPolynomial.CRC16_EFA5 ? 0xEFA5 : 40961;
         for (ushort index1 = 0; (int)index1 < this.table.Length; ++index1)
         {
             ushort num1 = 0;
@@ -12,7 +24,7 @@ internal sealed class Crc16Calculator
             {
                 // Tests the low bit of the combined value.
                 if (((int)num1 ^ (int)num2) / 1 % 2 != 0)
-                    num1 = (ushort)((int)num1 >> 1 ^ 40961);
+                    num1 = (ushort)((int)num1 >> 1 ^ constant);
                 else
                     num1 >>= 1;
                 num2 >>= 1;

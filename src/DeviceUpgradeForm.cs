@@ -1116,7 +1116,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 						System.Windows.Forms.MessageBox.Show(this, StringLookup.GetString(-1377278983), StringLookup.GetString(-1377279954));
 						nextButton.Visible = false;
 						Close();
-					} else if (!analyzer.kmy()) {
+					} else if (!analyzer.SupportsOptions()) {
 						System.Windows.Forms.MessageBox.Show(this, StringLookup.GetString(-1377279921), StringLookup.GetString(-1377279954));
 						nextButton.Visible = false;
 						Close();
@@ -1412,9 +1412,9 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 
 		if (!bootloaderMode) {
 			if (analyzer.IsNotGenerator(false)) {
-				if (analyzer.knh()) {
+				if (analyzer.IsUnlocked()) {
 					edition = ProductEdition.SA_AUDIOPRO;
-				} else if (analyzer.kmy()) {
+				} else if (analyzer.SupportsOptions()) {
 					edition = ProductEdition.SA_PLUS;
 				} else {
 					edition = ProductEdition.SA_STANDARD;
@@ -1770,25 +1770,25 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 			versionLabel.Text = UiResources.fvu() + deviceSerial;
 		}
 
-		deviceNameLabel.Text = UiResources.fws() + analyzer.koo();
+		deviceNameLabel.Text = UiResources.fws() + analyzer.GetModelDescription();
 		string text2 = analyzer.GetReply();
 		replyLabel.Text = UiResources.fvv() + text2;
 		replyLabel.Visible = !string.IsNullOrEmpty(text2);
-		modelLabel.Text = UiResources.fwg() + analyzer.kok();
-		if (string.IsNullOrEmpty(analyzer.kpf())) {
+		modelLabel.Text = UiResources.fwg() + analyzer.GetMainModelText();
+		if (string.IsNullOrEmpty(analyzer.GetMainboardSerial())) {
 			mainboardLabel.Text = string.Empty;
 		} else {
-			mainboardLabel.Text = UiResources.fwh() + analyzer.kpf() + StringLookup.GetString(-1377277305) + analyzer.koz(false) + StringLookup.GetString(-1377288293);
+			mainboardLabel.Text = UiResources.fwh() + analyzer.GetMainboardSerial() + StringLookup.GetString(-1377277305) + analyzer.GetSerialSuffix(false) + StringLookup.GetString(-1377288293);
 		}
 
-		string text3 = analyzer.kol();
+		string text3 = analyzer.GetExpansionModelText();
 		expansionLabel.Visible = text3 != UiResources.fwl();
 		expansionDetailLabel.Visible = text3 != UiResources.fwl();
 		expansionLabel.Text = UiResources.fwa() + text3;
-		if (string.IsNullOrEmpty(analyzer.koy())) {
+		if (string.IsNullOrEmpty(analyzer.GetMainSerial())) {
 			expansionDetailLabel.Text = string.Empty;
 		} else {
-			expansionDetailLabel.Text = UiResources.fwb() + analyzer.koy() + StringLookup.GetString(-1377277305) + analyzer.koz(true) + StringLookup.GetString(-1377288293);
+			expansionDetailLabel.Text = UiResources.fwb() + analyzer.GetMainSerial() + StringLookup.GetString(-1377277305) + analyzer.GetSerialSuffix(true) + StringLookup.GetString(-1377288293);
 		}
 
 		deviceTitleLabel.Location = new System.Drawing.Point(CenterX(deviceTitleLabel.Width), 20);
@@ -2119,8 +2119,8 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	/// fwk() instead. A value with only bits 2 or 1 set gives the heading with nothing under it.
 	/// </summary>
 	private void UpdateOptionsLabel() {
-		if (analyzer.kpa() != 0) {
-			string text = ((analyzer.kpa() & 128) != 0 ? (StringLookup.GetString(-1377281660)) : string.Empty) + ((analyzer.kpa() & 64) != 0 ? (StringLookup.GetString(-1377281609)) : string.Empty) + ((analyzer.kpa() & 32) != 0 ? (StringLookup.GetString(-1377281625)) : string.Empty) + ((analyzer.kpa() & 16) != 0 ? (StringLookup.GetString(-1377281577)) : string.Empty) + ((analyzer.kpa() & 8) != 0 ? (StringLookup.GetString(-1377281593)) : string.Empty) + ((analyzer.kpa() & 4) != 0 ? (StringLookup.GetString(-1377281545)) : string.Empty);
+		if (analyzer.GetOptionFlags() != 0) {
+			string text = ((analyzer.GetOptionFlags() & 128) != 0 ? (StringLookup.GetString(-1377281660)) : string.Empty) + ((analyzer.GetOptionFlags() & 64) != 0 ? (StringLookup.GetString(-1377281609)) : string.Empty) + ((analyzer.GetOptionFlags() & 32) != 0 ? (StringLookup.GetString(-1377281625)) : string.Empty) + ((analyzer.GetOptionFlags() & 16) != 0 ? (StringLookup.GetString(-1377281577)) : string.Empty) + ((analyzer.GetOptionFlags() & 8) != 0 ? (StringLookup.GetString(-1377281593)) : string.Empty) + ((analyzer.GetOptionFlags() & 4) != 0 ? (StringLookup.GetString(-1377281545)) : string.Empty);
 			text = text.Trim();
 			optionsLabel.Text = UiResources.fvp() + System.Environment.NewLine + text;
 		} else {
@@ -2198,16 +2198,16 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 						System.Threading.Thread.Sleep(500);
 					}
 
-					if (analyzer.kmy() && analyzer.IsSerialAtLeast(3.25) && !string.IsNullOrEmpty(analyzer.kpf())) {
+					if (analyzer.SupportsOptions() && analyzer.IsSerialAtLeast(3.25) && !string.IsNullOrEmpty(analyzer.GetMainboardSerial())) {
 						string text6 = AppPaths.dwg(CryptoUtil.hfa(propertyCode));
 						Log(StringLookup.GetString(-1377280942) + text6);
 						System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 						// Only a 20-character derived code goes to kpc(); any other length fails
 						// the activation.
 						if (text6.Length == 20) {
-							flag = analyzer.kpc(CryptoUtil.hfb(text6), CryptoUtil.hfb(CryptoUtil.hey()));
+							flag = analyzer.Unlock(CryptoUtil.hfb(text6), CryptoUtil.hfb(CryptoUtil.hey()));
 							if (flag) {
-								string value = text2 + System.Environment.NewLine + System.DateTime.Now.ToString(StringLookup.GetString(-1377304219)) + System.Environment.NewLine + analyzer.kpf() + System.Environment.NewLine + analyzer.koy();
+								string value = text2 + System.Environment.NewLine + System.DateTime.Now.ToString(StringLookup.GetString(-1377304219)) + System.Environment.NewLine + analyzer.GetMainboardSerial() + System.Environment.NewLine + analyzer.GetMainSerial();
 								Log(StringLookup.GetString(-1377280908) + text6 + StringLookup.GetString(-1377280915) + value);
 								// After kpc() succeeds, a record of the machine code, the time,
 								// kpf() and koy() is sent through TransformStreamKeyed with
@@ -2252,7 +2252,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 						System.Threading.Thread.Sleep(500);
 					}
 				} else {
-					string text7 = StringLookup.GetString(-1377280734) + analyzer.koo() + StringLookup.GetString(-1377280599) + analyzer.GetSerialNumber();
+					string text7 = StringLookup.GetString(-1377280734) + analyzer.GetModelDescription() + StringLookup.GetString(-1377280599) + analyzer.GetSerialNumber();
 					Log(text7);
 					busyIndicator.pap();
 					ShowMessage(text7, (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Exclamation, StringLookup.GetString(-1377280568), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
@@ -2316,7 +2316,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	/// dxc(), kmy() and kpb() must all hold; a null analyzer is never licensable.
 	/// </summary>
 	private bool IsLicensable() {
-		return analyzer != null && (AppPaths.dxc() && analyzer.kmy() && analyzer.kpb());
+		return analyzer != null && (AppPaths.dxc() && analyzer.SupportsOptions() && analyzer.HasMissingOptions());
 	}
 
 	/// <summary>

@@ -205,9 +205,9 @@ internal sealed class SampleTable
       // A line with fewer than two fields ends the loop and resets the whole table.
       if (flag)
       {
-        // The source name is the last backslash-separated segment, upper-cased, with the looked-up
+        // The source name is the last path segment, upper-cased, with the looked-up
         // text removed.
-        string[] pathParts = a_strFileName.Split('\\');
+        string[] pathParts = a_strFileName.Split('\\', '/');
         if (pathParts.Length != 0)
           this.sourceName = pathParts[pathParts.Length - 1].ToUpper().Replace(StringLookup.cqu(-1873794696), string.Empty);
         this.loaded = true;

@@ -542,12 +542,13 @@ sealed class SweepProcessor
             {
                 // Sweeps over 1500 points are decimated into up to 1200 slots. Example: 2400
                 // points gives decimation 2, so slots are written at points 2, 4, ..., 2398, which
-                // is 1199 slots spread over (end - start) / 1199 steps.
+                // is 1199 slots spread over (end - start) / 1198 steps; 2000 points give 999 slots.
                 reduce = pointCount > 1500;
                 if (reduce)
                 {
-                    decimation = (int)pointCount / 1200;
-                    double reducedStep = (endFrequency - startFrequency) / 1199.0;
+                    decimation = ((int)pointCount + 1199) / 1200;
+                    reducedCount = (ushort)Math.Min((int)reducedCount, ((int)pointCount - 1) / decimation);
+                    double reducedStep = (endFrequency - startFrequency) / (reducedCount - 1.0);
                     for (int type = 0; type < 5; type++)
                     {
                         if (enabled[type])
@@ -1306,9 +1307,8 @@ sealed class SweepProcessor
             // dips and peaks survive reduction.
             if (point > (ushort)0 && (int)point % decimation == 0)
             {
-                // Stops writing once the target is full to the ushort limit, so the write index
-                // cannot wrap around to slot 0.
-                if (target.GetPointCount() >= 65535)
+                // Stops writing once every slot of the target is written.
+                if (targetIndex >= target.GetPointCount())
                 {
                     this.outputQueue.Enqueue(StringLookup.GetString(-1377211855));
                 }
@@ -1410,7 +1410,7 @@ sealed class SweepProcessor
                             float markerLevel = -140f;
                             // A marker whose frequency lies outside the trace's span gets no
                             // value, so PopulateMarkerInfo shows the missing-value text for it.
-                            bool inRange = this.IsInDisplayRange(frequency, trace);
+                            bool inRange = trace != null && this.IsInDisplayRange(frequency, trace);
                             if ((trace != null && (int)trace.GetPointCount() > 1) & inRange)
                             {
                                 markerLevel = (float)trace.InterpolateValue(frequency);
@@ -1731,7 +1731,7 @@ sealed class SweepProcessor
             // index moves to the newest row of that derived buffer.
             if (this.state.GetIsFiltered())
             {
-                source = renderer.ComputeRunningMax((ushort)(traceIndex + 1), buffer, (ushort)(int)this.state.GetFirstIndex());
+                source = renderer.ComputeRunningMax((ushort)(this.state.GetSweepMode() == TraceData.SweepMode.LIVE ? buffer.GetCount() : traceIndex + 1), buffer, (ushort)(int)this.state.GetFirstIndex());
                 traceIndex = (ushort)(source.GetCount() - 1);
             }
             else
@@ -1742,7 +1742,7 @@ sealed class SweepProcessor
             ushort rowCount = (ushort)this.state.GetFirstIndex();
             // Rows drawn are the smaller of the image height and the sweeps available: all stored
             // sweeps when live, traceIndex + 1 otherwise.
-            ushort available = (ushort)(!isLive ? (traceIndex + 1) : buffer.GetCount());
+            ushort available = (ushort)(!isLive ? (traceIndex + 1) : source.GetCount());
             ushort count = Math.Min(rowCount, available);
             CalibrationCurve[] traces = this.BuildSpectrogramTraces(source, count, isLive ? (ushort)(source.GetCount() - 1) : traceIndex);
             // Rendering needs at least one trace with points. Otherwise a status message is queued
@@ -1794,6 +1794,10 @@ sealed class SweepProcessor
         for (ushort index = firstIndex; index <= newestIndex; index++)
         {
             CalibrationCurve source = buffer.GetTrace((ushort)(newestIndex - outputIndex));
+            if (source == null)
+            {
+                break;
+            }
             ushort pointCount = source.GetPointCount();
             // Long sweeps use the same alternating min/max reduction as the live traces, with
             // their own extremes and counter for each sweep.
@@ -1807,7 +1811,8 @@ sealed class SweepProcessor
             levelOffset = this.state.GetLevel();
             if (reduce)
             {
-                decimation = (int)pointCount / 1200;
+                decimation = ((int)pointCount + 1199) / 1200;
+                target = new CalibrationCurve(source.GetStart(), source.GetStep() * decimation, (ushort)(((int)pointCount - 1) / decimation));
             }
             ushort targetIndex = 0;
             for (ushort point = 0; (int)point < (int)pointCount; point++)

@@ -576,7 +576,7 @@ internal static class FirmwareUpdater {
             double serial = AppPaths.dzq(device.GetSerialNumber().TrimStart(new char[]{'0'}).Substring(0, 4));
             double minimum = 0d;
             if (device.IsNotGenerator(false)) {
-                if (device.kmy()) {
+                if (device.SupportsOptions()) {
                     minimum = 3d;
                 } else {
                     minimum = 1.11;
@@ -676,14 +676,14 @@ internal static class FirmwareUpdater {
         }
         if (reply.Length >= 3 && reply.Substring(0, 3) == StringLookup.GetString(-1377257740)) {
             if (reply.Length >= 16) {
-                device.kpg(reply.Substring(3, 16));
+                device.SetSerialNumber(reply.Substring(3, 16));
             }
-            if (device.kpf().Length < 16) {
-                device.kpg(StringLookup.GetString(-1377257734));
+            if (device.GetMainboardSerial().Length < 16) {
+                device.SetSerialNumber(StringLookup.GetString(-1377257734));
             }
-            serialNumber = device.kpf();
+            serialNumber = device.GetMainboardSerial();
             serialUnknown = false;
-            Log(StringLookup.GetString(-1377257747) + device.kpf());
+            Log(StringLookup.GetString(-1377257747) + device.GetMainboardSerial());
             return;
         }
         if (reply.Length >= 18 && reply.Contains(StringLookup.GetString(-1377257703))) {

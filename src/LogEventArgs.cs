@@ -3,11 +3,11 @@ using System;
 /// <summary>
 /// The text is settable, so handlers can change it for the code that raised the event.
 /// </summary>
-internal sealed class TextEventArgs : System.EventArgs
+internal sealed class LogEventArgs : System.EventArgs
 {
     private string text = string.Empty;
 
-    public TextEventArgs(string path)
+    public LogEventArgs(string path)
     {
         this.text = path;
     }
