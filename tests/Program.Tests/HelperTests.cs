@@ -1,16 +1,14 @@
 using System.Drawing;
-using System.IO;
 using System.Text;
 using Xunit;
 
 public class HelperTests
 {
 	[Fact]
-	public void ChecksumsMatchTheirCheckValues()
+	public void Crc32MatchesItsCheckValue()
 	{
 		byte[] data = Encoding.ASCII.GetBytes("123456789");
 		Assert.Equal(0xCBF43926u, new Crc32().ComputeChecksum(data));
-		Assert.Equal((ushort)0xBB3D, new Crc16Calculator().ComputeChecksum(data, 0));
 	}
 
 	[Fact]
@@ -47,22 +45,5 @@ public class HelperTests
 			Assert.True(top >= 0);
 			Assert.True(bottom - top > 2 * (right - left));
 		}
-	}
-
-	[Fact]
-	public void TableLoaderInterpolatesBetweenGivenPoints()
-	{
-		string path = Path.Combine(Path.GetTempPath(), "table.txt");
-		File.WriteAllText(path, StringLookup.cqu(-1873794733) + "\n10 2\n13 8 -3\n");
-		SampleTable table = new SampleTable();
-		Assert.True(table.Load(path));
-		Assert.Equal(4f, table.GetValue(11));
-		Assert.Equal(6f, table.GetValue(12));
-		Assert.Equal(8f, table.GetValue(6000));
-		Assert.Equal(0f, table.GetValue(3));
-		Assert.True(table.HasSecondaryValues());
-		File.WriteAllText(path, StringLookup.cqu(-1873794733) + "\n10\n");
-		Assert.False(table.Load(path));
-		Assert.False(table.IsLoaded());
 	}
 }

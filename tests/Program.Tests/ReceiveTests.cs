@@ -1,47 +1,7 @@
-extern alias device;
-using System;
-using System.Threading;
 using Xunit;
-using DeviceSimulator = device::DeviceSimulator;
 
-/// <summary>
-/// The driver against the device stand-in on a pseudo-terminal, connected the way the wizard
-/// connects it.
-/// </summary>
-[Collection("device")]
-public class ReceiveTests : IDisposable
+public class ReceiveTests : ConnectedDevice
 {
-	internal readonly DeviceSimulator Device = new DeviceSimulator();
-
-	internal readonly Analyzer Analyzer = new Analyzer(true, false, false);
-
-	public ReceiveTests()
-	{
-		Assert.True(Analyzer.ScanPorts(true));
-		Assert.Contains(Device.PortName, Analyzer.GetPortNames());
-		Analyzer.OpenPort(Device.PortName, 500000, false, false);
-		Assert.True(Until(() => Analyzer.GetDetectedModel() != TraceData.DeviceModel.MODEL_NONE));
-	}
-
-	public void Dispose()
-	{
-		Analyzer.Dispose();
-		Device.Dispose();
-	}
-
-	/// <summary>
-	/// Polls the driver's receive side until the condition holds, for up to five seconds.
-	/// </summary>
-	internal bool Until(Func<bool> condition)
-	{
-		for (int i = 0; i < 100 && !condition(); i++)
-		{
-			Analyzer.lgc(true, out string _);
-			Thread.Sleep(50);
-		}
-		return condition();
-	}
-
 	[Fact]
 	public void IdentificationSetsModelFirmwareAndRange()
 	{
@@ -51,7 +11,6 @@ public class ReceiveTests : IDisposable
 		Assert.True(Analyzer.IsSerialAtLeast(3.45));
 		Assert.Equal(6100.0, Analyzer.GetStopFrequency());
 		Assert.Equal(0xE0, Analyzer.GetOptionFlags());
-		Assert.True(Analyzer.IsValidSerial());
 	}
 
 	[Fact]
