@@ -389,6 +389,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 		if (!embedded) {
 			reporter.AddLogListener(new System.EventHandler(OnLogEvent));
 			analyzer = new Analyzer(true, false, false);
+			analyzer.SetLogging(true);
 			analyzer.AddNotified(new System.EventHandler(OnLogEvent));
 			analyzer.AddUpdated(new System.EventHandler(OnAnalyzerUpdated));
 			AppLog.lll(System.Reflection.Assembly.GetEntryAssembly().GetName().Name + StringLookup.GetString(-1377276724) + GetMachineId());
@@ -406,15 +407,14 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 
 		busyIndicator = new BusyIndicator();
 		FirmwareUpdater.AddProgressChanged(new System.EventHandler(OnProgressChanged));
+		FirmwareUpdater.AddLogMessage(new System.EventHandler(OnLogEvent));
 		FirmwareUpdater.SetDevice(analyzer);
 		FirmwareUpdater.RegisterHandlers();
 		welcomeLabel.Text = UiResources.fxi();
 		connectionTitleLabel.Text = UiResources.fxb();
 		progressHintLabel.Text = UiResources.fxk();
 		progressLogTextBox.Text = UiResources.fxg() + System.Environment.NewLine;
-		// Shows 500000 whatever baudRate was passed. ApplySpeedSelection later rewrites this label
-		// from the field.
-		baudLabel.Text = UiResources.fwz() + 500000;
+		baudLabel.Text = UiResources.fwz() + baudRate;
 		offlineTitleLabel.Text = UiResources.fxl();
 		offlineHintLabel.Text = UiResources.fxm();
 		progressWarningLabel.Text = UiResources.fxo();
@@ -616,7 +616,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 		bootloaderHintLabel.Location = new System.Drawing.Point(CenterX(bootloaderHintLabel.Width), generatorRadio.Bottom + 10);
 		bootloaderPicture.Location = new System.Drawing.Point(CenterX(bootloaderPicture.Width), bootloaderHintLabel.Bottom + 10);
 		UpdateDeviceTypeImages();
-		analyzer.lgg(true);
+		analyzer.SetRecording2(true);
 		StartTimer();
 		bootloaderGroup.Visible = true;
 	}
@@ -663,7 +663,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 				string reply = string.Empty;
 				analyzer.lgc(true, out reply);
 				deviceInfoGroup.Visible = true;
-			} else if (ShowMessage(UiResources.fxn(), (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Question, StringLookup.GetString(-1377276690), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2)) {
+			} else if (ShowMessage(UiResources.fxn(), (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Question, StringLookup.GetString(-1377276690), System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2)) {
 				bootloaderMode = true;
 				Log(StringLookup.GetString(-1377276658));
 				ShowManualBootloader();
@@ -897,7 +897,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 		try {
 			System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 			analyzer.SetAutoScale(true);
-			if (!analyzer.lgh()) {
+			if (!analyzer.IsPortOpen()) {
 				Log(StringLookup.GetString(-1377279331) + portName + StringLookup.GetString(-1377279307) + baudRate);
 				analyzer.OpenPort(portName, baudRate, false, false);
 			}
@@ -911,7 +911,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 				System.Threading.Thread.Sleep(100);
 			} while (analyzer.GetDetectedModel() == TraceData.DeviceModel.MODEL_NONE && num < 50 && !bootloaderMode);
 			System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
-			if (num >= 50 || !analyzer.lgh()) {
+			if (num >= 50 || !analyzer.IsPortOpen()) {
 				string text = StringLookup.GetString(-1377279328) + portName + System.Environment.NewLine;
 				Log(StringLookup.GetString(-1377279292) + text);
 				ShowMessage(text, (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377279242), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
@@ -1112,7 +1112,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 				case WizardStep.DEVICE_LICENSE: {
 					// Closes the wizard when analyzer is null, lgh() is false, or kmy() is false;
 					// otherwise opens the license page.
-					if (analyzer == null || !analyzer.lgh()) {
+					if (analyzer == null || !analyzer.IsPortOpen()) {
 						System.Windows.Forms.MessageBox.Show(this, StringLookup.GetString(-1377278983), StringLookup.GetString(-1377279954));
 						nextButton.Visible = false;
 						Close();
@@ -1406,7 +1406,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	/// progress-panel swap.
 	/// </summary>
 	private void DetectEdition() {
-		if (!analyzer.lgh()) {
+		if (!analyzer.IsPortOpen()) {
 			return;
 		}
 
@@ -1539,7 +1539,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	/// </summary>
 	private bool ConnectSelectedPort() {
 		bool flag = false;
-		if (analyzer.lgh()) {
+		if (analyzer.IsPortOpen()) {
 			analyzer.ClosePort(true);
 		}
 
@@ -1563,8 +1563,8 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	/// Opens the port and polls for a model up to 50 times, 100 ms apart, skipping the loop in
 	/// bootloader mode. On the welcome page a failure (50 tries or lgh() false) is only logged, and
 	/// GoNext falls back to the connection page. Elsewhere a true answer to the failure prompt
-	/// turns on bootloaderMode. The slow-speed branch tests the baudRate field and returns false
-	/// even after a good open, offering bootloader mode instead.
+	/// turns on bootloaderMode. The slow-speed branch returns false even after a good open,
+	/// offering bootloader mode instead.
 	/// </summary>
 	private bool TryConnect(string port, int baud) {
 		bool result = false;
@@ -1580,7 +1580,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 				System.Threading.Thread.Sleep(100);
 			}
 			System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
-			if (num >= 50 || !analyzer.lgh()) {
+			if (num >= 50 || !analyzer.IsPortOpen()) {
 				string text = StringLookup.GetString(-1377279328) + port + System.Environment.NewLine + StringLookup.GetString(-1377278156) + System.Environment.NewLine + StringLookup.GetString(-1377278134) + System.Environment.NewLine + System.Environment.NewLine + StringLookup.GetString(-1377278103) + System.Environment.NewLine + StringLookup.GetString(-1377278042) + baud + StringLookup.GetString(-1377277998) + System.Environment.NewLine + StringLookup.GetString(-1377278009) + System.Environment.NewLine + System.Environment.NewLine + StringLookup.GetString(-1377277974);
 				Log(text);
 				if (currentStep != WizardStep.WELCOME) {
@@ -1592,13 +1592,13 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 						rescanButton.Enabled = true;
 					}
 				}
-			} else if (baudRate == 2400) {
+			} else if (baud == 2400) {
 				if (ShowMessage(UiResources.fwf(), (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Question, StringLookup.GetString(-1377278822), System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2)) {
 					bootloaderMode = true;
 					Log(StringLookup.GetString(-1377278798));
 				}
 			} else {
-				result = analyzer.lgh();
+				result = analyzer.IsPortOpen();
 			}
 		} catch (System.Exception ex) {
 			LogException(ex);
@@ -1797,9 +1797,9 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 
 	/// <summary>
 	/// Shared by both download buttons. Writes the bytes in Assets.dzz to a file in the folder
-	/// named by the first environment variable, or by the second when the first is empty, then
-	/// opens the file through the shell. With no bytes it only logs. If both variables are unset,
-	/// Path.Combine throws on null and the catch logs the exception.
+	/// named by the first environment variable, or by the second when the first is empty, or the
+	/// temporary folder when both are unset, then opens the file through the shell. With no bytes
+	/// it only logs.
 	/// </summary>
 	private void OnDownloadClick(object sender, System.EventArgs e) {
 		try {
@@ -1807,6 +1807,10 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 			empty = System.Environment.GetEnvironmentVariable(StringLookup.GetString(-1377281372));
 			if (string.IsNullOrEmpty(empty)) {
 				empty = System.Environment.GetEnvironmentVariable(StringLookup.GetString(-1377281365));
+			}
+
+			if (string.IsNullOrEmpty(empty)) {
+				empty = System.IO.Path.GetTempPath();
 			}
 
 			string text = System.IO.Path.Combine(empty, StringLookup.GetString(-1377281327));
@@ -1841,8 +1845,8 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	}
 
 	/// <summary>
-	/// Reads the notes and version from row 0 of the firmware data table. An empty table, or a
-	/// DBNull version, throws, and GoNext logs the exception. The notes radios show only when both
+	/// Reads the notes and version from row 0 of the firmware data table. An empty table throws,
+	/// and GoNext logs the exception; a DBNull version reads as empty. The notes radios show only when both
 	/// texts exist; with only full notes, those are shown instead. It also tags Back so OnBackClick
 	/// returns to the device page.
 	/// </summary>
@@ -1863,7 +1867,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 		}
 
 		notesTextBox.Text = latestNotes;
-		availableVersion = (string)dataRow[StringLookup.GetString(-1377281040)];
+		availableVersion = dataRow[StringLookup.GetString(-1377281040)].ToString();
 		DetectEdition();
 		switch (edition) {
 			case ProductEdition.SA_STANDARD: {
@@ -2011,7 +2015,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 		bool result = false;
 		try {
 			System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
-			if (!analyzer.lgh()) {
+			if (!analyzer.IsPortOpen()) {
 				analyzer.SetAutoScale(false);
 				analyzer.ScanPorts(true);
 				if (analyzer.GetPortNames() != null && analyzer.GetPortNames().Length != 0) {
@@ -2026,7 +2030,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 
 					analyzer.OpenPort(portName, baudRate, false, false);
 					System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
-					if (analyzer.lgh()) {
+					if (analyzer.IsPortOpen()) {
 						Log(StringLookup.GetString(-1377278187) + portName + StringLookup.GetString(-1377278306) + baudRate + StringLookup.GetString(-1377278207));
 						result = true;
 					} else {
@@ -2399,7 +2403,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 				// Rescans on the bootloader page. MANUAL mode needs exactly one port; other modes
 				// need the earlier portName to reappear. ScanPorts gets true for the first five
 				// scans (scanCount 0 to 4) and false from the sixth scan on.
-				if (bootloaderMode && !portReady && !analyzer.lgh() && !nextButton.Enabled) {
+				if (bootloaderMode && !portReady && !analyzer.IsPortOpen() && !nextButton.Enabled) {
 					analyzer.ScanPorts(scanCount < 5);
 					if (scanCount < 5) {
 						scanCount++;
@@ -2425,16 +2429,16 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	}
 
 	/// <summary>
-	/// Bridges reporter and analyzer notices into Log. Argument types other than ProgressArgs and
+	/// Bridges reporter and analyzer notices into Log. Argument types other than ValueEventArgs and
 	/// LogEventArgs log an empty string.
 	/// </summary>
 	private void OnLogEvent(object sender, System.EventArgs e) {
 		try {
 			string text = string.Empty;
-			if (e is ProgressArgs) {
-				text = ((ProgressArgs)e).nhy();
+			if (e is ValueEventArgs<string>) {
+				text = ((ValueEventArgs<string>)e).GetValue();
 			} else if (e is LogEventArgs) {
-				text = ((LogEventArgs)e).nyi();
+				text = ((LogEventArgs)e).GetText();
 			}
 
 			Log(text);
@@ -2567,8 +2571,8 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 
 	/// <summary>
 	/// Runs once, and never in OFFLINE mode. Under a progress dialog it runs dxo and, only if that
-	/// succeeds, dxr, logging their messages. A failure outside offline mode closes the wizard.
-	/// CheckFirmwareStatus still runs after that Close call returns.
+	/// succeeds, dxr, logging their messages. A failure outside offline mode closes the wizard;
+	/// otherwise CheckFirmwareStatus runs.
 	/// </summary>
 	private void CheckOnline() {
 		if (shownHandled) {
@@ -2608,9 +2612,9 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 					ShowMessage(text2, (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377276242), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 					nextButton.Visible = false;
 					Close();
+				} else {
+					CheckFirmwareStatus();
 				}
-
-				CheckFirmwareStatus();
 			}
 		} catch (System.Exception ex) {
 			LogException(ex);
@@ -2926,7 +2930,6 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 		componentResourceManager.ApplyResources(connectionGroup, StringLookup.GetString(-1377282647));
 		connectionGroup.Name = StringLookup.GetString(-1377282647);
 		connectionGroup.TabStop = false;
-		selectPortButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 		selectPortButton.ForeColor = System.Drawing.Color.Blue;
 		componentResourceManager.ApplyResources(selectPortButton, StringLookup.GetString(-1377282613));
 		selectPortButton.Name = StringLookup.GetString(-1377282613);

@@ -154,7 +154,7 @@ internal sealed class UpdateDialog : Form
         {
             try
             {
-                busy.Start(this, true);
+                busy.pao(this, true);
                 switch (appType)
                 {
                     case AppPaths.ProductKind.RFETOUCH_SOFTWARE:
@@ -180,7 +180,7 @@ internal sealed class UpdateDialog : Form
             }
             finally
             {
-                busy.Stop();
+                busy.pap();
                 this.DialogResult = ((blnRet == true) ? DialogResult.OK : DialogResult.Abort);
             }
         }
@@ -296,7 +296,7 @@ internal sealed class UpdateDialog : Form
     {
         if (null != this.pctFileInfo.Image)
         {
-            using (ImageViewerForm displayForm = new ImageViewerForm(this.pctFileInfo.Image))
+            using (ImageViewerDialog displayForm = new ImageViewerDialog(this.pctFileInfo.Image))
             {
                 displayForm.ShowDialog(this);
             }
@@ -357,7 +357,7 @@ internal sealed class UpdateDialog : Form
         }
         while (updateLog != prevHandler);
     }
-    private void OnUpdateLog(ProgressArgs e)
+    private void OnUpdateLog(ValueEventArgs<string> e)
     {
         if (null != onUpdateLog)
         {
@@ -366,7 +366,7 @@ internal sealed class UpdateDialog : Form
     }
     protected void LogMessage(string s)
     {
-        OnUpdateLog(new ProgressArgs(s));
+        OnUpdateLog(new ValueEventArgs<string>(s));
     }
 
     private void OnNoButtonClick(object sender, EventArgs e)

@@ -240,10 +240,7 @@ internal static class FirmwareUpdater {
         return found;
     }
     private static string BuildCommand(byte code, byte value) {
-        object[] args = new object[2];
-        args[0] = code;
-        args[1] = value;
-        return (string)CommandBus.fih().cqb(CommandBus.fif(), "", args);
+        return System.Convert.ToChar(code).ToString() + System.Convert.ToChar(value).ToString();
     }
     internal static string DescribeMode(char mode) {
         switch (mode) {
@@ -403,6 +400,7 @@ internal static class FirmwareUpdater {
         return true;
     }
     public static bool LoadImage(byte[] image, bool force) {
+        imageLoaded = uploadStarted = finished = completed = uploadFailed = false;
         return ParseImage(image, force);
     }
     private static bool UploadImage() {
@@ -411,6 +409,7 @@ internal static class FirmwareUpdater {
         try {
             if (endAddress > 0u) {
                 uploadStarted = true;
+                reportPending = true;
                 uint sent;
                 ushort packetLength;
                 uint totalChecksum;
@@ -536,7 +535,7 @@ internal static class FirmwareUpdater {
         return ok;
     }
     private static void NotifyUploadDone() {
-        CommandBus.fih().cmt(CommandBus.fif(), "", null);
+        TrySendCommand(null);
     }
     internal static void SendDiagnosticReport() {
         if (!reportPending) {
@@ -619,7 +618,7 @@ internal static class FirmwareUpdater {
     internal static void RemoveProgressChanged(System.EventHandler handler) {
         ProgressChanged -= handler;
     }
-    private static void OnProgressChanged(ProgressArgs args) {
+    private static void OnProgressChanged(ValueEventArgs<string> args) {
         System.EventHandler handler = ProgressChanged;
         if (handler != null) {
             handler(null, args);
@@ -631,7 +630,7 @@ internal static class FirmwareUpdater {
         }
         string reply = string.Empty;
         if (e is LogEventArgs) {
-            reply = ((LogEventArgs)e).nyi();
+            reply = ((LogEventArgs)e).GetText();
         }
         if (reply.Contains(StringLookup.GetString(-1377259087))) {
             Log(StringLookup.GetString(-1377259100) + reply);
