@@ -187,7 +187,7 @@ internal static class Localizer
 				if (!string.IsNullOrEmpty(array))
 				{
 					int num = Convert.ToInt32(array);
-					if (num < 4)
+					if (num >= 0 && num < 4)
 					{
 						currentLanguage = (Language)num;
 						result = true;

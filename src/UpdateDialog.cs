@@ -191,7 +191,7 @@ internal sealed class UpdateDialog : Form
         try
         {
             string strErrorMessage = string.Empty;
-            string strDownloadLocation = Path.Combine(Environment.GetEnvironmentVariable(StringLookup.GetString(-1377281372)), strFileName);
+            string strDownloadLocation = Path.Combine(Environment.GetEnvironmentVariable(StringLookup.GetString(-1377281372)) ?? Path.GetTempPath(), strFileName);
             if (AppPaths.NeedsUrlRewrite())
             {
                 strURL = strURL.Replace(StringLookup.GetString(-1377268802), StringLookup.GetString(-1377268827));
@@ -612,7 +612,7 @@ internal sealed class UpdateDialog : Form
                     LogMessage(StringLookup.GetString(-1377266207));
                     break;
             }
-            lblMessage.Text += (string)row[StringLookup.GetString(-1377281040)];
+            lblMessage.Text += row[StringLookup.GetString(-1377281040)].ToString();
 
             LogMessage(StringLookup.GetString(-1377269188) + lblMessage.Text);
 
