@@ -1613,10 +1613,14 @@ internal sealed partial class Analyzer : IDisposable
 
     /// <summary>
     /// An index past the end is clamped to the last record; with 3 records, index 7 returns record
-    /// 2. On an empty list the index wraps to 65535 and the lookup throws.
+    /// 2. An empty list gives null.
     /// </summary>
     public Record GetRecord(ushort index)
     {
+        if (this.records.Count == 0)
+        {
+            return null;
+        }
         if (index > this.records.Count - 1)
         {
             index = (ushort)(records.Count - 1);

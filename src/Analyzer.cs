@@ -1451,9 +1451,13 @@ internal sealed partial class Analyzer : IDisposable
 		return IsVerified() ? FormatSerial(serialNumber) + " " + optionFlags.ToString("X2") : string.Empty;
 	}
 
+	/// <summary>
+	/// True while the device behind this driver is connected, as the partner of a tracking or
+	/// settings exchange needs it.
+	/// </summary>
 	public bool IsAnalyzerActive()
 	{
-		return isConnected && IsNotGenerator(true) && !IsRfGenerator(true);
+		return isConnected;
 	}
 
 	private bool HasMinimumRange()

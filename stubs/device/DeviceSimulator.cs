@@ -108,6 +108,21 @@ internal sealed class DeviceSimulator : IDisposable
 
 	public byte[] Challenge;
 
+	/// <summary>
+	/// The capacitor code at which the calibration carrier sits on its target, and how far off the
+	/// carrier sits beyond that, in MHz.
+	/// </summary>
+	public byte TrueCode = 5;
+
+	public double CarrierOffset;
+
+	private double carrierTarget = 540.0;
+
+	/// <summary>
+	/// The label key of the main model: MODEL_WSUB1G_PLUS, or MODEL_RFGEN for a generator.
+	/// </summary>
+	public int ModelLabel = -1377229467;
+
 	public readonly List<string> Commands = new List<string>();
 
 	public readonly byte[] Memory = new byte[512 * 4096];
@@ -140,6 +155,8 @@ internal sealed class DeviceSimulator : IDisposable
 		{
 			Memory[i] = 0xFF;
 		}
+		StoreRecord(256, 1, "GARAGE", 3, 40);
+		Memory[4096] = 0x5A;
 		reader = new Thread(Read) { IsBackground = true };
 		reader.Start();
 		streamer = new Thread(Stream) { IsBackground = true };
@@ -278,6 +295,12 @@ internal sealed class DeviceSimulator : IDisposable
 		{
 			CoarseCode = (byte)payload[3];
 			FineCode = (byte)payload[4];
+			SendCarrier();
+		}
+		else if (Is(payload, -1377235073) || Is(payload, -1377235100))
+		{
+			carrierTarget = Is(payload, -1377235073) ? 540.0 : string.CompareOrdinal(Firmware, "03.33") >= 0 ? 525.0 : 560.0;
+			SendCarrier();
 		}
 		else if (Is(payload, -1377234995) || Is(payload, -1377234957))
 		{
@@ -335,9 +358,53 @@ internal sealed class DeviceSimulator : IDisposable
 		Streaming = true;
 	}
 
+	/// <summary>
+	/// "#MF:" the calibration carrier's frequency in MHz; each code step moves it down 1 kHz.
+	/// </summary>
+	private void SendCarrier()
+	{
+		SendLine("#MF:" + Number(carrierTarget + (TrueCode - FineCode) * 0.001 + CarrierOffset));
+	}
+
+	/// <summary>
+	/// A channel record at the frame: the 32-byte header, then sweeps of 64-byte blocks whose
+	/// levels fall from -20 dBm by 0.5 dB per point and by 1 dB per sweep. Blocks fill the first
+	/// frame up to byte 4000 and the following frames whole, the way the driver reads them.
+	/// </summary>
+	public void StoreRecord(int frame, byte number, string name, ushort sweeps, ushort points)
+	{
+		int header = frame * 4096;
+		Array.Clear(Memory, header, 32);
+		Memory[header] = 1;
+		Memory[header + 1] = number;
+		BitConverter.GetBytes(sweeps).CopyTo(Memory, header + 2);
+		BitConverter.GetBytes((ushort)64).CopyTo(Memory, header + 4);
+		BitConverter.GetBytes(points).CopyTo(Memory, header + 6);
+		Memory[header + 8] = 10;
+		BitConverter.GetBytes((uint)(Start * 1000)).CopyTo(Memory, header + 9);
+		BitConverter.GetBytes((uint)(Step * 1000000)).CopyTo(Memory, header + 13);
+		BitConverter.GetBytes((ushort)32).CopyTo(Memory, header + 17);
+		Encoding.ASCII.GetBytes(name).CopyTo(Memory, header + 19);
+		int at = header + 32;
+		for (int sweep = 0; sweep < sweeps; sweep++)
+		{
+			if (at % 4096 == 4000)
+			{
+				at += 96;
+			}
+			Memory[at] = 0;
+			Memory[at + 1] = 4;
+			for (int point = 0; point < points; point++)
+			{
+				Memory[at + 2 + point] = (byte)(40 + point + 2 * sweep);
+			}
+			at += 64;
+		}
+	}
+
 	private void Greet()
 	{
-		SendLine("#ID:" + Firmware + "," + StringLookup.GetString(-1377229467) + "," + StringLookup.GetString(-1377229404) + ",0,0.05,6100");
+		SendLine("#ID:" + Firmware + "," + StringLookup.GetString(ModelLabel) + "," + StringLookup.GetString(-1377229404) + ",0,0.05,6100");
 		SendSettings();
 		SendLine("#SN:" + StringLookup.GetString(-1377268609) + "00042");
 		SendLine("#SNE:" + StringLookup.GetString(-1377268609) + "00043");
