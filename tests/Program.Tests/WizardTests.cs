@@ -1,4 +1,5 @@
 extern alias device;
+extern alias server;
 using System.Windows.Forms;
 using Xunit;
 using DeviceSimulator = device::DeviceSimulator;
@@ -32,5 +33,14 @@ public class WizardTests
 			Assert.True(Reaches(DeviceUpgradeForm.StartMode.MANUAL, -1377286125));
 			Assert.True(Reaches(DeviceUpgradeForm.StartMode.OFFLINE, -1377285261));
 		}
+	}
+
+	[Fact]
+	public void FirmwareWithoutHeaderEndIsRefused()
+	{
+		byte[] image = server::ServerStandIn.Firmware("03.46");
+		image[image.Length - 2049 - 14] = (byte)'X';
+		Assert.False(FirmwareUpdater.LoadImage(image, true));
+		Assert.False(FirmwareUpdater.IsVerified());
 	}
 }
