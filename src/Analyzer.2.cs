@@ -1402,8 +1402,8 @@ internal sealed partial class Analyzer : IDisposable
 
     /// <summary>
     /// Calls to this method are kept only where NOT_RFETABPRO is defined at the call site, which
-    /// the project file does for every file. It clamps frequencies to the device range and levels to [−120, 35], scales frequencies by 1000
-    /// into uint and truncates levels to short. Both levels are formatted with a sign-dependent
+    /// the project file does for every file. It clamps frequencies to the device range and levels
+    /// to [−120, 35], scales frequencies by 1000 into uint and truncates levels to short. Both levels are formatted with a sign-dependent
     /// format and padded to four characters. A step is added only when points lies in [3, 620].
     /// Nothing is sent while disconnected.
     /// </summary>

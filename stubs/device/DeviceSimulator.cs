@@ -443,27 +443,10 @@ internal sealed class DeviceSimulator : IDisposable
 			{
 				payload[i] = (byte)(text[tag.Length + 1 + i] ^ Challenge[i]);
 			}
-			wellFormed = Crc16(payload) == (response[0] | response[1] << 8);
+			wellFormed = new Crc16Calculator().ComputeChecksum(payload, 0) == (response[0] | response[1] << 8);
 		}
 		Console.Error.WriteLine(wellFormed ? "unlock response well formed, no key matches" : "unlock response corrupt");
 		SendOptions();
-	}
-
-	/// <summary>
-	/// Reflected CRC-16, polynomial 0xA001, starting from 0.
-	/// </summary>
-	private static int Crc16(byte[] data)
-	{
-		int crc = 0;
-		foreach (byte b in data)
-		{
-			crc ^= b;
-			for (int bit = 0; bit < 8; bit++)
-			{
-				crc = (crc & 1) != 0 ? crc >> 1 ^ 0xA001 : crc >> 1;
-			}
-		}
-		return crc;
 	}
 
 	/// <summary>

@@ -92,12 +92,7 @@ public class AnalyzerJobsTests : ConnectedDevice
 		using (Analyzer generator = new Analyzer(true, true, false))
 		{
 			generator.OpenPort(generatorDevice.PortName, 500000, false, false);
-			for (int i = 0; i < 50 && !generator.IsRfGenerator(true); i++)
-			{
-				generator.lgc(true, out string _);
-				System.Threading.Thread.Sleep(100);
-			}
-			Assert.True(generator.IsRfGenerator(true));
+			Assert.True(Until(() => generator.IsRfGenerator(true), generator));
 			generator.StartStream();
 			generator.SendReadout();
 			Assert.True(Received(generatorDevice, -1377235668));

@@ -35,13 +35,14 @@ public abstract class ConnectedDevice : IDisposable
 	}
 
 	/// <summary>
-	/// Polls the driver's receive side until the condition holds, for up to five seconds.
+	/// Polls the receive side of the driver (or of another one) until the condition holds, for up
+	/// to five seconds.
 	/// </summary>
-	internal bool Until(Func<bool> condition)
+	internal bool Until(Func<bool> condition, Analyzer other = null)
 	{
 		for (int i = 0; i < 100 && !condition(); i++)
 		{
-			Analyzer.lgc(true, out string _);
+			(other ?? Analyzer).lgc(true, out string _);
 			Thread.Sleep(50);
 		}
 		return condition();
