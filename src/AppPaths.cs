@@ -355,8 +355,9 @@ internal static class AppPaths
     }
 
     /// <summary>
-    /// Opens a help topic on the server, or a web page, with xdg-open where present; it is logged
-    /// either way.
+    /// Opens a help topic on the server, or a web page, through the shell; it is logged either way.
+    /// Mono's shell finds the desktop's opener (xdg-open) but does not start it, so where the shell
+    /// fails the target goes to that opener; where no opener exists the failure is logged.
     /// </summary>
     public static void dwk(string target, IWin32Window owner, string caption, bool helpTopic)
     {
@@ -365,9 +366,20 @@ internal static class AppPaths
             target = ServerBase() + "help/" + Uri.EscapeDataString(target);
         }
         AppLog.lll(caption + ": " + target);
-        if (File.Exists("/usr/bin/xdg-open"))
+        try
         {
-            Process.Start("/usr/bin/xdg-open", "\"" + target + "\"");
+            Process.Start(target);
+        }
+        catch (Exception)
+        {
+            try
+            {
+                Process.Start("xdg-open", "\"" + target + "\"");
+            }
+            catch (Exception ex)
+            {
+                AppLog.lll(target + ": " + ex.Message);
+            }
         }
     }
 

@@ -890,7 +890,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	/// <summary>
 	/// Reconnects after the upgrade, polling for a model up to 50 times with 100 ms sleeps, about 5
 	/// s in all, then reuses the device page to report the outcome. The loop always runs at least
-	/// once and stops after one pass in bootloader mode. Fifty tries, or lgh() still false,
+	/// once and stops after one pass in bootloader mode. Fifty tries, or IsPortOpen() still false,
 	/// produces an error message, but the page is still shown.
 	/// </summary>
 	private void ShowResults() {
@@ -1110,7 +1110,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 					break;
 				}
 				case WizardStep.DEVICE_LICENSE: {
-					// Closes the wizard when analyzer is null, lgh() is false, or kmy() is false;
+					// Closes the wizard when analyzer is null, IsPortOpen() is false, or SupportsOptions() is false;
 					// otherwise opens the license page.
 					if (analyzer == null || !analyzer.IsPortOpen()) {
 						System.Windows.Forms.MessageBox.Show(this, StringLookup.GetString(-1377278983), StringLookup.GetString(-1377279954));
@@ -1398,8 +1398,8 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	}
 
 	/// <summary>
-	/// Sets edition, and leaves it unchanged when lgh() is false. Outside bootloader mode the
-	/// analyzer decides: a non-generator with knh() is audio-pro, with kmy() is plus, and otherwise
+	/// Sets edition, and leaves it unchanged when IsPortOpen() is false. Outside bootloader mode the
+	/// analyzer decides: a non-generator with IsUnlocked() is audio-pro, with SupportsOptions() is plus, and otherwise
 	/// standard. In bootloader mode FirmwareUpdater's status wins: zero or eight gives plus, two
 	/// gives audio-pro, and only then does the radio choice count. That branch also sets
 	/// showProgressPending, so callers such as GetEditionKey or ShowDeviceDetails arm the
@@ -1534,7 +1534,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	/// <summary>
 	/// Reads the port back out of portLabel by removing the fxa() prefix that UpdatePortLabel and
 	/// the port picker write. A label containing fwm() means no port was found, so it warns and
-	/// returns false. Any port for which lgh() is true is closed first. ApplySpeedSelection sets
+	/// returns false. Any port for which IsPortOpen() is true is closed first. ApplySpeedSelection sets
 	/// baudRate from the radios before TryConnect uses it.
 	/// </summary>
 	private bool ConnectSelectedPort() {
@@ -1561,7 +1561,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 
 	/// <summary>
 	/// Opens the port and polls for a model up to 50 times, 100 ms apart, skipping the loop in
-	/// bootloader mode. On the welcome page a failure (50 tries or lgh() false) is only logged, and
+	/// bootloader mode. On the welcome page a failure (50 tries or IsPortOpen() false) is only logged, and
 	/// GoNext falls back to the connection page. Elsewhere a true answer to the failure prompt
 	/// turns on bootloaderMode. The slow-speed branch returns false even after a good open,
 	/// offering bootloader mode instead.
@@ -1730,7 +1730,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	/// Fills the device page from the analyzer. With afterUpgrade false it adds an extra title line
 	/// and refreshes deviceSerial and the version label; ShowResults passes true and writes those
 	/// itself. The reply label hides when the reply is empty, and the expansion labels hide when
-	/// kol() equals fwl(). The mainboard and expansion detail lines are blank when their name is
+	/// GetExpansionModelText() equals fwl(). The mainboard and expansion detail lines are blank when their name is
 	/// empty.
 	/// </summary>
 	private void ShowDeviceDetails(bool afterUpgrade) {
@@ -2006,9 +2006,9 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	}
 
 	/// <summary>
-	/// Opens the port for the bootloader only when lgh() is false; otherwise it warns and returns
+	/// Opens the port for the bootloader only when IsPortOpen() is false; otherwise it warns and returns
 	/// false. MANUAL mode takes the port from a fresh scan and refuses more than one port. Other
-	/// modes reuse portName from earlier pages. Success is judged by lgh() after OpenPort, without
+	/// modes reuse portName from earlier pages. Success is judged by IsPortOpen() after OpenPort, without
 	/// polling for a model.
 	/// </summary>
 	private bool ConnectBootloader() {
@@ -2118,8 +2118,8 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	}
 
 	/// <summary>
-	/// Lists options from six bits of kpa(), 128 down to 4, each set bit appending one text. For
-	/// example, kpa() = 192 sets bits 128 and 64, so the first two texts are listed. Zero shows
+	/// Lists options from six bits of GetOptionFlags(), 128 down to 4, each set bit appending one text. For
+	/// example, GetOptionFlags() = 192 sets bits 128 and 64, so the first two texts are listed. Zero shows
 	/// fwk() instead. A value with only bits 2 or 1 set gives the heading with nothing under it.
 	/// </summary>
 	private void UpdateOptionsLabel() {
@@ -2136,7 +2136,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	/// Activates a 24-character key. The machine code and key go to
 	/// DiagnosticReporter.TransformStreamKeyed, and the answer must decode as ASCII to exactly the
 	/// machine code. On a match, devices passing IsSerialAtLeast(3.19) get command sequences around
-	/// the work. Devices with kmy(), passing 3.25 and having a kpf() value, also get kpc() with a
+	/// the work. Devices with SupportsOptions(), passing 3.25 and having a GetMainboardSerial() value, also get Unlock() with a
 	/// code derived from the key. Returns true only when every step succeeds; any exception returns
 	/// false.
 	/// </summary>
@@ -2206,15 +2206,15 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 						string text6 = AppPaths.dwg(CryptoUtil.hfa(propertyCode));
 						Log(StringLookup.GetString(-1377280942) + text6);
 						System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
-						// Only a 20-character derived code goes to kpc(); any other length fails
+						// Only a 20-character derived code goes to Unlock(); any other length fails
 						// the activation.
 						if (text6.Length == 20) {
 							flag = analyzer.Unlock(CryptoUtil.hfb(text6), CryptoUtil.hfb(CryptoUtil.hey()));
 							if (flag) {
 								string value = text2 + System.Environment.NewLine + System.DateTime.Now.ToString(StringLookup.GetString(-1377304219)) + System.Environment.NewLine + analyzer.GetMainboardSerial() + System.Environment.NewLine + analyzer.GetMainSerial();
 								Log(StringLookup.GetString(-1377280908) + text6 + StringLookup.GetString(-1377280915) + value);
-								// After kpc() succeeds, a record of the machine code, the time,
-								// kpf() and koy() is sent through TransformStreamKeyed with
+								// After Unlock() succeeds, a record of the machine code, the time,
+								// GetMainboardSerial() and GetMainSerial() is sent through TransformStreamKeyed with
 								// different flags. Its result is not checked.
 								using (System.IO.MemoryStream stream = new System.IO.MemoryStream(System.Text.Encoding.ASCII.GetBytes(value))) {
 									System.IO.MemoryStream ms2 = null;
@@ -2317,7 +2317,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	}
 
 	/// <summary>
-	/// dxc(), kmy() and kpb() must all hold; a null analyzer is never licensable.
+	/// dxc(), SupportsOptions() and HasMissingOptions() must all hold; a null analyzer is never licensable.
 	/// </summary>
 	private bool IsLicensable() {
 		return analyzer != null && (AppPaths.dxc() && analyzer.SupportsOptions() && analyzer.HasMissingOptions());

@@ -512,6 +512,8 @@ internal sealed class DeviceSimulator : IDisposable
 	private static void Main()
 	{
 		DeviceSimulator device = new DeviceSimulator();
+		device.ModelLabel = int.Parse(Environment.GetEnvironmentVariable("DEVICE_MODEL") ?? device.ModelLabel.ToString(CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
+		device.Firmware = Environment.GetEnvironmentVariable("DEVICE_FIRMWARE") ?? device.Firmware;
 		Console.WriteLine(device.PortName);
 		Console.Out.Flush();
 		Thread.Sleep(Timeout.Infinite);

@@ -195,6 +195,12 @@ internal sealed class ServerStandIn : IDisposable
 	private static void Main(string[] args)
 	{
 		ServerStandIn server = new ServerStandIn(args.Length > 0 ? int.Parse(args[0]) : 8765);
+		server.Blocked = Environment.GetEnvironmentVariable("SERVER_BLOCKED") == "1";
+		server.Warn = Environment.GetEnvironmentVariable("SERVER_WARN") == "1";
+		server.Licensing = Environment.GetEnvironmentVariable("SERVER_LICENSING") != "0";
+		server.UpgradeAvailable = Environment.GetEnvironmentVariable("SERVER_UPGRADE") != "0";
+		server.FirmwareVersion = Environment.GetEnvironmentVariable("SERVER_FIRMWARE") ?? server.FirmwareVersion;
+		server.ToolVersion = Environment.GetEnvironmentVariable("SERVER_TOOL_VERSION") ?? server.ToolVersion;
 		Console.WriteLine(server.Address);
 		Console.Out.Flush();
 		Thread.Sleep(Timeout.Infinite);

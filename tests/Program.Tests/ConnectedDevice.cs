@@ -5,10 +5,6 @@ using Xunit;
 using DeviceSimulator = device::DeviceSimulator;
 
 /// <summary>
-/// The driver against the device stand-in on a pseudo-terminal, connected the way the wizard
-/// connects it.
-/// </summary>
-/// <summary>
 /// The driver connected to the device stand-in on a pseudo-terminal the way the wizard connects
 /// it: found by the port scan, opened at 500000 baud, identified.
 /// </summary>
