@@ -213,6 +213,7 @@ internal static class AppPaths
                 text = row[StringLookup.GetString(-1377281040)].ToString();
                 using (UpdateDialog dialog = new UpdateDialog(software, ProductKind.RFEWIN_SOFTWARE))
                 {
+                    dialog.AddStatusHandler((sender, e) => AppLog.lll(((ValueEventArgs<string>)e).GetValue()));
                     dialog.ShowDialog();
                 }
             }
