@@ -217,7 +217,7 @@ internal sealed partial class Analyzer : IDisposable
             {
                 // The offline path takes no lock because the queue is not read, and the loop is
                 // bounded by the curve's point count rather than the queue's.
-                for (ushort cnt = 0; cnt < data.GetPointCount(); cnt++)
+                for (ushort cnt = 0; data != null && cnt < data.GetPointCount(); cnt++)
                 {
                     double position = data.GetPosition(cnt);
                     if (position >= start && position < end)
@@ -1815,13 +1815,13 @@ internal sealed partial class Analyzer : IDisposable
             (int)Math.Round(Convert.ToDouble(1.0 / zndChItem.GetRate() * 1000))
         );
         cnt = 0;
-        byte cntBuffPos = 0;
+        int cntBuffPos = 0;
 
         #region Process each Point of RAW Data
         while (cnt < dtBuff.Length)
         {
             // The position within the current block decides how each byte is read.
-            cntBuffPos = (byte)(cnt % channelPoints);
+            cntBuffPos = cnt % channelPoints;
             if (cntBuffPos == 0)
             {
                 // A nonzero first byte marks a bad block, so the whole block is skipped.

@@ -404,7 +404,7 @@ internal sealed partial class Analyzer : IDisposable
             secondaryModel = TraceData.DeviceModel.MODEL_NONE;
             detectedModel = TraceData.DeviceModel.MODEL_NONE;
             altFormat = false;
-            if (parts.Length > 2)
+            if (parts.Length > 5)
             {
                 string mainModel = parts[2];
                 string expansionModel = parts[3];

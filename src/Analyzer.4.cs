@@ -24,7 +24,11 @@ internal sealed partial class Analyzer : IDisposable
 	/// </summary>
 	public void ScanRegistry()
 	{
-		RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(StringLookup.GetString(-1377236311), RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.QueryValues | RegistryRights.EnumerateSubKeys);
+		using RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(StringLookup.GetString(-1377236311), RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.QueryValues | RegistryRights.EnumerateSubKeys);
+		if (registryKey == null)
+		{
+			return;
+		}
 		string[] subKeyNames = registryKey.GetSubKeyNames();
 		string caption = StringLookup.GetString(-1377236219);
 		int count = subKeyNames.Length;
@@ -39,7 +43,7 @@ internal sealed partial class Analyzer : IDisposable
 			{
 				// Query-only rights are enough here, because only values are read and no deeper
 				// key is opened.
-				RegistryKey deviceKey = registryKey.OpenSubKey(name, RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.QueryValues);
+				using RegistryKey deviceKey = registryKey.OpenSubKey(name, RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.QueryValues);
 				LogMessage(StringLookup.GetString(-1377236165) + name, false);
 				if (deviceKey == null)
 				{
@@ -161,6 +165,7 @@ internal sealed partial class Analyzer : IDisposable
 		catch
 		{
 		}
+		registryKey?.Close();
 		return registryKey != null;
 	}
 
@@ -176,7 +181,7 @@ internal sealed partial class Analyzer : IDisposable
 		// Cleared first, so a failed open or a scan with no matches leaves null, which the helpers
 		// and the final count read as none found.
 		foundNames = null;
-		RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(StringLookup.GetString(-1377236906), RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.QueryValues | RegistryRights.EnumerateSubKeys);
+		using RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(StringLookup.GetString(-1377236906), RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.QueryValues | RegistryRights.EnumerateSubKeys);
 		if (registryKey == null)
 		{
 			if (log)
@@ -199,7 +204,7 @@ internal sealed partial class Analyzer : IDisposable
 			{
 				// Enumerate rights are needed as well as query rights, because a child key is
 				// opened under each entry.
-				RegistryKey deviceKey = registryKey.OpenSubKey(name, RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.QueryValues | RegistryRights.EnumerateSubKeys);
+				using RegistryKey deviceKey = registryKey.OpenSubKey(name, RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.QueryValues | RegistryRights.EnumerateSubKeys);
 				if (deviceKey == null)
 				{
 					continue;
@@ -216,7 +221,7 @@ internal sealed partial class Analyzer : IDisposable
 				}
 				// The name that is compared against allowedNames lives in this child key, not in
 				// the device entry itself.
-				RegistryKey parametersKey = deviceKey.OpenSubKey(StringLookup.GetString(-1377236743), RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.QueryValues);
+				using RegistryKey parametersKey = deviceKey.OpenSubKey(StringLookup.GetString(-1377236743), RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.QueryValues);
 				if (parametersKey == null)
 				{
 					continue;

@@ -33,9 +33,10 @@ internal sealed partial class Analyzer : IDisposable
 
     private void RaiseChanged(EventArgs e)
     {
-        if (changed != null)
+        EventHandler handler = changed;
+        if (handler != null)
         {
-            changed(this, e);
+            handler(this, e);
         }
     }
 
@@ -355,6 +356,10 @@ internal sealed partial class Analyzer : IDisposable
                     double degrees = Convert.ToDouble(latitudeText.Substring(0, latitudeSplit), CultureInfo.InvariantCulture);
                     double minutes = Convert.ToDouble(latitudeText.Substring(latitudeSplit, latitudeText.Length - latitudeSplit - 1), CultureInfo.InvariantCulture);
                     latitude = degrees + minutes / 60.0;
+                    if (latitudeText[latitudeText.Length - 1] == 'S')
+                    {
+                        latitude *= -1.0;
+                    }
                     if (latitude > latitudeLimit || latitude < -1.0 * latitudeLimit)
                     {
                         valid = false;
@@ -371,7 +376,10 @@ internal sealed partial class Analyzer : IDisposable
                     double degrees = Convert.ToDouble(longitudeText.Substring(0, longitudeSplit), CultureInfo.InvariantCulture);
                     double minutes = Convert.ToDouble(longitudeText.Substring(longitudeSplit, longitudeText.Length - longitudeSplit - 1), CultureInfo.InvariantCulture);
                     longitude = degrees + minutes / 60.0;
-                    longitude *= -1.0;
+                    if (longitudeText[longitudeText.Length - 1] == 'W')
+                    {
+                        longitude *= -1.0;
+                    }
                     if (longitude > longitudeLimit || longitude < -1.0 * longitudeLimit)
                     {
                         valid = false;

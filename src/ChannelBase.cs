@@ -148,6 +148,8 @@ internal abstract class ChannelBase : IServiceBase, IDisposable
 		{
 			throw new InvalidOperationException(StringLookup.GetString(-1377192893));
 		}
+		// Releases what an earlier open that closed or failed left attached.
+		Close();
 		// Clears signals left from an earlier open; otherwise the first wait would throw at once.
 		errorEvent.Reset();
 		closedEvent.Reset();

@@ -87,7 +87,7 @@ internal class DoublePoint : global::System.Runtime.Serialization.ISerializable
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        return X.GetHashCode() ^ Y.GetHashCode();
     }
 
     public override string ToString()

@@ -57,8 +57,8 @@ internal sealed class MailNotifier
         }
         try
         {
-            MailMessage mailMessage = new MailMessage(from, to);
-            SmtpClient smtpClient = new SmtpClient();
+            using MailMessage mailMessage = new MailMessage(from, to);
+            using SmtpClient smtpClient = new SmtpClient();
             smtpClient.Port = 587;
             smtpClient.DeliveryMethod = SmtpDeliveryMethod.Network;
             smtpClient.EnableSsl = true;

@@ -43,8 +43,8 @@ internal sealed class NotificationSender
       return;
     try
     {
-      MailMessage mailMessage = new MailMessage(From, To);
-      SmtpClient smtpClient = new SmtpClient();
+      using MailMessage mailMessage = new MailMessage(From, To);
+      using SmtpClient smtpClient = new SmtpClient();
       smtpClient.Port = 587;
       smtpClient.DeliveryMethod = SmtpDeliveryMethod.Network;
       smtpClient.EnableSsl = true;

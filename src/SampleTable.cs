@@ -168,7 +168,7 @@ internal sealed class SampleTable
     bool flag = true;
     using (StreamReader streamReader = new StreamReader(a_strFileName))
     {
-      if (streamReader.ReadLine().TrimStart(' ') != this.GetHeader())
+      if (streamReader.ReadLine()?.TrimStart(' ') != this.GetHeader())
         return false;
       this.Reset();
       string[] strArray;
@@ -177,9 +177,9 @@ internal sealed class SampleTable
         string str;
         // The replacement is repeated until the searched text no longer occurs, so one pass is not
         // enough.
-        for (str = streamReader.ReadLine().TrimStart(' ').TrimEnd(' ').Replace('\t', ' '); str.Contains(StringLookup.cqu(-1873794749)); str = str.Replace(StringLookup.cqu(-1873794749), StringLookup.cqu(-1873755931)))
+        for (str = (streamReader.ReadLine() ?? string.Empty).TrimStart(' ').TrimEnd(' ').Replace('\t', ' '); str.Contains(StringLookup.cqu(-1873794749)); str = str.Replace(StringLookup.cqu(-1873794749), StringLookup.cqu(-1873755931)))
           ;
-        if (str.Substring(0, 2) != StringLookup.cqu(-1873743686))
+        if (str.Length < 2 || str.Substring(0, 2) != StringLookup.cqu(-1873743686))
         {
           // Ends the load with false. Entries read so far stay in place, and loaded stays false.
           if (str.Contains(StringLookup.cqu(-1873794725)))

@@ -254,9 +254,12 @@ internal sealed class ScanState
 	/// </summary>
 	public bool TakePendingUpdate()
 	{
-		bool result = this.pendingUpdate;
-		this.pendingUpdate = false;
-		return result;
+		lock (this.syncRoot)
+		{
+			bool result = this.pendingUpdate;
+			this.pendingUpdate = false;
+			return result;
+		}
 	}
 
 	public bool GetIsLocked()
@@ -495,7 +498,11 @@ internal sealed class ScanState
 					bundle = new ExportBundle(this.sweepFrame, this.markerTable, null, this.snapshotImage, null, this.mainTrace, this.auxTrace);
 				}
 				// Clearing runs whether or not a bundle was built, so held data is consumed by any
-				// attempt.
+				// attempt; an image that no bundle took is disposed.
+				if (bundle == null)
+				{
+					this.snapshotImage?.Dispose();
+				}
 				this.ClearData();
 			}
 		}
@@ -519,6 +526,7 @@ internal sealed class ScanState
 				{
 					bundle = new ExportBundle(null, null, null, null, this.annotations, null, null);
 				}
+				this.snapshotImage?.Dispose();
 				this.ClearData();
 			}
 		}
@@ -541,6 +549,7 @@ internal sealed class ScanState
 		{
 			lock (this.syncRoot)
 			{
+				this.snapshotImage?.Dispose();
 				this.ClearData();
 			}
 		}

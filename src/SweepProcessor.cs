@@ -180,6 +180,7 @@ sealed class SweepProcessor
         // blank image.
         try
         {
+            this.deviceBitmap?.Dispose();
             this.deviceBitmap = null;
             this.deviceBitmap = (System.Drawing.Bitmap)image.Clone();
         }

@@ -215,7 +215,8 @@ internal partial class TraceData
     /// <summary>
     /// Readings at or below 6000 pass through unchanged. Above it, the first row whose threshold is
     /// not above the frequency wins. For example, 7420 with LNA_25dB (column 2) skips the 7500 and
-    /// 7440 rows, matches 7400 and adds 1150.
+    /// 7440 rows, matches 7400 and adds 1150. A path without a column in the rows (the 60 dB
+    /// attenuator and the 12 dB LNA) passes through unchanged.
     /// </summary>
     public static short ApplyCorrection(double frequency, short value, InputPath inputPath)
     {
@@ -229,7 +230,7 @@ internal partial class TraceData
                 var (threshold, offsets) = entry;
                 if (frequency >= threshold)
                 {
-                    value += offsets[column];
+                    value += column < offsets.Length ? offsets[column] : (short)0;
                     // The break stops a frequency from also collecting the offsets of every lower
                     // row.
                     break;

@@ -32,18 +32,19 @@ internal sealed class VerticalLabel : Label
 			graphics.TranslateTransform(0f, base.Height);
 			graphics.RotateTransform(-90f);
 		}
-		StringFormat stringFormat = new StringFormat();
+		using StringFormat stringFormat = new StringFormat();
+		using SolidBrush brush = new SolidBrush(base.ForeColor);
 		stringFormat.Alignment = StringAlignment.Center;
 		stringFormat.LineAlignment = StringAlignment.Center;
 		if (rotatePerpendicular)
 		{
 			// In the rotated space the control's height is the horizontal extent, so width and
 			// height are swapped for the layout rectangle.
-			graphics.DrawString(Text, base.Font, new SolidBrush(base.ForeColor), new RectangleF(0f, 0f, base.Height, base.Width), stringFormat);
+			graphics.DrawString(Text, base.Font, brush, new RectangleF(0f, 0f, base.Height, base.Width), stringFormat);
 		}
 		else
 		{
-			graphics.DrawString(Text, base.Font, new SolidBrush(base.ForeColor), new RectangleF(0f, 0f, base.Width, base.Height), stringFormat);
+			graphics.DrawString(Text, base.Font, brush, new RectangleF(0f, 0f, base.Width, base.Height), stringFormat);
 		}
 		graphics.ResetTransform();
 	}
@@ -51,9 +52,10 @@ internal sealed class VerticalLabel : Label
 	protected override void OnLayout(LayoutEventArgs e)
 	{
 		base.OnLayout(e);
-		if (rotatePerpendicular)
+		if (rotatePerpendicular && base.Width > base.Height)
 		{
-			// When rotated, width and height are exchanged after the base layout runs.
+			// When rotated, a wide size is turned upright after the base layout runs, so the
+			// next layout pass finds it upright and leaves it.
 			base.Size = new Size(base.Size.Height, base.Size.Width);
 		}
 	}

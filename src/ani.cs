@@ -291,8 +291,8 @@ internal static class FirmwareUpdater {
             imageData = new byte[870400];
             imageFlags = new bool[870400];
         }
-        imageData.Initialize();
-        imageFlags.Initialize();
+        System.Array.Clear(imageData, 0, imageData.Length);
+        System.Array.Clear(imageFlags, 0, imageFlags.Length);
         startAddress = 65535u;
         endAddress = 0u;
         try {
@@ -523,7 +523,6 @@ internal static class FirmwareUpdater {
                     Report(message, true, true);
                 }
                 Analyzer.lgk(false);
-                ok = false;
             } else {
                 Log(StringLookup.GetString(-1377258904) + endAddress.ToString());
             }
@@ -547,7 +546,8 @@ internal static class FirmwareUpdater {
             string fileName = StringLookup.GetString(-1377259398) + System.DateTime.Now.ToString(StringLookup.GetString(-1377259410)) + StringLookup.GetString(-1377281561) + System.Environment.MachineName + StringLookup.GetString(-1377276258);
             body = string.Empty;
             try {
-                body = body + new System.Net.WebClient().DownloadString(StringLookup.GetString(-1377259368)).Replace(StringLookup.GetString(-1377259309), StringLookup.GetString(-1377259325)) + System.Environment.NewLine;
+                using System.Net.WebClient client = new System.Net.WebClient();
+                body = body + client.DownloadString(StringLookup.GetString(-1377259368)).Replace(StringLookup.GetString(-1377259309), StringLookup.GetString(-1377259325)) + System.Environment.NewLine;
             } catch {
             }
             body = body + StringLookup.GetString(-1377259320) + uploadFailed.ToString() + System.Environment.NewLine + StringLookup.GetString(-1377276120) + System.Environment.UserDomainName + StringLookup.GetString(-1377292607) + System.Environment.UserName + System.Environment.NewLine + StringLookup.GetString(-1377276021) + System.Globalization.RegionInfo.CurrentRegion.EnglishName + System.Environment.NewLine + StringLookup.GetString(-1377259270) + GetVersionText() + System.Environment.NewLine + StringLookup.GetString(-1377259285) + DescribeMode(imageMode) + System.Environment.NewLine + StringLookup.GetString(-1377259235) + serialNumber + StringLookup.GetString(-1377255801) + System.Environment.NewLine + StringLookup.GetString(-1377259212) + serialUnknown.ToString() + System.Environment.NewLine + StringLookup.GetString(-1377259232) + extendedReport.ToString() + System.Environment.NewLine + StringLookup.GetString(-1377259172) + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString() + System.Environment.NewLine + StringLookup.GetString(-1377259192) + System.Reflection.Assembly.GetEntryAssembly().GetName().Name + System.Environment.NewLine + StringLookup.GetString(-1377259192) + System.AppDomain.CurrentDomain.FriendlyName;
@@ -674,7 +674,7 @@ internal static class FirmwareUpdater {
             return;
         }
         if (reply.Length >= 3 && reply.Substring(0, 3) == StringLookup.GetString(-1377257740)) {
-            if (reply.Length >= 16) {
+            if (reply.Length >= 19) {
                 device.SetSerialNumber(reply.Substring(3, 16));
             }
             if (device.GetMainboardSerial().Length < 16) {

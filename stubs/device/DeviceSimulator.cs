@@ -367,18 +367,18 @@ internal sealed class DeviceSimulator : IDisposable
 	}
 
 	/// <summary>
-	/// A channel record at the frame: the 32-byte header, then sweeps of 64-byte blocks whose
-	/// levels fall from -20 dBm by 0.5 dB per point and by 1 dB per sweep. Blocks fill the first
-	/// frame up to byte 4000 and the following frames whole, the way the driver reads them.
+	/// A channel record at the frame: the 32-byte header, then sweeps of blocks (64 bytes unless
+	/// given) whose levels fall from -20 dBm by 0.5 dB per point and by 1 dB per sweep. Blocks fill
+	/// the first frame up to byte 4000 and the following frames whole, the way the driver reads them.
 	/// </summary>
-	public void StoreRecord(int frame, byte number, string name, ushort sweeps, ushort points)
+	public void StoreRecord(int frame, byte number, string name, ushort sweeps, ushort points, ushort length = 64)
 	{
 		int header = frame * 4096;
 		Array.Clear(Memory, header, 32);
 		Memory[header] = 1;
 		Memory[header + 1] = number;
 		BitConverter.GetBytes(sweeps).CopyTo(Memory, header + 2);
-		BitConverter.GetBytes((ushort)64).CopyTo(Memory, header + 4);
+		BitConverter.GetBytes(length).CopyTo(Memory, header + 4);
 		BitConverter.GetBytes(points).CopyTo(Memory, header + 6);
 		Memory[header + 8] = 10;
 		BitConverter.GetBytes((uint)(Start * 1000)).CopyTo(Memory, header + 9);
@@ -393,12 +393,12 @@ internal sealed class DeviceSimulator : IDisposable
 				at += 96;
 			}
 			Memory[at] = 0;
-			Memory[at + 1] = 4;
+			Memory[at + 1] = (byte)(length / 16);
 			for (int point = 0; point < points; point++)
 			{
 				Memory[at + 2 + point] = (byte)(40 + point + 2 * sweep);
 			}
-			at += 64;
+			at += length;
 		}
 	}
 

@@ -36,12 +36,14 @@ public class AnalyzerJobsTests : ConnectedDevice
 		Encoding.ASCII.GetBytes("SERIAL").CopyTo(Device.Memory, 200);
 		Analyzer.RequestInfoField(InfoField.MAIN_SN);
 		Assert.True(Until(() => Analyzer.frames[0].GetBytes()[200] == 'S'));
+		Device.StoreRecord(257, 2, "ROOF", 1, 600, 640);
 		Assert.True(Analyzer.ReadAllRecords());
 		Assert.Equal("GARAGE", Analyzer.GetRecord(0).GetName());
 		string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
 		Directory.CreateDirectory(folder);
 		Assert.True(Analyzer.SaveRecords(0, folder));
-		Assert.Single(Directory.GetFiles(folder));
+		Assert.Equal(2, Directory.GetFiles(folder).Length);
+		Assert.Equal(-63.5f, Analyzer.GetTraces().GetSweep(0).GetValue(599));
 		SampleBuffer saved = new SampleBuffer(0);
 		Assert.True(saved.LoadFile(Analyzer.GetLogEntry(0), out string _, out string _, out string _, out string _));
 		Assert.Equal(3, saved.GetCount());
@@ -50,7 +52,7 @@ public class AnalyzerJobsTests : ConnectedDevice
 		Assert.Equal(400.09, saved.GetSweep(0).GetPosition(1), 6);
 		Analyzer.GetPoller().SendTraceHistory(0);
 		Assert.True(Analyzer.GetPoller().GetState().TryBuildAnnotations(out ExportBundle history));
-		Assert.Equal(120, history.GetAnnotations().exg()[0].Count);
+		Assert.Equal(600, history.GetAnnotations().exg()[0].Count);
 		Assert.True(Analyzer.SendAndAwaitReply(255));
 		Assert.Equal(0, Analyzer.GetRecordCount());
 		Assert.Null(Analyzer.GetRecord(0));

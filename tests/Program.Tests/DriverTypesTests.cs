@@ -72,6 +72,11 @@ public class DriverTypesTests
 		File.WriteAllText(path, StringLookup.cqu(-1873794733) + "\n10\n");
 		Assert.False(table.Load(path));
 		Assert.False(table.IsLoaded());
+		foreach (string refused in new[] { StringLookup.cqu(-1873794733) + "\n10 2\n\n13 8\n", StringLookup.cqu(-1873794733), string.Empty })
+		{
+			File.WriteAllText(path, refused);
+			Assert.False(table.Load(path));
+		}
 	}
 }
 
@@ -85,6 +90,16 @@ public class AnalyzerPlatformTests
 		Assert.False(Analyzer.HasMarkerFileTwo());
 		System.IO.File.Delete(StringLookup.GetString(-1377236624));
 		Assert.True(Analyzer.HasMarkerFileOne());
+	}
+
+	[Fact]
+	public void OfflineDriverWithoutSweepGivesFloorAndSkipsMissingRegistryKey()
+	{
+		using (Analyzer analyzer = new Analyzer(true, false, false))
+		{
+			Assert.Equal(analyzer.GetMinimumAmplitude(), analyzer.MeasureChannelPower(0, 100, 200, TraceData.Marker.None, TraceData.ScaleUnit.DBM));
+			analyzer.ScanRegistry();
+		}
 	}
 
 	[Fact]

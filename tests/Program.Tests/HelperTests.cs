@@ -12,6 +12,12 @@ public class HelperTests
 	}
 
 	[Fact]
+	public void EqualPointsHashAlike()
+	{
+		Assert.Equal(new DoublePoint(1.5, -2).GetHashCode(), new DoublePoint(1.5, -2).GetHashCode());
+	}
+
+	[Fact]
 	public void EmailCheckUsesTheHiddenPattern()
 	{
 		Assert.True(MailNotifier.IsValidEmail("user" + StringLookup.GetString(-1377228712), false));
@@ -25,6 +31,8 @@ public class HelperTests
 		using (VerticalLabel label = new VerticalLabel("WWWWWWWW", true))
 		{
 			label.Size = new Size(120, 20);
+			Assert.Equal(new Size(20, 120), label.Size);
+			label.PerformLayout();
 			Assert.Equal(new Size(20, 120), label.Size);
 			Bitmap bitmap = new Bitmap(label.Width, label.Height);
 			label.DrawToBitmap(bitmap, new Rectangle(0, 0, label.Width, label.Height));

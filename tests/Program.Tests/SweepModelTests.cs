@@ -23,6 +23,13 @@ public class SweepModelTests
 	}
 
 	[Fact]
+	public void CorrectionAboveSixGigahertzFollowsInputPath()
+	{
+		Assert.Equal(-1850, TraceData.ApplyCorrection(7420, -3000, TraceData.InputPath.LNA_25dB));
+		Assert.Equal(-3000, TraceData.ApplyCorrection(7420, -3000, TraceData.InputPath.Attenuator_60dB));
+	}
+
+	[Fact]
 	public void MaxHoldOverRangeTakesEachPointsHighest()
 	{
 		SampleBuffer buffer = new SampleBuffer(0);
