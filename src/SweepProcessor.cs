@@ -158,6 +158,7 @@ sealed class SweepProcessor
             if (this.deviceBitmap == null 
                 || (!keepExisting && width != this.deviceBitmap.Width))
             {
+                this.deviceBitmap?.Dispose();
                 this.deviceBitmap = new Bitmap(width, height);
             }
         }

@@ -369,7 +369,8 @@ internal sealed class DeviceSimulator : IDisposable
 	/// <summary>
 	/// A channel record at the frame: the 32-byte header, then sweeps of blocks (64 bytes unless
 	/// given) whose levels fall from -20 dBm by 0.5 dB per point and by 1 dB per sweep. Blocks fill
-	/// the first frame up to byte 4000 and the following frames whole, the way the driver reads them.
+	/// the first frame up to byte 4000 and the following frames whole, the way the driver reads them;
+	/// that layout holds for 64-byte blocks, so a longer block suits a record of one sweep.
 	/// </summary>
 	public void StoreRecord(int frame, byte number, string name, ushort sweeps, ushort points, ushort length = 64)
 	{
