@@ -59,9 +59,11 @@ sealed class SweepProcessor
     ScanState				state				= null;
     /// <summary>
     /// Cached waterfall image that grows one frame at a time. Callers only ever receive clones, and
-    /// it is replaced through StoreDeviceBitmap or discarded by SetResetPending.
+    /// it is replaced through StoreDeviceBitmap or discarded by SetResetPending, each under
+    /// bitmapLock, since SetResetPending runs on the caller's thread.
     /// </summary>
     System.Drawing.Bitmap	deviceBitmap		= null;
+    readonly object			bitmapLock			= new object();
     /// <summary>
     /// Set from other threads through SetResetPending. The worker honours it when it takes the next
     /// item or at the next idle tick, and ResetBuffer clears it.
@@ -149,29 +151,32 @@ sealed class SweepProcessor
     /// </summary>
     private Bitmap GetDeviceBitmap(int width, int height, bool keepExisting)
     {
-        try
+        lock (this.bitmapLock)
         {
-            // A new blank bitmap is made only when none is cached or, unless keepExisting is set,
-            // the requested width differs. A height change alone keeps the old one. Example:
-            // cached 600x100, a request for 600x200 keeps it, while a request for 1200x100
-            // replaces it.
-            if (this.deviceBitmap == null 
-                || (!keepExisting && width != this.deviceBitmap.Width))
+            try
             {
-                this.deviceBitmap?.Dispose();
-                this.deviceBitmap = new Bitmap(width, height);
+                // A new blank bitmap is made only when none is cached or, unless keepExisting is set,
+                // the requested width differs. A height change alone keeps the old one. Example:
+                // cached 600x100, a request for 600x200 keeps it, while a request for 1200x100
+                // replaces it.
+                if (this.deviceBitmap == null 
+                    || (!keepExisting && width != this.deviceBitmap.Width))
+                {
+                    this.deviceBitmap?.Dispose();
+                    this.deviceBitmap = new Bitmap(width, height);
+                }
             }
+            catch (Exception ex)
+            {
+                // A creation failure is reported and the cache is cleared, so the method returns null
+                // and the caller's renderer gets no image.
+                this.outputQueue.Enqueue(StringLookup.GetString(-1377209195) + ex.ToString());
+                this.deviceBitmap = null;
+            }
+            // Returns a clone, so the renderer can draw into it freely. The cache only changes when
+            // StoreDeviceBitmap is called.
+            return (System.Drawing.Bitmap)this.deviceBitmap?.Clone();
         }
-        catch (Exception ex)
-        {
-            // A creation failure is reported and the cache is cleared, so the method returns null
-            // and the caller's renderer gets no image.
-            this.outputQueue.Enqueue(StringLookup.GetString(-1377209195) + ex.ToString());
-            this.deviceBitmap = null;
-        }
-        // Returns a clone, so the renderer can draw into it freely. The cache only changes when
-        // StoreDeviceBitmap is called.
-        return (System.Drawing.Bitmap)this.deviceBitmap?.Clone();
     }
 
     private void StoreDeviceBitmap(System.Drawing.Bitmap image)
@@ -179,15 +184,18 @@ sealed class SweepProcessor
         // Stores a clone of the rendered image, so the caller's renderer keeps ownership of its
         // own bitmap. If cloning fails the cache stays null and the next GetDeviceBitmap starts a
         // blank image.
-        try
+        lock (this.bitmapLock)
         {
-            this.deviceBitmap?.Dispose();
-            this.deviceBitmap = null;
-            this.deviceBitmap = (System.Drawing.Bitmap)image.Clone();
-        }
-        catch
-        {
-            this.deviceBitmap = null;
+            try
+            {
+                this.deviceBitmap?.Dispose();
+                this.deviceBitmap = null;
+                this.deviceBitmap = (System.Drawing.Bitmap)image.Clone();
+            }
+            catch
+            {
+                this.deviceBitmap = null;
+            }
         }
     }
 
@@ -274,13 +282,17 @@ sealed class SweepProcessor
     }
 
     /// <summary>
-    /// Disposes the cached waterfall at once on the calling thread. The worker's buffer is only
-    /// emptied on its next pass, when it sees the flag.
+    /// Disposes the cached waterfall at once on the calling thread, under the lock that the
+    /// worker takes to read or replace it. The worker's buffer is only emptied on its next pass,
+    /// when it sees the flag.
     /// </summary>
     public void SetResetPending(bool value)
     {
-        this.deviceBitmap?.Dispose();
-        this.deviceBitmap = null;
+        lock (this.bitmapLock)
+        {
+            this.deviceBitmap?.Dispose();
+            this.deviceBitmap = null;
+        }
         this.resetPending = value;
     }
 

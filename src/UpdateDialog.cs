@@ -249,7 +249,8 @@ internal sealed class UpdateDialog : Form
         catch (System.ComponentModel.Win32Exception e)
         {
             blnRet = false;
-            if (e.ErrorCode == -2147467259)
+            // ERROR_CANCELLED: the user declined the elevation prompt, so it is only logged.
+            if (e.NativeErrorCode == 1223)
             {
                 LogMessage(StringLookup.GetString(-1377269480) + e.ToString());
             }
