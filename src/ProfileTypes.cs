@@ -1,5 +1,5 @@
 /*
- * The types that ChunkList and ProfileSettings (src/ani.cs) hold and mark.
+ * The types that ChunkList and ProfileSettings (src/FirmwareUpdater.cs) hold and mark.
  */
 using System;
 
