@@ -9,7 +9,7 @@ internal static class AppLog
 
     private static string pending = string.Empty;
 
-    public static void lll(string text)
+    public static void Write(string text)
     {
         lock (Sync)
         {
@@ -20,7 +20,7 @@ internal static class AppLog
     /// <summary>
     /// Returns the text logged since the last call and empties it.
     /// </summary>
-    public static string lli()
+    public static string TakePending()
     {
         lock (Sync)
         {
@@ -32,6 +32,6 @@ internal static class AppLog
 
     public static void LogUserFlow(DeviceCommand command, string detail)
     {
-        lll(DateTime.Now.ToString("s") + " " + command + " " + detail);
+        Write(DateTime.Now.ToString("s") + " " + command + " " + detail);
     }
 }

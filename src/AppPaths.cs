@@ -36,13 +36,13 @@ internal static class AppPaths
     /// </summary>
     public static class Assets
     {
-        public static string eaa = string.Empty;
+        public static string Message = string.Empty;
 
-        public static Image dzx;
+        public static Image Picture;
 
-        public static byte[] dzy;
+        public static byte[] FirmwareImage;
 
-        public static byte[] dzz;
+        public static byte[] Document;
 
         public static Image UpdatePreview;
     }
@@ -82,7 +82,7 @@ internal static class AppPaths
     /// <summary>
     /// The machine's id: /etc/machine-id where it exists, else the machine name.
     /// </summary>
-    public static string dvg()
+    public static string GetMachineId()
     {
         try
         {
@@ -97,14 +97,14 @@ internal static class AppPaths
     /// <summary>
     /// The data folder, created on first use.
     /// </summary>
-    public static string duu()
+    public static string GetDataFolder()
     {
         string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), Assembly.GetExecutingAssembly().GetName().Name);
         Directory.CreateDirectory(folder);
         return folder;
     }
 
-    public static void dwy(bool value)
+    public static void SetOffline(bool value)
     {
         offline = value;
     }
@@ -112,32 +112,32 @@ internal static class AppPaths
     /// <summary>
     /// True in offline mode until an offline firmware file has been accepted.
     /// </summary>
-    public static bool dwx()
+    public static bool NeedsOfflineFile()
     {
         return offline && !offlineFileAccepted;
     }
 
-    public static bool dxa()
+    public static bool IsUpgradeAvailable()
     {
         return upgradeAvailable;
     }
 
-    public static bool dxc()
+    public static bool IsLicensingEnabled()
     {
         return licensing;
     }
 
-    public static bool dxd()
+    public static bool IsReportRequested()
     {
         return reportRequested;
     }
 
-    public static bool dxe()
+    public static bool IsBlocked()
     {
         return blocked;
     }
 
-    public static bool dxf()
+    public static bool HasWarning()
     {
         return warn;
     }
@@ -155,12 +155,12 @@ internal static class AppPaths
     /// The start-up check: the server's answer "name=value" per line sets the flags; message is
     /// handed back. False when the server cannot be reached.
     /// </summary>
-    public static bool dxo(out string text)
+    public static bool CheckStatus(out string text)
     {
         text = string.Empty;
         try
         {
-            foreach (string line in Get("status?machine=" + Uri.EscapeDataString(dvg()) + "&version=" + ToolVersion()).Split('\n'))
+            foreach (string line in Get("status?machine=" + Uri.EscapeDataString(GetMachineId()) + "&version=" + ToolVersion()).Split('\n'))
             {
                 string[] pair = line.Trim().Split(new char[] { '=' }, 2);
                 bool on = pair.Length == 2 && pair[1] == "1";
@@ -199,7 +199,7 @@ internal static class AppPaths
     /// The check for a newer version of this tool: when the software catalogue names a newer
     /// version, the update dialog offers it.
     /// </summary>
-    public static bool dxr(out string text)
+    public static bool CheckToolUpdate(out string text)
     {
         text = string.Empty;
         try
@@ -213,7 +213,7 @@ internal static class AppPaths
                 text = row[StringLookup.GetString(-1377281040)].ToString();
                 using (UpdateDialog dialog = new UpdateDialog(software, ProductKind.RFEWIN_SOFTWARE))
                 {
-                    dialog.AddStatusHandler((sender, e) => AppLog.lll(((ValueEventArgs<string>)e).GetValue()));
+                    dialog.AddStatusHandler((sender, e) => AppLog.Write(((ValueEventArgs<string>)e).GetValue()));
                     dialog.ShowDialog();
                 }
             }
@@ -242,7 +242,7 @@ internal static class AppPaths
     /// download page; the firmware image, picture and document go to Assets. In offline mode the
     /// row is made from the accepted offline file instead.
     /// </summary>
-    public static bool dxn(DataSet data, string editionKey, string serial)
+    public static bool LoadCatalogue(DataSet data, string editionKey, string serial)
     {
         try
         {
@@ -254,18 +254,18 @@ internal static class AppPaths
                     table.Columns.Add(StringLookup.GetString(column));
                 }
                 table.Rows.Add(DBNull.Value, DBNull.Value, offlineVersion, DBNull.Value);
-                return Assets.dzy != null;
+                return Assets.FirmwareImage != null;
             }
             data.ReadXml(new StringReader(Get("catalogue?edition=" + Uri.EscapeDataString(editionKey) + "&serial=" + Uri.EscapeDataString(serial))));
             DataRow row = data.Tables[StringLookup.GetString(-1377281201)].Rows[0];
-            Assets.dzy = ToBytes(row, "image");
-            Assets.dzz = ToBytes(row, "document");
-            Assets.dzx = ToImage(row, "picture");
-            return Assets.dzy != null;
+            Assets.FirmwareImage = ToBytes(row, "image");
+            Assets.Document = ToBytes(row, "document");
+            Assets.Picture = ToImage(row, "picture");
+            return Assets.FirmwareImage != null;
         }
         catch (Exception ex)
         {
-            Assets.eaa = ex.Message;
+            Assets.Message = ex.Message;
             return false;
         }
     }
@@ -274,7 +274,7 @@ internal static class AppPaths
     /// Loads an offline firmware file; it is accepted when it carries a firmware header, and then
     /// counts as the available upgrade. Its name becomes the version shown.
     /// </summary>
-    public static bool dxq(string path)
+    public static bool LoadOfflineFile(string path)
     {
         try
         {
@@ -288,18 +288,18 @@ internal static class AppPaths
                 }
                 if (j == HeaderEnd.Length)
                 {
-                    Assets.dzy = image;
+                    Assets.FirmwareImage = image;
                     offlineVersion = Path.GetFileNameWithoutExtension(path);
-                    Assets.eaa = path + ": accepted";
+                    Assets.Message = path + ": accepted";
                     offlineFileAccepted = upgradeAvailable = true;
                     return true;
                 }
             }
-            Assets.eaa = path + ": no firmware header";
+            Assets.Message = path + ": no firmware header";
         }
         catch (Exception ex)
         {
-            Assets.eaa = ex.Message;
+            Assets.Message = ex.Message;
         }
         return false;
     }
@@ -307,17 +307,12 @@ internal static class AppPaths
     /// <summary>
     /// Notes travel as base64 UTF-8 text.
     /// </summary>
-    public static string dxs(string encoded)
+    public static string DecodeMessage(string encoded)
     {
         return Encoding.UTF8.GetString(Convert.FromBase64String(encoded));
     }
 
-    public static string DecodeMessage(string encoded)
-    {
-        return dxs(encoded);
-    }
-
-    public static double dzq(string version)
+    public static double ParseNumber(string version)
     {
         return double.Parse(version, CultureInfo.InvariantCulture);
     }
@@ -325,7 +320,7 @@ internal static class AppPaths
     /// <summary>
     /// Bytes as upper-case hex text.
     /// </summary>
-    public static string dwg(byte[] bytes)
+    public static string ToHex(byte[] bytes)
     {
         return BitConverter.ToString(bytes).Replace("-", string.Empty);
     }
@@ -334,9 +329,9 @@ internal static class AppPaths
     /// A message box; true for OK or Yes. For scripted runs the environment setting
     /// MESSAGE_ANSWER (ok, yes, no, cancel) answers it without showing it.
     /// </summary>
-    public static bool dwv(string text, IWin32Window owner, MessageFlags flags, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, bool option, MessageBoxDefaultButton defaultButton)
+    public static bool ShowMessage(string text, IWin32Window owner, MessageFlags flags, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, bool option, MessageBoxDefaultButton defaultButton)
     {
-        AppLog.lll(caption + ": " + text);
+        AppLog.Write(caption + ": " + text);
         string answer = Environment.GetEnvironmentVariable("MESSAGE_ANSWER");
         if (!string.IsNullOrEmpty(answer))
         {
@@ -350,23 +345,18 @@ internal static class AppPaths
         return result == DialogResult.OK || result == DialogResult.Yes;
     }
 
-    public static bool ShowMessage(string text, IWin32Window owner, MessageFlags flags, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, bool option, MessageBoxDefaultButton defaultButton)
-    {
-        return dwv(text, owner, flags, caption, buttons, icon, option, defaultButton);
-    }
-
     /// <summary>
     /// Opens a help topic on the server, or a web page, through the shell; it is logged either way.
     /// Mono's shell finds the desktop's opener (xdg-open) but does not start it, so where the shell
     /// fails the target goes to that opener; where no opener exists the failure is logged.
     /// </summary>
-    public static void dwk(string target, IWin32Window owner, string caption, bool helpTopic)
+    public static void ShowNotice(string target, IWin32Window owner, string caption, bool helpTopic)
     {
         if (helpTopic)
         {
             target = ServerBase() + "help/" + Uri.EscapeDataString(target);
         }
-        AppLog.lll(caption + ": " + target);
+        AppLog.Write(caption + ": " + target);
         try
         {
             Process.Start(target);
@@ -379,24 +369,19 @@ internal static class AppPaths
             }
             catch (Exception ex)
             {
-                AppLog.lll(target + ": " + ex.Message);
+                AppLog.Write(target + ": " + ex.Message);
             }
         }
     }
 
-    public static void ShowNotice(string target, IWin32Window owner, string caption, bool helpTopic)
+    public static void ShowWelcomeHelp(IWin32Window owner)
     {
-        dwk(target, owner, caption, helpTopic);
+        ShowNotice("welcome", owner, string.Empty, true);
     }
 
-    public static void dwp(IWin32Window owner)
+    public static void ShowPurchaseHelp(IWin32Window owner)
     {
-        dwk("welcome", owner, string.Empty, true);
-    }
-
-    public static void dwr(IWin32Window owner)
-    {
-        dwk("purchase", owner, string.Empty, true);
+        ShowNotice("purchase", owner, string.Empty, true);
     }
 
     /// <summary>
@@ -427,7 +412,7 @@ internal static class AppPaths
             error = ex.Message;
             if (!quiet)
             {
-                AppLog.lll(error);
+                AppLog.Write(error);
             }
             return null;
         }

@@ -12,7 +12,7 @@ internal static class CryptoUtil
     {
         using (SHA1 sha = SHA1.Create())
         {
-            return sha.ComputeHash(Encoding.UTF8.GetBytes(AppPaths.dvg()));
+            return sha.ComputeHash(Encoding.UTF8.GetBytes(AppPaths.GetMachineId()));
         }
     }
 
@@ -21,7 +21,7 @@ internal static class CryptoUtil
     /// </summary>
     public static string hew()
     {
-        return AppPaths.dwg(MachineBytes().Take(8).ToArray());
+        return AppPaths.ToHex(MachineBytes().Take(8).ToArray());
     }
 
     /// <summary>
@@ -29,7 +29,7 @@ internal static class CryptoUtil
     /// </summary>
     public static string hey()
     {
-        return AppPaths.dwg(MachineBytes().Skip(8).Take(8).ToArray());
+        return AppPaths.ToHex(MachineBytes().Skip(8).Take(8).ToArray());
     }
 
     /// <summary>

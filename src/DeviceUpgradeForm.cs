@@ -31,7 +31,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 
 	/// <summary>
 	/// Edition chosen by DetectEdition. It selects the progress picture, page titles and the key
-	/// passed to AppPaths.dxn. UNKNOWN reaches default branches that log it and, for the progress
+	/// passed to AppPaths.LoadCatalogue. UNKNOWN reaches default branches that log it and, for the progress
 	/// picture, fall back to the standard fast image.
 	/// </summary>
 	private enum ProductEdition {
@@ -112,7 +112,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 
 	/// <summary>
 	/// Holds no tables in standalone use, so HasNoFirmwareData lets ValidateDevice fill it through
-	/// AppPaths.dxn. In embedded use the constructor replaces it with the caller's set.
+	/// AppPaths.LoadCatalogue. In embedded use the constructor replaces it with the caller's set.
 	/// </summary>
 	private System.Data.DataSet firmwareData = new System.Data.DataSet(StringLookup.GetString(-1377276716));
 
@@ -152,7 +152,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 
 	/// <summary>
 	/// File picked on the offline page. A non-empty value makes ValidateDevice check it with
-	/// AppPaths.dxq when dwx() holds.
+	/// AppPaths.LoadOfflineFile when NeedsOfflineFile() holds.
 	/// </summary>
 	private string offlineFilePath = string.Empty;
 
@@ -392,13 +392,13 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 			analyzer.SetLogging(true);
 			analyzer.AddNotified(new System.EventHandler(OnLogEvent));
 			analyzer.AddUpdated(new System.EventHandler(OnAnalyzerUpdated));
-			AppLog.lll(System.Reflection.Assembly.GetEntryAssembly().GetName().Name + StringLookup.GetString(-1377276724) + GetMachineId());
+			AppLog.Write(System.Reflection.Assembly.GetEntryAssembly().GetName().Name + StringLookup.GetString(-1377276724) + GetMachineId());
 		} else {
 			analyzer = device;
 			this.firmwareData = firmwareData;
 			// Starting at DEVICE_INFO makes OnFormLoad's closing GoNext call run the DEVICE_INFO
 			// branch. With nextButton.Tag still null, that branch opens the offline page when
-			// dwx() holds and the upgrade notes otherwise.
+			// NeedsOfflineFile() holds and the upgrade notes otherwise.
 			SetStep(WizardStep.DEVICE_INFO);
 			portName = analyzer.GetPortName();
 			deviceSerial = analyzer.GetSerialNumber().TrimStart('0');
@@ -423,13 +423,13 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 
 	/// <summary>
 	/// Must be called before the form loads, because OnFormLoad's noPortLabel check and GoNext's
-	/// welcome branch read startMode. OFFLINE also calls AppPaths.dwy(true). MANUAL turns on
+	/// welcome branch read startMode. OFFLINE also calls AppPaths.SetOffline(true). MANUAL turns on
 	/// bootloaderMode, so connect loops skip model polling from the start.
 	/// </summary>
 	public void SetStartMode(StartMode mode) {
 		startMode = mode;
 		if (startMode == StartMode.OFFLINE) {
-			AppPaths.dwy(true);
+			AppPaths.SetOffline(true);
 		} else if (startMode == StartMode.MANUAL) {
 			bootloaderMode = true;
 		}
@@ -457,12 +457,12 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	}
 
 	/// <summary>
-	/// Fetches the id from AppPaths.dvg on first use and caches it. An empty result is fetched
+	/// Fetches the id from AppPaths.GetMachineId on first use and caches it. An empty result is fetched
 	/// again on the next call.
 	/// </summary>
 	public string GetMachineId() {
 		if (string.IsNullOrEmpty(machineId)) {
-			machineId = AppPaths.dvg();
+			machineId = AppPaths.GetMachineId();
 		}
 
 		return machineId;
@@ -650,10 +650,10 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 				deviceTitleLabel.Location = new System.Drawing.Point(CenterX(deviceTitleLabel.Width), 20);
 				deviceNameLabel.Location = new System.Drawing.Point(CenterX(deviceNameLabel.Width), deviceTitleLabel.Bottom + 10);
 				statusLabel.Location = new System.Drawing.Point(CenterX(statusLabel.Width), expansionDetailLabel.Bottom + 20);
-				// ValidateDevice hides Next when dxa() is false outside offline mode. For a
+				// ValidateDevice hides Next when IsUpgradeAvailable() is false outside offline mode. For a
 				// licensable device, Next reappears here as the button to the license page, marked
 				// through its Tag.
-				if (!AppPaths.dxa() && !AppPaths.dwx() && IsLicensable()) {
+				if (!AppPaths.IsUpgradeAvailable() && !AppPaths.NeedsOfflineFile() && IsLicensable()) {
 					nextButton.Tag = StringLookup.GetString(-1377276581);
 					nextButton.Visible = true;
 					nextButton.Image = UiResources.ftz();
@@ -1005,11 +1005,11 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 									ShowOffline();
 								} else if (startMode == StartMode.LICENSE && IsLicensable()) {
 									// In LICENSE mode the device is validated while startMode is
-									// still LICENSE, which skips firmware loading. If dxc() holds,
+									// still LICENSE, which skips firmware loading. If IsLicensingEnabled() holds,
 									// the license page opens directly. Otherwise validated is
 									// reset so that ShowDeviceInfo repeats the checks as STANDARD.
 									ValidateDevice();
-									if (AppPaths.dxc()) {
+									if (AppPaths.IsLicensingEnabled()) {
 										ShowLicense(false);
 									} else {
 										validated = false;
@@ -1045,7 +1045,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 					// license page instead of the upgrade.
 					if (nextButton.Tag != null && nextButton.Tag.ToString() == StringLookup.GetString(-1377276581)) {
 						ShowLicense(false);
-					} else if (AppPaths.dwx()) {
+					} else if (AppPaths.NeedsOfflineFile()) {
 						ShowOffline();
 					} else {
 						ShowUpgradeInfo();
@@ -1081,7 +1081,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 				}
 				case WizardStep.UPGRADE_OFFLINE: {
 					// With a picked file, bootloader mode upgrades at once. Otherwise
-					// ShowDeviceInfo runs ValidateDevice, which checks the file with dxq.
+					// ShowDeviceInfo runs ValidateDevice, which checks the file with LoadOfflineFile.
 					if (System.IO.File.Exists(offlineFilePath)) {
 						if (bootloaderMode) {
 							StartUpgrade();
@@ -1097,10 +1097,10 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 					break;
 				}
 				case WizardStep.MANUAL_BOOTLOADER: {
-					// ConnectBootloader opens the port. When dwx() holds, the offline page comes
+					// ConnectBootloader opens the port. When NeedsOfflineFile() holds, the offline page comes
 					// next so a file can be picked.
 					if (ConnectBootloader()) {
-						if (AppPaths.dwx()) {
+						if (AppPaths.NeedsOfflineFile()) {
 							ShowOffline();
 						} else {
 							StartUpgrade();
@@ -1257,7 +1257,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	}
 
 	private void OnWelcomeLinkClick(object sender, System.EventArgs e) {
-		AppPaths.dwp(this);
+		AppPaths.ShowWelcomeHelp(this);
 	}
 
 	/// <summary>
@@ -1309,7 +1309,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 			}
 		}
 
-		AppPaths.dwk(empty, this, StringLookup.GetString(-1377279728), true);
+		AppPaths.ShowNotice(empty, this, StringLookup.GetString(-1377279728), true);
 	}
 
 	/// <summary>
@@ -1439,9 +1439,9 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 
 	/// <summary>
 	/// Runs the device and firmware checks once per reset of validated and reports the result in
-	/// statusLabel. An offline file is checked first with dxq. Then, unless dxe() holds, an empty
-	/// firmwareData set is filled by dxn for this edition and serial. A failed check outside
-	/// offline mode hides Next. Outside LICENSE mode, dxa() decides between loading firmware and
+	/// statusLabel. An offline file is checked first with LoadOfflineFile. Then, unless IsBlocked() holds, an empty
+	/// firmwareData set is filled by LoadCatalogue for this edition and serial. A failed check outside
+	/// offline mode hides Next. Outside LICENSE mode, IsUpgradeAvailable() decides between loading firmware and
 	/// showing a red notice. Exceptions are logged, and validated stays true.
 	/// </summary>
 	private void ValidateDevice() {
@@ -1453,7 +1453,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 
 		try {
 			System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
-			// In bootloader mode the serial passed to dxn is this fixed lookup string, and the
+			// In bootloader mode the serial passed to LoadCatalogue is this fixed lookup string, and the
 			// detail labels are not refreshed.
 			string serialNumber = StringLookup.GetString(-1377278332);
 			if (!bootloaderMode) {
@@ -1464,33 +1464,33 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 			statusLabel.Text = UiResources.fxj();
 			statusLabel.ForeColor = System.Drawing.Color.Blue;
 
-			// AppPaths.Assets.eaa carries a message from dxq. It is logged and cleared so the
+			// AppPaths.Assets.Message carries a message from LoadOfflineFile. It is logged and cleared so the
 			// check at the end of the method does not log it twice.
-			if (AppPaths.dwx() && !string.IsNullOrEmpty(offlineFilePath)) {
-				isValid = AppPaths.dxq(offlineFilePath);
-				if (!string.IsNullOrEmpty(AppPaths.Assets.eaa)) {
-					Log(AppPaths.Assets.eaa);
-					AppPaths.Assets.eaa = string.Empty;
+			if (AppPaths.NeedsOfflineFile() && !string.IsNullOrEmpty(offlineFilePath)) {
+				isValid = AppPaths.LoadOfflineFile(offlineFilePath);
+				if (!string.IsNullOrEmpty(AppPaths.Assets.Message)) {
+					Log(AppPaths.Assets.Message);
+					AppPaths.Assets.Message = string.Empty;
 				}
 
 				if (isValid)
 					CheckFirmwareStatus();
 			}
 
-			if (!AppPaths.dxe()) {
+			if (!AppPaths.IsBlocked()) {
 				// Only an empty set is fetched; a populated set or a null set is never fetched
 				// here.
 				if (HasNoFirmwareData() && isValid)
-					isValid = AppPaths.dxn(firmwareData, GetEditionKey(), serialNumber);
+					isValid = AppPaths.LoadCatalogue(firmwareData, GetEditionKey(), serialNumber);
 
-				if (!isValid && !AppPaths.dwx()) {
+				if (!isValid && !AppPaths.NeedsOfflineFile()) {
 					statusLabel.Text = UiResources.fwd() + System.Environment.NewLine + UiResources.fwp();
 					statusLabel.ForeColor = System.Drawing.Color.DarkRed;
 					nextButton.Visible = false;
 					Log(StringLookup.GetString(-1377279292) + statusLabel.Text);
 				} else if (startMode != StartMode.LICENSE) {
-					if (!AppPaths.dxa()) {
-						if (AppPaths.dwx()) {
+					if (!AppPaths.IsUpgradeAvailable()) {
+						if (AppPaths.NeedsOfflineFile()) {
 							statusLabel.Text = UiResources.fwn();
 							validated = false; // Flag that we want to enter this code on return if needed.
 						} else {
@@ -1505,8 +1505,8 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 				}
 			}
 
-			if (!string.IsNullOrEmpty(AppPaths.Assets.eaa)) {
-				Log(AppPaths.Assets.eaa);
+			if (!string.IsNullOrEmpty(AppPaths.Assets.Message)) {
+				Log(AppPaths.Assets.Message);
 			}
 		} catch (System.Exception ex) {
 			Log(StringLookup.GetString(-1377278277) + ex);
@@ -1610,7 +1610,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	}
 
 	/// <summary>
-	/// Maps the edition to a lookup key for dxn. A null analyzer gives an empty string. Because it
+	/// Maps the edition to a lookup key for LoadCatalogue. A null analyzer gives an empty string. Because it
 	/// calls DetectEdition, it can set showProgressPending in bootloader mode.
 	/// </summary>
 	private string GetEditionKey() {
@@ -1796,7 +1796,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	}
 
 	/// <summary>
-	/// Shared by both download buttons. Writes the bytes in Assets.dzz to a file in the folder
+	/// Shared by both download buttons. Writes the bytes in Assets.Document to a file in the folder
 	/// named by the first environment variable, or by the second when the first is empty, or the
 	/// temporary folder when both are unset, then opens the file through the shell. With no bytes
 	/// it only logs.
@@ -1814,8 +1814,8 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 			}
 
 			string text = System.IO.Path.Combine(empty, StringLookup.GetString(-1377281327));
-			if (AppPaths.Assets.dzz != null && AppPaths.Assets.dzz.Length != 0) {
-				System.IO.File.WriteAllBytes(text, AppPaths.Assets.dzz);
+			if (AppPaths.Assets.Document != null && AppPaths.Assets.Document.Length != 0) {
+				System.IO.File.WriteAllBytes(text, AppPaths.Assets.Document);
 				System.Diagnostics.Process.Start(text);
 			} else {
 				Log(StringLookup.GetString(-1377281336));
@@ -1826,7 +1826,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	}
 
 	/// <summary>
-	/// Loads Assets.dzy into FirmwareUpdater once, keeping an image that is already verified. If
+	/// Loads Assets.FirmwareImage into FirmwareUpdater once, keeping an image that is already verified. If
 	/// verification fails, the status turns red and Next is hidden, so the wizard cannot go on to
 	/// the upgrade.
 	/// </summary>
@@ -1835,7 +1835,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 			return;
 		}
 
-		FirmwareUpdater.LoadImage(AppPaths.Assets.dzy, bootloaderMode);
+		FirmwareUpdater.LoadImage(AppPaths.Assets.FirmwareImage, bootloaderMode);
 		if (!FirmwareUpdater.IsVerified()) {
 			statusLabel.Text = UiResources.fvo() + System.Environment.NewLine + UiResources.fvn();
 			nextButton.Visible = false;
@@ -1855,13 +1855,13 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 		backButton.Tag = StringLookup.GetString(-1377278338);
 		System.Data.DataRow dataRow = firmwareData.Tables[StringLookup.GetString(-1377281201)].Rows[0];
 		if (dataRow[StringLookup.GetString(-1377281154)] != System.DBNull.Value && !string.IsNullOrEmpty((string)dataRow[StringLookup.GetString(-1377281154)])) {
-			fullNotes = AppPaths.dxs((string)dataRow[StringLookup.GetString(-1377281154)]);
+			fullNotes = AppPaths.DecodeMessage((string)dataRow[StringLookup.GetString(-1377281154)]);
 		} else {
 			Log(StringLookup.GetString(-1377281169));
 		}
 
 		if (dataRow[StringLookup.GetString(-1377281101)] != System.DBNull.Value && !string.IsNullOrEmpty((string)dataRow[StringLookup.GetString(-1377281101)])) {
-			latestNotes = AppPaths.dxs((string)dataRow[StringLookup.GetString(-1377281101)]);
+			latestNotes = AppPaths.DecodeMessage((string)dataRow[StringLookup.GetString(-1377281101)]);
 		} else {
 			Log(StringLookup.GetString(-1377281106));
 		}
@@ -1894,7 +1894,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 
 		upgradeTitleLabel.Text += availableVersion.TrimStart('0');
 		upgradeTitleLabel.Location = new System.Drawing.Point(CenterX(upgradeTitleLabel.Width), 20);
-		firmwarePicture.Image = AppPaths.Assets.dzx;
+		firmwarePicture.Image = AppPaths.Assets.Picture;
 		if (string.IsNullOrEmpty(fullNotes)) {
 			fullNotesRadio.Visible = false;
 			latestNotesRadio.Visible = false;
@@ -2002,7 +2002,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	}
 
 	private void OnOfflineLinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e) {
-		AppPaths.dwk(StringLookup.GetString(-1377282029) + offlineLinkLabel.Text, this, StringLookup.GetString(-1377279728), false);
+		AppPaths.ShowNotice(StringLookup.GetString(-1377282029) + offlineLinkLabel.Text, this, StringLookup.GetString(-1377279728), false);
 	}
 
 	/// <summary>
@@ -2114,7 +2114,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	}
 
 	private void OnPurchaseClick(object sender, System.EventArgs e) {
-		AppPaths.dwr(this);
+		AppPaths.ShowPurchaseHelp(this);
 	}
 
 	/// <summary>
@@ -2203,7 +2203,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 					}
 
 					if (analyzer.SupportsOptions() && analyzer.IsSerialAtLeast(3.25) && !string.IsNullOrEmpty(analyzer.GetMainboardSerial())) {
-						string text6 = AppPaths.dwg(CryptoUtil.hfa(propertyCode));
+						string text6 = AppPaths.ToHex(CryptoUtil.hfa(propertyCode));
 						Log(StringLookup.GetString(-1377280942) + text6);
 						System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 						// Only a 20-character derived code goes to Unlock(); any other length fails
@@ -2317,10 +2317,10 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	}
 
 	/// <summary>
-	/// dxc(), SupportsOptions() and HasMissingOptions() must all hold; a null analyzer is never licensable.
+	/// IsLicensingEnabled(), SupportsOptions() and HasMissingOptions() must all hold; a null analyzer is never licensable.
 	/// </summary>
 	private bool IsLicensable() {
-		return analyzer != null && (AppPaths.dxc() && analyzer.SupportsOptions() && analyzer.HasMissingOptions());
+		return analyzer != null && (AppPaths.IsLicensingEnabled() && analyzer.SupportsOptions() && analyzer.HasMissingOptions());
 	}
 
 	/// <summary>
@@ -2457,7 +2457,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 			GetSecureStore().QueueFileForUpload(logFilePath, 0);
 			FlushReporterMessages();
 			if (!DiagnosticReporter.IsVerbose()) {
-				AppPaths.dwv(Localizer.Translate(StringLookup.GetString(-1377283704)), (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, Localizer.Translate(StringLookup.GetString(-1377280054)), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+				AppPaths.ShowMessage(Localizer.Translate(StringLookup.GetString(-1377283704)), (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, Localizer.Translate(StringLookup.GetString(-1377280054)), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 			}
 
 			System.Threading.Thread.Sleep(3000);
@@ -2493,12 +2493,12 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	}
 
 	/// <summary>
-	/// Moves pending text from AppLog.lli() and the analyzer's TakeLog into Log. It runs on every
+	/// Moves pending text from AppLog.TakePending() and the analyzer's TakeLog into Log. It runs on every
 	/// timer tick and on standalone close.
 	/// </summary>
 	private void FlushLogs() {
 		try {
-			string text = AppLog.lli();
+			string text = AppLog.TakePending();
 			if (!string.IsNullOrEmpty(text)) {
 				Log(text);
 			}
@@ -2570,8 +2570,8 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	}
 
 	/// <summary>
-	/// Runs once, and never in OFFLINE mode. Under a progress dialog it runs dxo and, only if that
-	/// succeeds, dxr, logging their messages. A failure outside offline mode closes the wizard;
+	/// Runs once, and never in OFFLINE mode. Under a progress dialog it runs CheckStatus and, only if that
+	/// succeeds, CheckToolUpdate, logging their messages. A failure outside offline mode closes the wizard;
 	/// otherwise CheckFirmwareStatus runs.
 	/// </summary>
 	private void CheckOnline() {
@@ -2591,13 +2591,13 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 					progress.Show(this);
 					System.Threading.Thread.Sleep(100);
 					System.Windows.Forms.Application.DoEvents();
-					flag = AppPaths.dxo(out text);
+					flag = AppPaths.CheckStatus(out text);
 					if (!string.IsNullOrEmpty(text)) {
 						Log(text);
 					}
 
 					if (flag) {
-						flag = AppPaths.dxr(out text);
+						flag = AppPaths.CheckToolUpdate(out text);
 						if (!string.IsNullOrEmpty(text)) {
 							Log(text + System.Environment.NewLine);
 						}
@@ -2606,7 +2606,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 					progress.Hide();
 				}
 
-				if (!flag && !AppPaths.dwx()) {
+				if (!flag && !AppPaths.NeedsOfflineFile()) {
 					string text2 = StringLookup.GetString(-1377283603) + System.Environment.NewLine;
 					Log(text2);
 					ShowMessage(text2, (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377276242), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
@@ -2624,18 +2624,18 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	}
 
 	/// <summary>
-	/// Logs both dxe() and dxf() first. dxe() shows the message and closes the form; dxf() only
+	/// Logs both IsBlocked() and HasWarning() first. IsBlocked() shows the message and closes the form; HasWarning() only
 	/// shows the message.
 	/// </summary>
 	private void CheckFirmwareStatus() {
-		Log(StringLookup.GetString(-1377282515) + AppPaths.dxe() + StringLookup.GetString(-1377282438) + AppPaths.dxf() + StringLookup.GetString(-1377288293));
+		Log(StringLookup.GetString(-1377282515) + AppPaths.IsBlocked() + StringLookup.GetString(-1377282438) + AppPaths.HasWarning() + StringLookup.GetString(-1377288293));
 		string text = StringLookup.GetString(-1377282414) + System.Environment.NewLine + StringLookup.GetString(-1377282338) + System.Environment.NewLine + System.Environment.NewLine + StringLookup.GetString(-1377282335) + GetContactText();
-		if (AppPaths.dxe()) {
+		if (AppPaths.IsBlocked()) {
 			Log(StringLookup.GetString(-1377279292) + text);
 			ShowMessage(text, (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377276242), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 			nextButton.Visible = false;
 			Close();
-		} else if (AppPaths.dxf()) {
+		} else if (AppPaths.HasWarning()) {
 			Log(text);
 			ShowMessage(text, (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377276242), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 		}
@@ -2682,12 +2682,12 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	}
 
 	/// <summary>
-	/// Clears the focused control, then delegates to AppPaths.dwv. Callers treat a true result as
+	/// Clears the focused control, then delegates to AppPaths.ShowMessage. Callers treat a true result as
 	/// the positive answer and ignore it for OK-only messages.
 	/// </summary>
 	private bool ShowMessage(string text, System.Windows.Forms.IWin32Window owner, AppPaths.MessageFlags flags, string caption, System.Windows.Forms.MessageBoxButtons buttons, System.Windows.Forms.MessageBoxIcon icon, bool option, System.Windows.Forms.MessageBoxDefaultButton defaultButton) {
 		ActiveControl = null;
-		return AppPaths.dwv(text, owner, flags, caption, buttons, icon, option, defaultButton);
+		return AppPaths.ShowMessage(text, owner, flags, caption, buttons, icon, option, defaultButton);
 	}
 
 	/// <summary>
@@ -3148,7 +3148,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 				canPoll = true;
 			} else {
 				StopTimer();
-				if (AppPaths.dxd()) {
+				if (AppPaths.IsReportRequested()) {
 					Log(StringLookup.GetString(-1377279825));
 				}
 

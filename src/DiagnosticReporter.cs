@@ -141,7 +141,7 @@ internal sealed class DiagnosticReporter
     /// </summary>
     public bool SendWithDialog(string subject, IWin32Window owner, string body)
     {
-        if (AppPaths.dwx())
+        if (AppPaths.NeedsOfflineFile())
         {
             return true;
         }
@@ -155,7 +155,7 @@ internal sealed class DiagnosticReporter
     /// </summary>
     public void QueueFileForUpload(string path, int retries)
     {
-        if (string.IsNullOrEmpty(path) || !File.Exists(path) || AppPaths.dwx())
+        if (string.IsNullOrEmpty(path) || !File.Exists(path) || AppPaths.NeedsOfflineFile())
         {
             return;
         }

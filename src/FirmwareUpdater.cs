@@ -572,7 +572,7 @@ internal static class FirmwareUpdater {
     public static bool IsUpdateRequired() {
         bool required = false;
         try {
-            double serial = AppPaths.dzq(device.GetSerialNumber().TrimStart(new char[]{'0'}).Substring(0, 4));
+            double serial = AppPaths.ParseNumber(device.GetSerialNumber().TrimStart(new char[]{'0'}).Substring(0, 4));
             double minimum = 0d;
             if (device.IsNotGenerator(false)) {
                 if (device.SupportsOptions()) {

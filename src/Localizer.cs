@@ -1,6 +1,6 @@
 /*
  * Chooses one of four interface languages, translates text for it and keeps a running log of what
- * happened. Initialize must run first: a language number saved in a file under AppPaths.duu()
+ * happened. Initialize must run first: a language number saved in a file under AppPaths.GetDataFolder()
  * takes precedence, and without a usable one the current UI culture decides. Translate adds a
  * per-language suffix to a key to name a resource, and TranslateForm applies the results through
  * Tag keys. Failures are appended to the log rather than thrown.
@@ -163,7 +163,7 @@ internal static class Localizer
 	{
 		try
 		{
-			string text = Path.Combine(AppPaths.duu(), StringLookup.GetString(-1377269780));
+			string text = Path.Combine(AppPaths.GetDataFolder(), StringLookup.GetString(-1377269780));
 			// Stores the enum's number. UNKNOWN would store 5, which LoadLanguage rejects, so the
 			// next start falls back to culture detection.
 			File.WriteAllText(text, ((int)currentLanguage).ToString());
@@ -180,7 +180,7 @@ internal static class Localizer
 		bool result = false;
 		try
 		{
-			string text = Path.Combine(AppPaths.duu(), StringLookup.GetString(-1377269780));
+			string text = Path.Combine(AppPaths.GetDataFolder(), StringLookup.GetString(-1377269780));
 			if (File.Exists(text))
 			{
 				string array = File.ReadAllLines(text)[0];

@@ -14,7 +14,7 @@ internal static class Program
 		Application.EnableVisualStyles();
 		Application.SetCompatibleTextRenderingDefault(false);
 		Localizer.Initialize();
-		string logFile = Path.Combine(AppPaths.duu(), "upgrade.log");
+		string logFile = Path.Combine(AppPaths.GetDataFolder(), "upgrade.log");
 		using (DeviceUpgradeForm form = new DeviceUpgradeForm(logFile))
 		{
 			form.AddLogListener((sender, e) => File.AppendAllText(logFile, ((LogEventArgs)e).GetText() + Environment.NewLine));

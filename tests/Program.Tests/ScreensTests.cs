@@ -46,7 +46,7 @@ public class ScreensTests
 		Localizer.SetCurrent(Localizer.Language.UNKNOWN);
 		Localizer.Initialize();
 		Assert.Equal(key + StringLookup.GetString(-1377281561) + StringLookup.GetString(-1377269855), Localizer.Translate(key));
-		File.WriteAllText(Path.Combine(AppPaths.duu(), StringLookup.GetString(-1377269780)), "-1");
+		File.WriteAllText(Path.Combine(AppPaths.GetDataFolder(), StringLookup.GetString(-1377269780)), "-1");
 		Localizer.Initialize();
 		Assert.Equal(Localizer.Language.ENGLISH, Localizer.GetCurrent());
 		Assert.Equal(key + StringLookup.GetString(-1377281561) + StringLookup.GetString(-1377269795), Localizer.Translate(key));

@@ -11,20 +11,20 @@ public class ServicesTests
 	public void StartupCheckReadsServerAnswer()
 	{
 		Server.Instance.Blocked = false;
-		Assert.True(AppPaths.dxo(out string message));
-		Assert.Contains(AppPaths.dvg(), message);
-		Assert.True(AppPaths.dxa());
-		Assert.True(AppPaths.dxc());
-		Assert.False(AppPaths.dxe());
+		Assert.True(AppPaths.CheckStatus(out string message));
+		Assert.Contains(AppPaths.GetMachineId(), message);
+		Assert.True(AppPaths.IsUpgradeAvailable());
+		Assert.True(AppPaths.IsLicensingEnabled());
+		Assert.False(AppPaths.IsBlocked());
 		Server.Instance.Blocked = true;
-		Assert.True(AppPaths.dxo(out message));
-		Assert.True(AppPaths.dxe());
+		Assert.True(AppPaths.CheckStatus(out message));
+		Assert.True(AppPaths.IsBlocked());
 		Server.Instance.Blocked = false;
-		Assert.True(AppPaths.dxr(out message));
+		Assert.True(AppPaths.CheckToolUpdate(out message));
 		Environment.SetEnvironmentVariable("UPGRADE_SERVER", "http://127.0.0.1:1/");
 		try
 		{
-			Assert.False(AppPaths.dxo(out message));
+			Assert.False(AppPaths.CheckStatus(out message));
 		}
 		finally
 		{
@@ -35,14 +35,14 @@ public class ServicesTests
 	[Fact]
 	public void CatalogueFillsTheNotesPageData()
 	{
-		AppPaths.dwy(false);
+		AppPaths.SetOffline(false);
 		DataSet data = new DataSet();
-		Assert.True(AppPaths.dxn(data, StringLookup.GetString(-1377278723), "03.45"));
+		Assert.True(AppPaths.LoadCatalogue(data, StringLookup.GetString(-1377278723), "03.45"));
 		DataRow row = data.Tables[StringLookup.GetString(-1377281201)].Rows[0];
 		Assert.Equal("03.46", row[StringLookup.GetString(-1377281040)]);
-		Assert.StartsWith("Changes in 03.46", AppPaths.dxs((string)row[StringLookup.GetString(-1377281101)]));
-		Assert.Equal(server::ServerStandIn.Firmware("03.46"), AppPaths.Assets.dzy);
-		Assert.NotNull(AppPaths.Assets.dzx);
+		Assert.StartsWith("Changes in 03.46", AppPaths.DecodeMessage((string)row[StringLookup.GetString(-1377281101)]));
+		Assert.Equal(server::ServerStandIn.Firmware("03.46"), AppPaths.Assets.FirmwareImage);
+		Assert.NotNull(AppPaths.Assets.Picture);
 	}
 
 	[Fact]
@@ -50,11 +50,11 @@ public class ServicesTests
 	{
 		string corrupt = Path.GetTempFileName();
 		File.WriteAllBytes(corrupt, new byte[600]);
-		Assert.False(AppPaths.dxq(corrupt));
+		Assert.False(AppPaths.LoadOfflineFile(corrupt));
 		string image = Path.Combine(Path.GetTempPath(), "03.47.bin");
 		File.WriteAllBytes(image, server::ServerStandIn.Firmware("03.47"));
-		Assert.True(AppPaths.dxq(image));
-		Assert.Equal(File.ReadAllBytes(image), AppPaths.Assets.dzy);
+		Assert.True(AppPaths.LoadOfflineFile(image));
+		Assert.Equal(File.ReadAllBytes(image), AppPaths.Assets.FirmwareImage);
 	}
 
 	[Fact]
