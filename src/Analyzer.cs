@@ -35,7 +35,7 @@ internal sealed partial class Analyzer : IDisposable
 
 	private TraceData.TraceType holdSetting;
 
-	private TraceData.abz traceOption;
+	private TraceData.TraceOption traceOption;
 
 	private bool autoPending;
 
@@ -307,7 +307,7 @@ internal sealed partial class Analyzer : IDisposable
 
 	private Thread readerThread;
 
-	private volatile bool isRunning2;
+	private volatile bool readerRunning;
 
 	private static volatile bool globalStop;
 
@@ -481,8 +481,8 @@ internal sealed partial class Analyzer : IDisposable
 		pointIndex = 0;
 		outbox = new ConcurrentQueue<object>();
 		poller = new SweepProcessor(outbox, commandQueue, activeSampler);
-		isRunning2 = true;
-		readerThread = new Thread(lgu);
+		readerRunning = true;
+		readerThread = new Thread(ReadPort);
 		readerThread.IsBackground = true;
 		readerThread.Start();
 		poller.StartWorker();
@@ -1372,7 +1372,7 @@ internal sealed partial class Analyzer : IDisposable
 				while (challenge == null)
 				{
 					Thread.Sleep(100);
-					lgc(true, out string _);
+					ReadResponse(true, out string _);
 					attempts++;
 					if (attempts > 50)
 					{
@@ -1468,7 +1468,7 @@ internal sealed partial class Analyzer : IDisposable
 	/// <summary>
 	/// Suspends every reader thread while set, so that WaitForReply can read the port itself.
 	/// </summary>
-	public static void lgk(bool suspend)
+	public static void SuspendReaders(bool suspend)
 	{
 		globalStop = suspend;
 	}

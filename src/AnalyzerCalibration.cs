@@ -46,7 +46,7 @@ internal sealed partial class Analyzer : IDisposable
             // ReceiveData reads it back.
             System.Threading.Thread.Sleep(1000 * waitSeconds);
             string response;
-            this.lgc(true, out response);
+            this.ReadResponse(true, out response);
             this.OnSampleReceived(null);
             // measuredFrequency is scaled by 1e6 and the target by 1e3, so diff is in the unit
             // that the log later divides by 1000 and labels KHz; for example 540.0035 gives
@@ -247,7 +247,7 @@ internal sealed partial class Analyzer : IDisposable
         {
             System.Threading.Thread.Sleep(1000 * waitSeconds);
             string response;
-            this.lgc(true, out response);
+            this.ReadResponse(true, out response);
             this.OnSampleReceived(null);
             int diff = Convert.ToInt32(this.measuredFrequency * 1000.0 * 1000.0 - targetFrequency * 1000.0);
             if (diff > 100000)
@@ -468,7 +468,7 @@ internal sealed partial class Analyzer : IDisposable
             for (retries = 300; (int)this.activeSampler.GetSweepCount() < 3 && retries > 0; retries--)
             {
                 string response;
-                this.lgc(true, out response);
+                this.ReadResponse(true, out response);
                 System.Threading.Thread.Sleep(10);
             }
             if (retries <= 0)
@@ -764,7 +764,7 @@ internal sealed partial class Analyzer : IDisposable
         // After a 500 ms settle, one ReceiveData call reads whatever the device sent in reply to
         // the published state.
         string response = string.Empty;
-        this.lgc(true, out response);
+        this.ReadResponse(true, out response);
     }
 
     /// <summary>
@@ -806,7 +806,7 @@ internal sealed partial class Analyzer : IDisposable
             {
                 this.ReportStatus(string.Empty);
             }
-            this.lgc(true, out response);
+            this.ReadResponse(true, out response);
             binWidth = this.GetBinWidth();
             // The comparison uses the raw difference of the two window edges; for example, 539.944
             // to 540.056 expects a width of 0.112.

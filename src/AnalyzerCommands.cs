@@ -509,7 +509,7 @@ internal sealed partial class Analyzer : IDisposable
         for (attempt = 0; attempt < maxAttempts; attempt++)
         {
             Thread.Sleep(50);
-            lgc(false, out text);
+            ReadResponse(false, out text);
             if (!(text == StringLookup.GetString(-1377235911)) && !(text == StringLookup.GetString(-1377235924)))
             {
                 continue;
@@ -522,7 +522,7 @@ internal sealed partial class Analyzer : IDisposable
                 for (retry = 0; retry < 5; retry++)
                 {
                     Thread.Sleep(100);
-                    lgc(true, out response);
+                    ReadResponse(true, out response);
                 }
             }
             LogMessage(StringLookup.GetString(-1377235885), false);
@@ -1115,7 +1115,7 @@ internal sealed partial class Analyzer : IDisposable
         {
             Thread.Sleep(1000 * delaySeconds);
             string response;
-            lgc(true, out response);
+            ReadResponse(true, out response);
             OnSampleReceived(null);
             error = Convert.ToInt32(measuredFrequency * 1000.0 * 1000.0 - targetFrequency * 1000.0);
             offset = (double)error / 1000.0;
@@ -1301,7 +1301,7 @@ internal sealed partial class Analyzer : IDisposable
                 Thread.Sleep(10);
                 for (wait = 30; appliedCode != code && wait > 0; wait--)
                 {
-                    lgc(true, out response);
+                    ReadResponse(true, out response);
                     Thread.Sleep(100);
                 }
                 if (appliedCode != code)

@@ -29,7 +29,7 @@ internal sealed partial class Analyzer : IDisposable
                 for (int attempt = 0; attempt < 100 && !replied; attempt++)
                 {
                     System.Threading.Thread.Sleep(50);
-                    lgc(false, out reply);
+                    ReadResponse(false, out reply);
                     replied = reply == "(once!)" || reply == "(done!)";
                     if (replied)
                     {
@@ -268,7 +268,7 @@ internal sealed partial class Analyzer : IDisposable
             bool hasLine;
             do
             {
-                lgc(false, out line);
+                ReadResponse(false, out line);
                 hasLine = !string.IsNullOrEmpty(line);
                 found = (hasLine && line == expected);
             }
@@ -279,7 +279,7 @@ internal sealed partial class Analyzer : IDisposable
             }
         }
         string remaining = string.Empty;
-        lgc(true, out remaining);
+        ReadResponse(true, out remaining);
         return found;
     }
 
@@ -1052,12 +1052,12 @@ internal sealed partial class Analyzer : IDisposable
         return -40.0;
     }
 
-    public bool IsRecording2()
+    public bool UsesCachedNames()
     {
         return useCachedNames;
     }
 
-    public void SetRecording2(bool value)
+    public void SetUseCachedNames(bool value)
     {
         useCachedNames = value;
     }

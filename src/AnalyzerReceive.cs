@@ -1,9 +1,9 @@
 /*
- * The driver's receive side. The reader thread (lgu) takes apart what the port delivers: text lines
+ * The driver's receive side. The reader thread (ReadPort) takes apart what the port delivers: text lines
  * ending in CR LF, sweep frames "$S" + length + levels, which it also copies point by point into
  * the live command queue, and memory frames "$M" + address + size + data. It hands the pieces to
  * the SweepProcessor's input queue: text lines as strings, a CalibrationCurve per finished sweep, a
- * SweepConfig when the settings change, and memory frames as bytes. lgc, on the caller's thread,
+ * SweepConfig when the settings change, and memory frames as bytes. ReadResponse, on the caller's thread,
  * drains the SweepProcessor's output queue and updates the driver from each item. The formats are
  * written down in stubs/README.md.
  */
@@ -17,10 +17,10 @@ internal sealed partial class Analyzer
 {
     private readonly FrameBuffer received = new FrameBuffer();
 
-    private void lgu()
+    private void ReadPort()
     {
         byte[] chunk = new byte[4096];
-        while (isRunning2)
+        while (readerRunning)
         {
             try
             {
@@ -133,7 +133,7 @@ internal sealed partial class Analyzer
     /// stops after the first text line and returns it; with all true it takes everything pending
     /// and returns the last text line. Every text line goes to the Warned and Changed handlers.
     /// </summary>
-    public void lgc(bool all, out string line)
+    public void ReadResponse(bool all, out string line)
     {
         line = string.Empty;
         ConcurrentQueue<object> queue = poller.GetOutputQueue();

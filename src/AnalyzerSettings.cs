@@ -1355,9 +1355,9 @@ internal sealed partial class Analyzer : IDisposable
     {
         try
         {
-            if (isRunning2)
+            if (readerRunning)
             {
-                isRunning2 = false;
+                readerRunning = false;
                 poller.StopWorker();
                 if (readerThread != null && readerThread.IsAlive)
                 {
@@ -1923,7 +1923,7 @@ internal sealed partial class Analyzer : IDisposable
             Thread.Sleep(100);
 
             string response;
-            lgc(false, out response);
+            ReadResponse(false, out response);
             result = TakeAckReceived();
         }
         while (!result && !(DateTime.Now - now > new TimeSpan(0, 0, 5)));
@@ -2048,7 +2048,7 @@ internal sealed partial class Analyzer : IDisposable
         Frame buffer = this.frames[1];
 
         string msg;
-        lgc(true, out msg);
+        ReadResponse(true, out msg);
         LogMessage(StringLookup.GetString(-1377233967), false);
         SendCommandFrame(4096u, 0, true);
 
@@ -2058,7 +2058,7 @@ internal sealed partial class Analyzer : IDisposable
             Thread.Sleep(100);
 
             string response;
-            lgc(false, out response);
+            ReadResponse(false, out response);
             result = this.TakeAckReceived();
         }
         while (!result && !(DateTime.Now - now > new TimeSpan(0, 0, 5)));
@@ -2085,7 +2085,7 @@ internal sealed partial class Analyzer : IDisposable
     {
         this.recordCounter = 0;
         string msg;
-        lgc(true, out msg);
+        ReadResponse(true, out msg);
         int harmonicIndex = 0;
         bool flag = true;
         // The scan ends at the first frame whose request fails or has an unknown type, or at the

@@ -616,7 +616,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 		bootloaderHintLabel.Location = new System.Drawing.Point(CenterX(bootloaderHintLabel.Width), generatorRadio.Bottom + 10);
 		bootloaderPicture.Location = new System.Drawing.Point(CenterX(bootloaderPicture.Width), bootloaderHintLabel.Bottom + 10);
 		UpdateDeviceTypeImages();
-		analyzer.SetRecording2(true);
+		analyzer.SetUseCachedNames(true);
 		StartTimer();
 		bootloaderGroup.Visible = true;
 	}
@@ -661,7 +661,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 
 				analyzer.SendReset();
 				string reply = string.Empty;
-				analyzer.lgc(true, out reply);
+				analyzer.ReadResponse(true, out reply);
 				deviceInfoGroup.Visible = true;
 			} else if (ShowMessage(UiResources.fxn(), (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Question, StringLookup.GetString(-1377276690), System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2)) {
 				bootloaderMode = true;
@@ -762,7 +762,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 					emailTextBox.Enabled = true;
 				}
 
-				busyIndicator.pap();
+				busyIndicator.Restore();
 				FlushReporterMessages();
 			} else if (flag) {
 				// After a successful request the page asks for the key that the request produced.
@@ -863,7 +863,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 			if (FirmwareUpdater.IsVerified()) {
 				analyzer.SetAutoScale(false);
 				string reply = string.Empty;
-				analyzer.lgc(true, out reply);
+				analyzer.ReadResponse(true, out reply);
 				if (!bootloaderMode) {
 					analyzer.SendCommand(StringLookup.GetString(-1377291112));
 				}
@@ -906,7 +906,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 			int num = 0;
 			string reply = string.Empty;
 			do {
-				analyzer.lgc(true, out reply);
+				analyzer.ReadResponse(true, out reply);
 				num++;
 				System.Threading.Thread.Sleep(100);
 			} while (analyzer.GetDetectedModel() == TraceData.DeviceModel.MODEL_NONE && num < 50 && !bootloaderMode);
@@ -1575,7 +1575,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 			var num = 0;
 			string reply = string.Empty;
 			while (analyzer.GetDetectedModel() == TraceData.DeviceModel.MODEL_NONE && num < 50 && !bootloaderMode) {
-				analyzer.lgc(true, out reply);
+				analyzer.ReadResponse(true, out reply);
 				num++;
 				System.Threading.Thread.Sleep(100);
 			}
@@ -2154,7 +2154,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 			System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 			System.IO.MemoryStream ms = null;
 			using (ProgressDialog progress = new ProgressDialog()) {
-				progress.jkk(1);
+				progress.SetStepTime(1);
 				progress.Location = new System.Drawing.Point(Location.X + 100, Location.Y + 100);
 				progress.Show(this);
 				System.Threading.Thread.Sleep(100);
@@ -2179,7 +2179,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 			}
 
 			if (flag) {
-				busyIndicator.pao(this, true);
+				busyIndicator.SetBusy(this, true);
 				// The reply must equal the machine code shown on the page. A mismatch produces
 				// this message and then the one in the else branch below.
 				if (System.Text.Encoding.ASCII.GetString(ms.ToArray()) != text2) {
@@ -2258,13 +2258,13 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 				} else {
 					string text7 = StringLookup.GetString(-1377280734) + analyzer.GetModelDescription() + StringLookup.GetString(-1377280599) + analyzer.GetSerialNumber();
 					Log(text7);
-					busyIndicator.pap();
+					busyIndicator.Restore();
 					ShowMessage(text7, (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Exclamation, StringLookup.GetString(-1377280568), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 					flag = false;
 				}
 			}
 
-			busyIndicator.pap();
+			busyIndicator.Restore();
 			System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
 			if (flag) {
 				Log(StringLookup.GetString(-1377280533));
@@ -2354,11 +2354,11 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 		try {
 			string empty = string.Empty;
 			if (pollAfterFinish) {
-				analyzer.lgc(true, out empty);
+				analyzer.ReadResponse(true, out empty);
 			} else if (FirmwareUpdater.IsVerified()) {
 				bootloaderMode = false;
 				if (canPoll && !FirmwareUpdater.IsFinished()) {
-					analyzer.lgc(true, out empty);
+					analyzer.ReadResponse(true, out empty);
 				}
 
 				// On finish, polling continues through pollAfterFinish. Next works only after a
@@ -2377,7 +2377,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 					closeWarning = (FirmwareUpdater.IsCompleted() ? string.Empty : closeWarning);
 				}
 			} else if (bootloaderMode) {
-				analyzer.lgc(true, out empty);
+				analyzer.ReadResponse(true, out empty);
 				System.Threading.Thread.Sleep(100);
 				// For a matched device whose status is not two, eight or zero, DetectEdition falls
 				// back to the radio choice, so the user confirms it once. The timer is stopped
@@ -2587,7 +2587,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 			if (startMode != StartMode.OFFLINE) {
 				ActiveControl = null;
 				using (ProgressDialog progress = new ProgressDialog()) {
-					progress.jkk(1);
+					progress.SetStepTime(1);
 					progress.Show(this);
 					System.Threading.Thread.Sleep(100);
 					System.Windows.Forms.Application.DoEvents();
@@ -2653,7 +2653,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 	private void ReleaseResources() {
 		try {
 			if (busyIndicator != null) {
-				busyIndicator.pap();
+				busyIndicator.Restore();
 				busyIndicator = null;
 			}
 
@@ -3154,7 +3154,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 
 				Log(StringLookup.GetString(-1377279799));
 				if (!embedded) {
-					busyIndicator.pao(this, true);
+					busyIndicator.SetBusy(this, true);
 					System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 					FlushReporterMessages();
 					FlushLogs();

@@ -2,14 +2,14 @@ using System.Linq;
 
 internal sealed class ChunkList<T> {
     private readonly T[] items;
-    private readonly ChunkList<T>.Cursor2 position;
-    public ChunkList<T>.Cursor2 GetPosition() {
+    private readonly ChunkList<T>.Cursor position;
+    public ChunkList<T>.Cursor GetPosition() {
         return position;
     }
     public T[] GetItems() {
         return items;
     }
-    public struct Cursor2 {
+    public struct Cursor {
         private Chunk<T>[] entries;
         [Tag]
         public Chunk<T>[] GetEntries() {
@@ -228,7 +228,7 @@ internal static class FirmwareUpdater {
         for (attempt = 0; attempt < attempts && !found; attempt++) {
             received = false;
             do {
-                device.lgc(false, out reply);
+                device.ReadResponse(false, out reply);
                 received = !string.IsNullOrEmpty(reply);
                 found = received && reply == expected;
             } while (received && !found);
@@ -236,7 +236,7 @@ internal static class FirmwareUpdater {
                 System.Threading.Thread.Sleep(100);
             }
         }
-        device.lgc(true, out remaining);
+        device.ReadResponse(true, out remaining);
         return found;
     }
     private static string BuildCommand(byte code, byte value) {
@@ -425,7 +425,7 @@ internal static class FirmwareUpdater {
                 totalChecksum = 0u;
                 totalCounter = 0;
                 flashConfirmed = false;
-                Analyzer.lgk(true);
+                Analyzer.SuspendReaders(true);
                 System.Threading.Thread.Sleep(1000);
                 sent = 0u;
                 string percent;
@@ -503,7 +503,7 @@ internal static class FirmwareUpdater {
                         Report(StringLookup.GetString(-1377256153) + packetNumber.ToString() + StringLookup.GetString(-1377256040), true, false);
                         device.WriteBytes(closing, closingLength);
                     }
-                    Analyzer.lgk(false);
+                    Analyzer.SuspendReaders(false);
                     Report(System.Environment.NewLine + StringLookup.GetString(-1377256006) + total.ToString() + StringLookup.GetString(-1377255984), false, true);
                     Log(StringLookup.GetString(-1377255986) + totalChecksum.ToString(StringLookup.GetString(-1377255819)));
                     Report(StringLookup.GetString(-1377255955), false, true);
@@ -522,12 +522,12 @@ internal static class FirmwareUpdater {
                     }
                     Report(message, true, true);
                 }
-                Analyzer.lgk(false);
+                Analyzer.SuspendReaders(false);
             } else {
                 Log(StringLookup.GetString(-1377258904) + endAddress.ToString());
             }
         } catch (System.Exception ex) {
-            Analyzer.lgk(false);
+            Analyzer.SuspendReaders(false);
             ok = false;
             Log(StringLookup.GetString(-1377258821) + ex.ToString());
         }

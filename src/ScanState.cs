@@ -493,7 +493,7 @@ internal sealed class ScanState
 				{
 					bundle = new ExportBundle(null, null, null, this.snapshotImage, null, null, null);
 				}
-				else if (this.sweepFrame != null && this.sweepFrame.ofu().Any((SweepPoint point) => point != null && point.jpg() >= 0))
+				else if (this.sweepFrame != null && this.sweepFrame.GetPoints().Any((SweepPoint point) => point != null && point.GetFirstValidIndex() >= 0))
 				{
 					bundle = new ExportBundle(this.sweepFrame, this.markerTable, null, this.snapshotImage, null, this.mainTrace, this.auxTrace);
 				}
@@ -522,7 +522,7 @@ internal sealed class ScanState
 			lock (this.syncRoot)
 			{
 				// Requires at least one entry. Sweep data is cleared by this path too.
-				if (this.annotations != null && this.annotations.exg().Count > 0)
+				if (this.annotations != null && this.annotations.GetRows().Count > 0)
 				{
 					bundle = new ExportBundle(null, null, null, null, this.annotations, null, null);
 				}
@@ -570,7 +570,7 @@ internal sealed class ScanState
 				this.updateCount++;
 				// A replaced frame that still had non-null points counts as a change, which is
 				// data overwritten before export.
-				if (this.sweepFrame != null && this.sweepFrame.ofu().Any((SweepPoint point) => point != null))
+				if (this.sweepFrame != null && this.sweepFrame.GetPoints().Any((SweepPoint point) => point != null))
 				{
 					this.changeCount++;
 				}

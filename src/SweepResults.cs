@@ -162,7 +162,7 @@ internal sealed class SweepPoint
     /// <summary>
     /// The index of the first point with a finite position, or -1 when there is none.
     /// </summary>
-    public int jpg()
+    public int GetFirstValidIndex()
     {
         for (int i = 0; x != null && i < x.Length && i < y.Length; i++)
         {
@@ -203,7 +203,7 @@ internal sealed class SweepFrame
         this.padding = padding;
     }
 
-    public SweepPoint[] ofu()
+    public SweepPoint[] GetPoints()
     {
         return points;
     }
@@ -266,7 +266,7 @@ internal sealed class AnnotationSet
         current = null;
     }
 
-    public List<RFEDataUtilities.PointPairList> exg()
+    public List<RFEDataUtilities.PointPairList> GetRows()
     {
         return rows;
     }

@@ -33,7 +33,7 @@ internal partial class TraceData
         WATT
     }
 
-    public enum abz
+    public enum TraceOption
     {
     }
 }

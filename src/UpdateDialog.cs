@@ -154,7 +154,7 @@ internal sealed class UpdateDialog : Form
         {
             try
             {
-                busy.pao(this, true);
+                busy.SetBusy(this, true);
                 switch (appType)
                 {
                     case AppPaths.ProductKind.RFETOUCH_SOFTWARE:
@@ -180,7 +180,7 @@ internal sealed class UpdateDialog : Form
             }
             finally
             {
-                busy.pap();
+                busy.Restore();
                 this.DialogResult = ((blnRet == true) ? DialogResult.OK : DialogResult.Abort);
             }
         }

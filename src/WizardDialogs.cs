@@ -13,7 +13,7 @@ internal sealed class BusyIndicator : IDisposable
 {
     private Control owner;
 
-    public void pao(IWin32Window window, bool busy)
+    public void SetBusy(IWin32Window window, bool busy)
     {
         owner = window as Control;
         if (owner != null)
@@ -23,7 +23,7 @@ internal sealed class BusyIndicator : IDisposable
         Cursor.Current = busy ? Cursors.WaitCursor : Cursors.Default;
     }
 
-    public void pap()
+    public void Restore()
     {
         if (owner != null)
         {
@@ -35,7 +35,7 @@ internal sealed class BusyIndicator : IDisposable
 
     public void Dispose()
     {
-        pap();
+        Restore();
     }
 }
 
@@ -61,7 +61,7 @@ internal sealed class ProgressDialog : Form
     /// <summary>
     /// Sets the bar's speed: the time in tenths of a second between two of its steps.
     /// </summary>
-    public void jkk(int tenths)
+    public void SetStepTime(int tenths)
     {
         bar.MarqueeAnimationSpeed = Math.Max(1, tenths) * 100;
     }

@@ -52,7 +52,7 @@ public class AnalyzerJobsTests : ConnectedDevice
 		Assert.Equal(400.09, saved.GetSweep(0).GetPosition(1), 6);
 		Analyzer.GetPoller().SendTraceHistory(0);
 		Assert.True(Analyzer.GetPoller().GetState().TryBuildAnnotations(out ExportBundle history));
-		Assert.Equal(600, history.GetAnnotations().exg()[0].Count);
+		Assert.Equal(600, history.GetAnnotations().GetRows()[0].Count);
 		Assert.True(Analyzer.SendAndAwaitReply(255));
 		Assert.Equal(0, Analyzer.GetRecordCount());
 		Assert.Null(Analyzer.GetRecord(0));

@@ -38,7 +38,7 @@ public abstract class ConnectedDevice : IDisposable
 	{
 		for (int i = 0; i < 100 && !condition(); i++)
 		{
-			(other ?? Analyzer).lgc(true, out string _);
+			(other ?? Analyzer).ReadResponse(true, out string _);
 			Thread.Sleep(50);
 		}
 		return condition();

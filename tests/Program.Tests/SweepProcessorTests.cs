@@ -45,7 +45,7 @@ public class SweepProcessorTests
 
 	private static float[] Levels(ExportBundle bundle, TraceData.Marker kind)
 	{
-		return bundle.GetFrame().ofu()[(int)kind].GetY().Select(y => 50f - y).ToArray();
+		return bundle.GetFrame().GetPoints()[(int)kind].GetY().Select(y => 50f - y).ToArray();
 	}
 
 	[Fact]
@@ -58,7 +58,7 @@ public class SweepProcessorTests
 		ExportBundle bundle = Snapshot();
 		Assert.Equal(-20f, Levels(bundle, TraceData.Marker.MAX)[3]);
 		Assert.Equal(-80f, Levels(bundle, TraceData.Marker.REALTIME)[3]);
-		Assert.Null(bundle.GetFrame().ofu()[(int)TraceData.Marker.MIN]);
+		Assert.Null(bundle.GetFrame().GetPoints()[(int)TraceData.Marker.MIN]);
 		Assert.Equal(103.0, bundle.GetMarkers().GetFrequency(0));
 		Assert.Equal(-20f, bundle.GetMarkers().GetValue(0, TraceData.Marker.MAX));
 	}
@@ -119,7 +119,7 @@ public class SweepProcessorTests
 		state.SetGain(2);
 		processor.SendTraceHistory(2);
 		Assert.True(state.TryBuildAnnotations(out ExportBundle bundle));
-		var rows = bundle.GetAnnotations().exg();
+		var rows = bundle.GetAnnotations().GetRows();
 		Assert.Equal(2, rows.Count);
 		Assert.Equal(-50.0, rows[0][0].Y);
 		Assert.Equal(-70.0, rows[1][0].Y);
@@ -136,7 +136,7 @@ public class SweepProcessorTests
 		ExportBundle bundle = Snapshot();
 		float[] reduced = Levels(bundle, TraceData.Marker.REALTIME);
 		Assert.Equal(999, reduced.Length);
-		float[] x = bundle.GetFrame().ofu()[0].GetX();
+		float[] x = bundle.GetFrame().GetPoints()[0].GetX();
 		Assert.InRange(x[Array.IndexOf(reduced, reduced.Max())], 1895f, 1905f);
 		Assert.Equal(-10f, reduced.Max());
 	}
