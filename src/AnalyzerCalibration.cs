@@ -30,8 +30,8 @@ internal sealed partial class Analyzer : IDisposable
         double targetFrequency = 540000.0;
         // span is halved with integer division, so span 112 gives 56 and a window of (540000 - 56)
         // / 1000 = 539.944 to 540.056; an odd span such as 113 gives the same window.
-        double startFrequency = this.RoundToThousandth((targetFrequency - (double)(span / 2)) / 1000.0);
-        double stopFrequency = this.RoundToThousandth((targetFrequency + (double)(span / 2)) / 1000.0);
+        double startFrequency = this.RoundToThousandth((targetFrequency - span / 2) / 1000.0);
+        double stopFrequency = this.RoundToThousandth((targetFrequency + span / 2) / 1000.0);
         this.LogMessage(text + " Rx Range:" + targetFrequency.ToString() + " KHz", true);
         System.Threading.Thread.Sleep(1000);
         this.SendSweepRange(startFrequency, stopFrequency, -10.0, -120.0, 0.0, 500);
@@ -62,7 +62,7 @@ internal sealed partial class Analyzer : IDisposable
                 this.RaiseError(failMessage);
                 return Analyzer.CalibrationResult.FAILED;
             }
-            text = "Diff:" + ((double)diff / 1000.0).ToString() + " KHz, Cap:" + this.levelHigh.ToString("X2");
+            text = "Diff:" + (diff / 1000.0).ToString() + " KHz, Cap:" + this.levelHigh.ToString("X2");
             this.LogMessage(text + ", Flag:" + direction.ToString() + ", Anchor Step:" + remainingSteps.ToString() + ", Transmission Power(dBm):" + this.centerFrequency.ToString(), true);
             this.ReportStatus(text);
             // A tolerance of ±2000 in diff units ends the search successfully without changing the
@@ -86,7 +86,7 @@ internal sealed partial class Analyzer : IDisposable
                     direction = -1;
                     // When the code is already 0, setting remainingSteps to 1 lets the decrement
                     // below end the loop with done still false, which yields NO_ACCURATE.
-                    if ((int)this.levelHigh == 0)
+                    if (this.levelHigh == 0)
                     {
                         remainingSteps = 1;
                     }
@@ -104,7 +104,7 @@ internal sealed partial class Analyzer : IDisposable
             else
             {
                 direction = 1;
-                if ((int)this.levelHigh == 31)
+                if (this.levelHigh == 31)
                 {
                     remainingSteps = 1;
                 }
@@ -142,8 +142,8 @@ internal sealed partial class Analyzer : IDisposable
         this.ReportStatus("[led] " + text);
         this.SendInitialize();
         double targetFrequency = 540000.0;
-        double startFrequency = this.RoundToThousandth((targetFrequency - (double)(span / 2)) / 1000.0);
-        double stopFrequency = this.RoundToThousandth((targetFrequency + (double)(span / 2)) / 1000.0);
+        double startFrequency = this.RoundToThousandth((targetFrequency - span / 2) / 1000.0);
+        double stopFrequency = this.RoundToThousandth((targetFrequency + span / 2) / 1000.0);
         this.LogMessage(text + " Rx Range:" + targetFrequency.ToString() + " KHz", true);
         System.Threading.Thread.Sleep(1000);
         // Aborts before any code change if the device never reports a sweep width matching the
@@ -171,7 +171,7 @@ internal sealed partial class Analyzer : IDisposable
                 return Analyzer.CalibrationResult.FAILED;
             }
             bool isPositive = offset > 0;
-            if ((double)Math.Abs(offset) <= targetDelta)
+            if (Math.Abs(offset) <= targetDelta)
             {
                 done = true;
                 continue;
@@ -179,12 +179,12 @@ internal sealed partial class Analyzer : IDisposable
             // The number of codes to move is the offset divided by the per-code divisor and
             // rounded; for example an offset of 12000 with anchorStep 914 gives 13.13, which
             // rounds to 13 codes.
-            byte step = (byte)Math.Round((double)Math.Abs(offset) / (double)anchorStep);
+            byte step = (byte)Math.Round(Math.Abs(offset) / (double)anchorStep);
             if (isPositive)
             {
                 // The step is checked against the bounds in int arithmetic before it is applied,
                 // so the byte is clamped to 31 or 0 instead of wrapping past them.
-                if ((int)this.levelHigh + (int)step > 31)
+                if (this.levelHigh + step > 31)
                 {
                     this.levelHigh = 31;
                     this.LogMessage("[cus] low-IF spur step to min", true);
@@ -194,7 +194,7 @@ internal sealed partial class Analyzer : IDisposable
                     this.levelHigh += step;
                 }
             }
-            else if ((int)this.levelHigh - (int)step < 0)
+            else if (this.levelHigh - step < 0)
             {
                 this.levelHigh = 0;
                 this.LogMessage("[cus] low-IF spur step to max", true);
@@ -234,8 +234,8 @@ internal sealed partial class Analyzer : IDisposable
         // The target is 560000 or 525000 kHz depending on the device serial check, so the window
         // centre varies per device.
         double targetFrequency = this.GetReferenceFrequency();
-        double startFrequency = this.RoundToThousandth((targetFrequency - (double)(span / 2)) / 1000.0);
-        double stopFrequency = this.RoundToThousandth((targetFrequency + (double)(span / 2)) / 1000.0);
+        double startFrequency = this.RoundToThousandth((targetFrequency - span / 2) / 1000.0);
+        double stopFrequency = this.RoundToThousandth((targetFrequency + span / 2) / 1000.0);
         this.LogMessage(text + " Rx Range:" + targetFrequency.ToString() + " KHz", true);
         System.Threading.Thread.Sleep(1000);
         this.SendSweepRange(startFrequency, stopFrequency, -10.0, -120.0, 0.0, 500);
@@ -258,7 +258,7 @@ internal sealed partial class Analyzer : IDisposable
                 Analyzer.CalibrationResult result = Analyzer.CalibrationResult.FAILED;
                 return result;
             }
-            text = "Diff:" + ((double)diff / 1000.0).ToString() + " KHz, Cap:" + this.levelHigh.ToString("X2");
+            text = "Diff:" + (diff / 1000.0).ToString() + " KHz, Cap:" + this.levelHigh.ToString("X2");
             this.LogMessage(text + ", Flag:" + direction.ToString() + ", Anchor Step:" + remainingSteps.ToString() + ", Transmission Power(dBm):" + this.centerFrequency.ToString(), true);
             if (Math.Abs(diff) <= 2000)
             {
@@ -274,7 +274,7 @@ internal sealed partial class Analyzer : IDisposable
                 else
                 {
                     direction = -1;
-                    if ((int)this.levelHigh == 0)
+                    if (this.levelHigh == 0)
                     {
                         remainingSteps = 1;
                     }
@@ -294,7 +294,7 @@ internal sealed partial class Analyzer : IDisposable
                 direction = 1;
                 // The upper stop here is 127, which matches the limit used by the CheckCodeLimit
                 // call below.
-                if ((int)this.levelHigh == 127)
+                if (this.levelHigh == 127)
                 {
                     remainingSteps = 1;
                 }
@@ -335,8 +335,8 @@ internal sealed partial class Analyzer : IDisposable
         this.ReportStatus("[led] " + text);
         this.SendFinalize();
         double targetFrequency = this.GetReferenceFrequency();
-        double startFrequency = this.RoundToThousandth((targetFrequency - (double)(span / 2)) / 1000.0);
-        double stopFrequency = this.RoundToThousandth((targetFrequency + (double)(span / 2)) / 1000.0);
+        double startFrequency = this.RoundToThousandth((targetFrequency - span / 2) / 1000.0);
+        double stopFrequency = this.RoundToThousandth((targetFrequency + span / 2) / 1000.0);
         this.LogMessage(text + " Rx Range:" + targetFrequency.ToString() + " KHz", true);
         System.Threading.Thread.Sleep(1000);
         if (!this.VerifyFrequency(startFrequency, stopFrequency))
@@ -362,15 +362,15 @@ internal sealed partial class Analyzer : IDisposable
                 return Analyzer.CalibrationResult.FAILED;
             }
             bool isPositive = offset > 0;
-            if ((double)Math.Abs(offset) <= targetDelta)
+            if (Math.Abs(offset) <= targetDelta)
             {
                 done = true;
                 continue;
             }
-            byte step = (byte)Math.Round((double)Math.Abs(offset) / (double)anchorStep);
+            byte step = (byte)Math.Round(Math.Abs(offset) / (double)anchorStep);
             if (isPositive)
             {
-                if ((int)this.levelHigh + (int)step > 127)
+                if (this.levelHigh + step > 127)
                 {
                     this.levelHigh = 127;
                     this.LogMessage("[cus] low-IF spur step to min", true);
@@ -380,7 +380,7 @@ internal sealed partial class Analyzer : IDisposable
                     this.levelHigh += step;
                 }
             }
-            else if ((int)this.levelHigh - (int)step < 0)
+            else if (this.levelHigh - step < 0)
             {
                 this.levelHigh = 0;
                 this.LogMessage("[cus] low-IF spur step to max", true);
@@ -465,7 +465,7 @@ internal sealed partial class Analyzer : IDisposable
             int retries;
             // Polls up to 300 times with 10 ms pauses until the sampler holds at least three
             // sweeps; if the counter reaches 0, the measurement is abandoned.
-            for (retries = 300; (int)this.activeSampler.GetSweepCount() < 3 && retries > 0; retries--)
+            for (retries = 300; this.activeSampler.GetSweepCount() < 3 && retries > 0; retries--)
             {
                 string response;
                 this.ReadResponse(true, out response);
@@ -478,7 +478,7 @@ internal sealed partial class Analyzer : IDisposable
             }
             // The range covers the three most recent sweep indices, count-3 to count-1; for
             // example, a count of 5 selects sweeps 2 to 4.
-            CalibrationCurve curve = this.activeSampler.GetRange((ushort)((int)this.activeSampler.GetSweepCount() - 3), (ushort)((int)this.activeSampler.GetSweepCount() - 1));
+            CalibrationCurve curve = this.activeSampler.GetRange((ushort)(this.activeSampler.GetSweepCount() - 3), (ushort)(this.activeSampler.GetSweepCount() - 1));
             ushort peakIndex = curve.IndexOfMax();
             carrierFrequency = curve.GetPosition(peakIndex);
             // Uses the same scaling as diff in the stepping routines; a peak at 525.01 against
@@ -498,11 +498,11 @@ internal sealed partial class Analyzer : IDisposable
                 }
                 if (span == 600)
                 {
-                    anchorStep = this.ResolveCodeHigh((double)offset / 1000.0);
+                    anchorStep = this.ResolveCodeHigh(offset / 1000.0);
                 }
                 else
                 {
-                    anchorStep = this.ResolveCodeMid((double)offset / 1000.0);
+                    anchorStep = this.ResolveCodeMid(offset / 1000.0);
                 }
             }
             else if (fixedStep)
@@ -511,16 +511,16 @@ internal sealed partial class Analyzer : IDisposable
             }
             else if (span == 300)
             {
-                anchorStep = this.ResolveCodeAlt((double)offset / 1000.0);
+                anchorStep = this.ResolveCodeAlt(offset / 1000.0);
             }
             else
             {
-                anchorStep = this.ResolveCodeLow((double)offset / 1000.0);
+                anchorStep = this.ResolveCodeLow(offset / 1000.0);
             }
             this.LogMessage(string.Concat(new object[]
             {
                 "Rx value:",
-                (double)offset / 1000.0,
+                offset / 1000.0,
                 " KHz, Cap:",
                 code.ToString("X2"),
                 ", Anchor Step:",
@@ -545,7 +545,7 @@ internal sealed partial class Analyzer : IDisposable
             }
             if (success)
             {
-                this.ReportStatus("Diff:" + ((double)offset / 1000.0).ToString() + " KHz, Cap:" + code.ToString("X2"));
+                this.ReportStatus("Diff:" + (offset / 1000.0).ToString() + " KHz, Cap:" + code.ToString("X2"));
             }
         }
         catch (Exception ex)
@@ -678,7 +678,7 @@ internal sealed partial class Analyzer : IDisposable
     /// </summary>
     public double RoundToThousandth(double value)
     {
-        return (double)((int)Math.Round(value * 1000.0)) / 1000.0;
+        return (int)Math.Round(value * 1000.0) / 1000.0;
     }
 
     /// <summary>
@@ -693,7 +693,7 @@ internal sealed partial class Analyzer : IDisposable
         {
             limit = 127;
         }
-        if ((int)code == (int)limit || (int)code == 0)
+        if (code == limit || code == 0)
         {
             result = false;
             string text = "[TRx]Cap value is abnormal." + code.ToString("X2");

@@ -109,7 +109,7 @@ internal sealed partial class Analyzer : IDisposable
             accumulatedTime += timeSpan;
             if (sampleCount >= 10 || (sampleCount >= 1 && averageRate <= 0.0))
             {
-                averageRate = accumulatedTime.TotalSeconds / (double)sampleCount;
+                averageRate = accumulatedTime.TotalSeconds / sampleCount;
                 sampleCount = 0;
                 accumulatedTime = TimeSpan.Zero;
             }
@@ -141,8 +141,8 @@ internal sealed partial class Analyzer : IDisposable
         string text = string.Empty;
         if (activeSampler.GetCount() > 0 && averageRate > 0.0)
         {
-            double total = Math.Ceiling(averageRate * (double)activeSampler.GetCapacity());
-            text = Math.Ceiling(Math.Min(Math.Ceiling(averageRate * (double)activeSampler.GetCount()), total) / 60.0).ToString() + StringLookup.GetString(-1377292583) + Math.Ceiling(total / 60.0).ToString() + StringLookup.GetString(-1377235295);
+            double total = Math.Ceiling(averageRate * activeSampler.GetCapacity());
+            text = Math.Ceiling(Math.Min(Math.Ceiling(averageRate * activeSampler.GetCount()), total) / 60.0).ToString() + StringLookup.GetString(-1377292583) + Math.Ceiling(total / 60.0).ToString() + StringLookup.GetString(-1377235295);
         }
         return text;
     }
@@ -172,7 +172,7 @@ internal sealed partial class Analyzer : IDisposable
 
     public void WriteBytes(byte[] data, ushort length)
     {
-        port.Write(data, 0, (int)length);
+        port.Write(data, 0, length);
     }
 
     public void DiscardInput()
@@ -943,7 +943,7 @@ internal sealed partial class Analyzer : IDisposable
         {
             char c = data[i];
             text = text + Convert.ToByte(c).ToString(StringLookup.GetString(-1377269870)) + StringLookup.GetString(-1377292599);
-            if (c >= ' ' && (int)c < 127)
+            if (c >= ' ' && c < 127)
             {
                 ascii += c.ToString();
             }
@@ -1102,7 +1102,7 @@ internal sealed partial class Analyzer : IDisposable
             return CalibrationResult.FAILED;
         }
         converged = false;
-        remaining = 256 / (int)step;
+        remaining = 256 / step;
         direction = 0;
         if (highLevel)
         {
@@ -1118,7 +1118,7 @@ internal sealed partial class Analyzer : IDisposable
             ReadResponse(true, out response);
             OnSampleReceived(null);
             error = Convert.ToInt32(measuredFrequency * 1000.0 * 1000.0 - targetFrequency * 1000.0);
-            offset = (double)error / 1000.0;
+            offset = error / 1000.0;
             if (error > 500000)
             {
                 text = StringLookup.GetString(-1377238253);
@@ -1126,7 +1126,7 @@ internal sealed partial class Analyzer : IDisposable
                 RaiseError(text);
                 return CalibrationResult.FAILED;
             }
-            text = StringLookup.GetString(-1377238080) + ((double)error / 1000.0).ToString() + StringLookup.GetString(-1377238020) + coarseCode.ToString(StringLookup.GetString(-1377269870));
+            text = StringLookup.GetString(-1377238080) + (error / 1000.0).ToString() + StringLookup.GetString(-1377238020) + coarseCode.ToString(StringLookup.GetString(-1377269870));
             LogMessage(text + StringLookup.GetString(-1377238038) + direction.ToString() + StringLookup.GetString(-1377239015) + remaining.ToString() + StringLookup.GetString(-1377239032) + step.ToString() + StringLookup.GetString(-1377239002) + centerFrequency.ToString(), true);
             ReportStatus(text);
             if (Math.Abs(error) <= 2000)
@@ -1151,13 +1151,13 @@ internal sealed partial class Analyzer : IDisposable
                         }
                         else
                         {
-                            if (code + (int)step > 255)
+                            if (code + step > 255)
                             {
                                 code = byte.MaxValue;
                             }
                             else
                             {
-                                code = (byte)((int)code + (int)step);
+                                code = (byte)(code + step);
                             }
                             coarseCode = code;
                             PublishState();
@@ -1169,13 +1169,13 @@ internal sealed partial class Analyzer : IDisposable
                     }
                     else
                     {
-                        if (code - (int)step < 0)
+                        if (code - step < 0)
                         {
                             code = 0;
                         }
                         else
                         {
-                            code = (byte)((int)code - (int)step);
+                            code = (byte)(code - step);
                         }
                         levelHigh = code;
                         coarseCode = originalCode;
@@ -1198,13 +1198,13 @@ internal sealed partial class Analyzer : IDisposable
                     }
                     else
                     {
-                        if (code - (int)step < 0)
+                        if (code - step < 0)
                         {
                             code = 0;
                         }
                         else
                         {
-                            code = (byte)((int)code - (int)step);
+                            code = (byte)(code - step);
                         }
                         coarseCode = code;
                         PublishState();
@@ -1216,13 +1216,13 @@ internal sealed partial class Analyzer : IDisposable
                 }
                 else
                 {
-                    if (code + (int)step > 255)
+                    if (code + step > 255)
                     {
                         code = byte.MaxValue;
                     }
                     else
                     {
-                        code = (byte)((int)code + (int)step);
+                        code = (byte)(code + step);
                     }
                     levelHigh = code;
                     coarseCode = originalCode;
@@ -1318,7 +1318,7 @@ internal sealed partial class Analyzer : IDisposable
                 offset = 100.0;
                 return CalibrationResult.FAILED;
             }
-            offset = (double)error / 1000.0;
+            offset = error / 1000.0;
             decrease = error > 0;
             if (Math.Abs(error) <= tolerance)
             {
@@ -1327,7 +1327,7 @@ internal sealed partial class Analyzer : IDisposable
             }
             else
             {
-                correction = (byte)Math.Round((double)Math.Abs(error) / (double)stepWidth);
+                correction = (byte)Math.Round(Math.Abs(error) / (double)stepWidth);
                 if (highLevel)
                 {
                     decrease = !decrease;

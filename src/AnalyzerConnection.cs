@@ -89,7 +89,7 @@ internal sealed partial class Analyzer : IDisposable
         {
             averageRate = 0.0;
             TimeSpan timeSpan = activeSampler.GetSweep((ushort)(activeSampler.GetSweepCount() - 1)).GetTimestamp() - activeSampler.GetSweep(0).GetTimestamp();
-            averageRate = timeSpan.TotalHours * 3600.0 / (double)(activeSampler.GetSweepCount() - 1);
+            averageRate = timeSpan.TotalHours * 3600.0 / (activeSampler.GetSweepCount() - 1);
             if (averageRate < 1.0)
             {
                 hardwareRevision = "Rescan " + (averageRate * 1000.0).ToString("##########0") + "ms, " + hardwareRevision;
@@ -575,7 +575,7 @@ internal sealed partial class Analyzer : IDisposable
             double start = Convert.ToDouble(rows[0][0], CultureInfo.InvariantCulture);
             CalibrationCurve curve = new CalibrationCurve(
                 start,
-                (Convert.ToDouble(rows[rows.Count - 1][0], CultureInfo.InvariantCulture) - start) / (float)(rows.Count - 1),
+                (Convert.ToDouble(rows[rows.Count - 1][0], CultureInfo.InvariantCulture) - start) / (rows.Count - 1),
                 (ushort)rows.Count
             );
             ushort index = 0;
@@ -715,7 +715,7 @@ internal sealed partial class Analyzer : IDisposable
         {
             averageRate = 0.0;
             TimeSpan timeSpan = activeSampler.GetSweep((ushort)(activeSampler.GetSweepCount() - 1)).GetTimestamp() - sweep.GetTimestamp();
-            averageRate = timeSpan.TotalHours * 3600.0 / (double)(activeSampler.GetSweepCount() - 1);
+            averageRate = timeSpan.TotalHours * 3600.0 / (activeSampler.GetSweepCount() - 1);
             if (averageRate < 1.0)
             {
                 hardwareRevision = "Rescan " + (averageRate * 1000.0).ToString("##########0") + "ms, " + hardwareRevision;
@@ -1007,7 +1007,7 @@ internal sealed partial class Analyzer : IDisposable
 
     public double GetSweepDuration()
     {
-        return (averageLevel - minimumLevel) / (double)(pointLimit);
+        return (averageLevel - minimumLevel) / pointLimit;
     }
 
     public void StopTracking()

@@ -1625,7 +1625,7 @@ internal sealed partial class Analyzer : IDisposable
         {
             index = (ushort)(records.Count - 1);
         }
-        return this.records[(int)index];
+        return this.records[index];
     }
 
     /// <summary>
@@ -1639,7 +1639,7 @@ internal sealed partial class Analyzer : IDisposable
             index = (ushort)(this.allRecords.Count - 1);
         }
 
-        return this.allRecords[(int)index];
+        return this.allRecords[index];
     }
 
     /// <summary>
@@ -1692,9 +1692,9 @@ internal sealed partial class Analyzer : IDisposable
             string indstr;
             // The frame bytes are fetched once and passed by reference to the record, fragment and
             // parser.
-            byte[] bytes = frames[(int)targetLocation].GetBytes();
+            byte[] bytes = frames[targetLocation].GetBytes();
             indstr = string.Empty;
-            PacketType type = (PacketType)frames[(int)targetLocation].GetBytes()[(int)start + index];
+            PacketType type = (PacketType)frames[targetLocation].GetBytes()[(int)start + index];
             switch (type)
             {
                 case PacketType.Channel:
@@ -1793,10 +1793,10 @@ internal sealed partial class Analyzer : IDisposable
 
         dtBuff = new byte[buffLength];
         //copy the data from the byte array into the dtBuff starting at "offset" and going for "buffLength"
-        Array.Copy(dataBytes, (long)offset, dtBuff, 0L, (long)buffLength);
+        Array.Copy(dataBytes, offset, dtBuff, 0L, buffLength);
 
         zndChItem.GetCount();
-        float[] values = new float[(int)headerSz];
+        float[] values = new float[headerSz];
 
         // A rate of 0 is replaced by 10, which avoids dividing by zero in the interval below.
         if (zndChItem.GetRate() == 0)
@@ -1913,7 +1913,7 @@ internal sealed partial class Analyzer : IDisposable
             indexOfChannel = 32;
         }
 
-        uint address = frames[(int)indexLocation].GetAddress() + indexOfChannel;
+        uint address = frames[indexLocation].GetAddress() + indexOfChannel;
         byte blockCount = (byte)((targetChannelID - indexOfChannel) / 16 - 1);
         SendCommandFrame(address, blockCount, true);
 
@@ -1930,7 +1930,7 @@ internal sealed partial class Analyzer : IDisposable
 
         if (result)
         {
-            received = (PacketType)frames[(int)indexLocation].GetBytes()[indexOfChannel];
+            received = (PacketType)frames[indexLocation].GetBytes()[indexOfChannel];
             result = received == PacketType.Channel || received == PacketType.Sweep || received == PacketType.Noise;
         }
         else
@@ -1971,7 +1971,7 @@ internal sealed partial class Analyzer : IDisposable
     {
         int num = 0;
 
-        Record zndChItem = this.allRecords[(int)channelListIndex];
+        Record zndChItem = this.allRecords[channelListIndex];
 
         // Rounds the record's end, offset + count × length, up to whole 4096-byte blocks: 96 + 100
         // × 640 = 64096 gives 16.
@@ -2009,7 +2009,7 @@ internal sealed partial class Analyzer : IDisposable
             foundId = zndChItem.GetNumber() == channelId;
             if (foundId)
             {
-                startOffset = (uint)zndChItem.GetOffset() + (uint)zndChItem.GetCount() * (uint)zndChItem.GetLength();
+                startOffset = zndChItem.GetOffset() + zndChItem.GetCount() * (uint)zndChItem.GetLength();
             }
         }
 
@@ -2025,8 +2025,8 @@ internal sealed partial class Analyzer : IDisposable
     {
         uint inBufferOffset = 0u;
 
-        Record zndChItem = allRecords[(int)indexLocation];
-        inBufferOffset += (uint)zndChItem.GetOffset() + (uint)zndChItem.GetCount() * (uint)zndChItem.GetLength();
+        Record zndChItem = allRecords[indexLocation];
+        inBufferOffset += zndChItem.GetOffset() + zndChItem.GetCount() * (uint)zndChItem.GetLength();
         inBufferOffset &= 4095u;
 
         if (bufferLength > 1u)
@@ -2164,7 +2164,7 @@ internal sealed partial class Analyzer : IDisposable
                     }
                     if (cnt3 == buffersUsed - 1)
                     {
-                        indexLoc = ComputeLastBlockSize(channelListIndex, (uint)buffersUsed);
+                        indexLoc = ComputeLastBlockSize(channelListIndex, buffersUsed);
                     }
 
                     result = RequestRecord(cnt, indexLoc, dataType, channelListIndex);

@@ -663,7 +663,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 				string reply = string.Empty;
 				analyzer.ReadResponse(true, out reply);
 				deviceInfoGroup.Visible = true;
-			} else if (ShowMessage(UiResources.fxn(), (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Question, StringLookup.GetString(-1377276690), System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2)) {
+			} else if (ShowMessage(UiResources.fxn(), this, AppPaths.MessageFlags.Question, StringLookup.GetString(-1377276690), System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2)) {
 				bootloaderMode = true;
 				Log(StringLookup.GetString(-1377276658));
 				ShowManualBootloader();
@@ -737,13 +737,13 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 			// nor request runs.
 			if (string.IsNullOrEmpty(emailTextBox.Text) || !MailNotifier.IsValidEmail(emailTextBox.Text, false)) {
 				Log(StringLookup.GetString(-1377276595) + emailTextBox.Text);
-				ShowMessage(StringLookup.GetString(-1377276575), (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Exclamation, StringLookup.GetString(-1377276486), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+				ShowMessage(StringLookup.GetString(-1377276575), this, AppPaths.MessageFlags.Exclamation, StringLookup.GetString(-1377276486), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 			} else if (text.Length == 24 && text2.Length == 20) {
 				flag2 = true;
 			} else if (text.Length == 18 && text2.Length == 16) {
 				flag = true;
 			} else {
-				ShowMessage(StringLookup.GetString(-1377276458), (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Exclamation, StringLookup.GetString(-1377279469), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+				ShowMessage(StringLookup.GetString(-1377276458), this, AppPaths.MessageFlags.Exclamation, StringLookup.GetString(-1377279469), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 			}
 
 			if (flag2) {
@@ -914,7 +914,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 			if (num >= 50 || !analyzer.IsPortOpen()) {
 				string text = StringLookup.GetString(-1377279328) + portName + System.Environment.NewLine;
 				Log(StringLookup.GetString(-1377279292) + text);
-				ShowMessage(text, (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377279242), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+				ShowMessage(text, this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377279242), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 			}
 
 			progressGroup.Visible = false;
@@ -1058,7 +1058,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 					// restores Back's plain image and drops its marker, so Back closes the form
 					// from now on.
 					string text = StringLookup.GetString(-1377279226) + System.Environment.NewLine + StringLookup.GetString(-1377279146) + deviceSerial + StringLookup.GetString(-1377279157) + availableVersion;
-					if (ShowMessage(text, (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377279130), System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2)) {
+					if (ShowMessage(text, this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377279130), System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2)) {
 						backButton.Image = UiResources.ftr();
 						backButton.Tag = null;
 						StartUpgrade();
@@ -1090,7 +1090,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 						}
 					} else {
 						string text = StringLookup.GetString(-1377279079) + System.Environment.NewLine + offlineFilePath;
-						ShowMessage(text, (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Exclamation, StringLookup.GetString(-1377279025), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+						ShowMessage(text, this, AppPaths.MessageFlags.Exclamation, StringLookup.GetString(-1377279025), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 						Log(StringLookup.GetString(-1377279292) + text + offlineFilePath);
 					}
 
@@ -1253,7 +1253,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 			text = (embedded ? UiResources.fvk() : UiResources.fvm());
 		}
 
-		return flag && !ShowMessage(text + System.Environment.NewLine + closeWarning, (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377279728), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+		return flag && !ShowMessage(text + System.Environment.NewLine + closeWarning, this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377279728), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 	}
 
 	private void OnWelcomeLinkClick(object sender, System.EventArgs e) {
@@ -1546,7 +1546,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 		if (!portLabel.Text.Contains(UiResources.fwm())) {
 			portName = portLabel.Text.Replace(UiResources.fxa(), string.Empty);
 		} else {
-			ShowMessage(StringLookup.GetString(-1377278246), (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Exclamation, StringLookup.GetString(-1377278211), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+			ShowMessage(StringLookup.GetString(-1377278246), this, AppPaths.MessageFlags.Exclamation, StringLookup.GetString(-1377278211), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 			return false;
 		}
 
@@ -1584,7 +1584,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 				string text = StringLookup.GetString(-1377279328) + port + System.Environment.NewLine + StringLookup.GetString(-1377278156) + System.Environment.NewLine + StringLookup.GetString(-1377278134) + System.Environment.NewLine + System.Environment.NewLine + StringLookup.GetString(-1377278103) + System.Environment.NewLine + StringLookup.GetString(-1377278042) + baud + StringLookup.GetString(-1377277998) + System.Environment.NewLine + StringLookup.GetString(-1377278009) + System.Environment.NewLine + System.Environment.NewLine + StringLookup.GetString(-1377277974);
 				Log(text);
 				if (currentStep != WizardStep.WELCOME) {
-					if (ShowMessage(text, (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377279242), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2)) {
+					if (ShowMessage(text, this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377279242), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2)) {
 						bootloaderMode = true;
 						Log(StringLookup.GetString(-1377278888));
 					} else {
@@ -1593,7 +1593,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 					}
 				}
 			} else if (baud == 2400) {
-				if (ShowMessage(UiResources.fwf(), (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Question, StringLookup.GetString(-1377278822), System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2)) {
+				if (ShowMessage(UiResources.fwf(), this, AppPaths.MessageFlags.Question, StringLookup.GetString(-1377278822), System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2)) {
 					bootloaderMode = true;
 					Log(StringLookup.GetString(-1377278798));
 				}
@@ -1662,7 +1662,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 			connectionTitleLabel.Text = connectionTitleLabel.Text.Replace(StringLookup.GetString(-1377278671), StringLookup.GetString(-1377278709));
 			if (firstSlowWarning) {
 				firstSlowWarning = false;
-				ShowMessage(StringLookup.GetString(-1377278681) + System.Environment.NewLine + StringLookup.GetString(-1377278647) + System.Environment.NewLine + System.Environment.NewLine + StringLookup.GetString(-1377278521), (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377281519), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+				ShowMessage(StringLookup.GetString(-1377278681) + System.Environment.NewLine + StringLookup.GetString(-1377278647) + System.Environment.NewLine + System.Environment.NewLine + StringLookup.GetString(-1377278521), this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377281519), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 			}
 
 			baudRate = 2400;
@@ -1690,7 +1690,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 			if (!flag) {
 				portLabel.Text = UiResources.fxa() + UiResources.fwm();
 				if (!silent) {
-					ShowMessage(StringLookup.GetString(-1377281477), (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377281519), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+					ShowMessage(StringLookup.GetString(-1377281477), this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377281519), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 				}
 			}
 
@@ -2021,7 +2021,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 				if (analyzer.GetPortNames() != null && analyzer.GetPortNames().Length != 0) {
 					if (startMode == StartMode.MANUAL) {
 						if (analyzer.GetPortNames().Length > 1) {
-							ShowMessage(StringLookup.GetString(-1377282004), (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377281519), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+							ShowMessage(StringLookup.GetString(-1377282004), this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377281519), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 							return false;
 						}
 
@@ -2034,13 +2034,13 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 						Log(StringLookup.GetString(-1377278187) + portName + StringLookup.GetString(-1377278306) + baudRate + StringLookup.GetString(-1377278207));
 						result = true;
 					} else {
-						ShowMessage(StringLookup.GetString(-1377281975) + portName + StringLookup.GetString(-1377278306) + baudRate + StringLookup.GetString(-1377278207), (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377281519), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+						ShowMessage(StringLookup.GetString(-1377281975) + portName + StringLookup.GetString(-1377278306) + baudRate + StringLookup.GetString(-1377278207), this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377281519), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 					}
 				} else {
-					ShowMessage(StringLookup.GetString(-1377281938), (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Exclamation, StringLookup.GetString(-1377281519), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+					ShowMessage(StringLookup.GetString(-1377281938), this, AppPaths.MessageFlags.Exclamation, StringLookup.GetString(-1377281519), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 				}
 			} else {
-				ShowMessage(StringLookup.GetString(-1377281827), (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377281519), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+				ShowMessage(StringLookup.GetString(-1377281827), this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377281519), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 			}
 		} catch (System.Exception ex) {
 			LogException(ex);
@@ -2167,10 +2167,10 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 					string text4;
 					if (DiagnosticReporter.TakeResult() == DiagnosticReporter.StoreResult.STATUS_NOT_AUTHORIZED) {
 						text4 = StringLookup.GetString(-1377280500);
-						ShowMessage(text4, (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377280376), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+						ShowMessage(text4, this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377280376), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 					} else {
 						text4 = StringLookup.GetString(-1377280337);
-						ShowMessage(text4, (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377280178), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+						ShowMessage(text4, this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377280178), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 					}
 
 					Log(text4);
@@ -2186,7 +2186,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 					flag = false;
 					string text5 = StringLookup.GetString(-1377280153);
 					Log(StringLookup.GetString(-1377280034) + text5);
-					ShowMessage(text5, (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, Localizer.Translate(StringLookup.GetString(-1377280054)), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+					ShowMessage(text5, this, AppPaths.MessageFlags.Error, Localizer.Translate(StringLookup.GetString(-1377280054)), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 				}
 
 				if (flag) {
@@ -2259,7 +2259,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 					string text7 = StringLookup.GetString(-1377280734) + analyzer.GetModelDescription() + StringLookup.GetString(-1377280599) + analyzer.GetSerialNumber();
 					Log(text7);
 					busyIndicator.Restore();
-					ShowMessage(text7, (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Exclamation, StringLookup.GetString(-1377280568), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+					ShowMessage(text7, this, AppPaths.MessageFlags.Exclamation, StringLookup.GetString(-1377280568), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 					flag = false;
 				}
 			}
@@ -2268,10 +2268,10 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 			System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
 			if (flag) {
 				Log(StringLookup.GetString(-1377280533));
-				ShowMessage(StringLookup.GetString(-1377283583), (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, Localizer.Translate(StringLookup.GetString(-1377280054)), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+				ShowMessage(StringLookup.GetString(-1377283583), this, AppPaths.MessageFlags.Error, Localizer.Translate(StringLookup.GetString(-1377280054)), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 			} else {
 				Log(StringLookup.GetString(-1377283499));
-				ShowMessage(StringLookup.GetString(-1377283457), (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, Localizer.Translate(StringLookup.GetString(-1377280054)), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+				ShowMessage(StringLookup.GetString(-1377283457), this, AppPaths.MessageFlags.Error, Localizer.Translate(StringLookup.GetString(-1377280054)), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 			}
 
 			// Flag2 devices get one last command after the result message, whether activation
@@ -2301,16 +2301,16 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 			string text3 = text + StringLookup.GetString(-1377283424) + emailTextBox.Text + StringLookup.GetString(-1377283424) + machineCodeTextBox.Text + StringLookup.GetString(-1377283424);
 			if (DiagnosticReporter.ShowReportDialog(text2, text3, this)) {
 				Log(StringLookup.GetString(-1377283342) + text + StringLookup.GetString(-1377292599) + emailTextBox.Text + StringLookup.GetString(-1377292599) + machineCodeTextBox.Text);
-				ShowMessage(StringLookup.GetString(-1377283351) + emailTextBox.Text + StringLookup.GetString(-1377283185), (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377284065), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+				ShowMessage(StringLookup.GetString(-1377283351) + emailTextBox.Text + StringLookup.GetString(-1377283185), this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377284065), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 			} else {
 				result = false;
 				Log(StringLookup.GetString(-1377284048) + text + StringLookup.GetString(-1377292599) + emailTextBox.Text + StringLookup.GetString(-1377292599) + machineCodeTextBox.Text);
-				ShowMessage(StringLookup.GetString(-1377284003), (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377283866), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+				ShowMessage(StringLookup.GetString(-1377284003), this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377283866), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 			}
 		} catch (System.Exception ex) {
 			Log(System.Environment.NewLine + ex);
 			result = false;
-			ShowMessage(StringLookup.GetString(-1377283838), (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, ex.Message, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+			ShowMessage(StringLookup.GetString(-1377283838), this, AppPaths.MessageFlags.Error, ex.Message, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 		}
 
 		return result;
@@ -2457,7 +2457,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 			GetSecureStore().QueueFileForUpload(logFilePath, 0);
 			FlushReporterMessages();
 			if (!DiagnosticReporter.IsVerbose()) {
-				AppPaths.ShowMessage(Localizer.Translate(StringLookup.GetString(-1377283704)), (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, Localizer.Translate(StringLookup.GetString(-1377280054)), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+				AppPaths.ShowMessage(Localizer.Translate(StringLookup.GetString(-1377283704)), this, AppPaths.MessageFlags.Error, Localizer.Translate(StringLookup.GetString(-1377280054)), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 			}
 
 			System.Threading.Thread.Sleep(3000);
@@ -2609,7 +2609,7 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 				if (!flag && !AppPaths.NeedsOfflineFile()) {
 					string text2 = StringLookup.GetString(-1377283603) + System.Environment.NewLine;
 					Log(text2);
-					ShowMessage(text2, (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377276242), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+					ShowMessage(text2, this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377276242), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 					nextButton.Visible = false;
 					Close();
 				} else {
@@ -2632,12 +2632,12 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 		string text = StringLookup.GetString(-1377282414) + System.Environment.NewLine + StringLookup.GetString(-1377282338) + System.Environment.NewLine + System.Environment.NewLine + StringLookup.GetString(-1377282335) + GetContactText();
 		if (AppPaths.IsBlocked()) {
 			Log(StringLookup.GetString(-1377279292) + text);
-			ShowMessage(text, (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377276242), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+			ShowMessage(text, this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377276242), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 			nextButton.Visible = false;
 			Close();
 		} else if (AppPaths.HasWarning()) {
 			Log(text);
-			ShowMessage(text, (System.Windows.Forms.IWin32Window)this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377276242), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+			ShowMessage(text, this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377276242), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 		}
 	}
 

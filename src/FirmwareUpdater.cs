@@ -375,7 +375,7 @@ internal static class FirmwareUpdater {
             return false;
         }
         long payloadLength = length - (headerEnd + 14);
-        if (startAddress >= (uint)imageData.Length || endAddress >= (uint)imageData.Length || (long)startAddress + payloadLength > imageData.Length) {
+        if (startAddress >= (uint)imageData.Length || endAddress >= (uint)imageData.Length || startAddress + payloadLength > imageData.Length) {
             Report(StringLookup.GetString(-1377255910), false, true);
             return false;
         }
@@ -464,7 +464,7 @@ internal static class FirmwareUpdater {
                     }
                     Log(StringLookup.GetString(-1377256245) + address.ToString(StringLookup.GetString(-1377255819)) + StringLookup.GetString(-1377292599) + packetLength.ToString() + StringLookup.GetString(-1377256218) + packetChecksum.ToString(StringLookup.GetString(-1377257142)) + StringLookup.GetString(-1377256164));
                     if (device.IsPortOpen()) {
-                        percent = ((double)sent / (double)total * 100d).ToString(StringLookup.GetString(-1377256130));
+                        percent = (sent / (double)total * 100d).ToString(StringLookup.GetString(-1377256130));
                         progressPercent = System.Convert.ToInt32(percent);
                         Report(StringLookup.GetString(-1377256153) + packetNumber.ToString() + StringLookup.GetString(-1377256122) + percent + StringLookup.GetString(-1377256068), true, false);
                         device.WriteBytes(packet, packetLength);

@@ -50,7 +50,7 @@ internal sealed class NotificationSender
       smtpClient.EnableSsl = true;
       smtpClient.Host = StringLookup.cqu(-1873796734);
       smtpClient.UseDefaultCredentials = false;
-      smtpClient.Credentials = (System.Net.ICredentialsByHost)new System.Net.NetworkCredential(From, this.password);
+      smtpClient.Credentials = new System.Net.NetworkCredential(From, this.password);
       mailMessage.Subject = Subject;
       mailMessage.Body = Body;
       smtpClient.Send(mailMessage);

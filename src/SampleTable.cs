@@ -40,7 +40,7 @@ internal sealed class SampleTable
   /// </summary>
   internal float GetValue(int index)
   {
-    if (index < 6101 && this.Values != null && this.Values.Length > index && (double) this.Values[index] != -10000000000.0)
+    if (index < 6101 && this.Values != null && this.Values.Length > index && this.Values[index] != -10000000000.0)
       return this.Values[index];
     return 0.0F;
   }
@@ -51,7 +51,7 @@ internal sealed class SampleTable
   /// </summary>
   public float GetSecondaryValue(int index)
   {
-    if (index < 6101 && this.SecondaryValues != null && (this.SecondaryValues.Length > index && (double) this.Values[index] != -10000000000.0))
+    if (index < 6101 && this.SecondaryValues != null && (this.SecondaryValues.Length > index && this.Values[index] != -10000000000.0))
       return this.SecondaryValues[index];
     return -10f;
   }
@@ -106,11 +106,11 @@ internal sealed class SampleTable
           num1 = num6 = index;
           if (num6 - num2 > 1)
           {
-            float num7 = (float) (((double) num4 - (double) num3) / ((double) num1 - (double) num2));
+            float num7 = (float) (((double) num4 - (double) num3) / (num1 - (double) num2));
             int index1 = 1;
             for (int index2 = num2 + 1; index2 < num1; ++index2)
             {
-              array[index2] = (float) ((double) num3 + (double) index1 * (double) num7);
+              array[index2] = (float) ((double) num3 + index1 * (double) num7);
               ++index1;
             }
           }
@@ -136,9 +136,9 @@ internal sealed class SampleTable
   /// </summary>
   private void FixSecondaryBounds()
   {
-    if ((double) this.SecondaryValues[0] == -10000000000.0)
+    if (this.SecondaryValues[0] == -10000000000.0)
       this.SecondaryValues[0] = -10f;
-    if ((double) this.SecondaryValues[6100] != -10000000000.0)
+    if (this.SecondaryValues[6100] != -10000000000.0)
       return;
     this.SecondaryValues[6100] = -10f;
   }
@@ -190,10 +190,10 @@ internal sealed class SampleTable
             // The first column is the index and must lie within 0 to 6100. The second and third
             // columns use invariant culture, so the decimal point is a dot.
             short num = Convert.ToInt16(strArray[0]);
-            this.Values[(int) num] = (float) double.Parse(strArray[1], (IFormatProvider) CultureInfo.InvariantCulture);
+            this.Values[num] = (float) double.Parse(strArray[1], CultureInfo.InvariantCulture);
             if (strArray.Length >= 3)
             {
-              this.SecondaryValues[(int) num] = (float) double.Parse(strArray[2], (IFormatProvider) CultureInfo.InvariantCulture);
+              this.SecondaryValues[num] = (float) double.Parse(strArray[2], CultureInfo.InvariantCulture);
               this.hasSecondary = true;
             }
           }

@@ -403,7 +403,7 @@ internal sealed class ScanState
 	/// </summary>
 	public double GetStopFrequency()
 	{
-		return this.startFrequency + this.stepFrequency * (double)((int)this.stepCount);
+		return this.startFrequency + this.stepFrequency * (int)this.stepCount;
 	}
 
 	public float GetLevel()
@@ -639,7 +639,7 @@ internal sealed class ScanState
 			lock (this.syncRoot)
 			{
 				// fStartMHZ is widened to double. Step, count and mode are taken directly.
-				this.startFrequency = (double)config.fStartMHZ;
+				this.startFrequency = config.fStartMHZ;
 				this.stepCount = config.FreqSpectrumSteps;
 				this.stepFrequency = config.fStepMHZ;
 				this.displayMode = config.eMode;
@@ -767,12 +767,12 @@ internal sealed class ScanState
 	/// </summary>
 	public bool IsBand28()
 	{
-		return this.IsHighBand() && (int)(this.stepCount + 1) == 28;
+		return this.IsHighBand() && this.stepCount + 1 == 28;
 	}
 
 	public bool IsBand13()
 	{
-		return this.IsHighBand() && (int)(this.stepCount + 1) == 13;
+		return this.IsHighBand() && this.stepCount + 1 == 13;
 	}
 
 	public bool IsHighBand()
@@ -825,7 +825,7 @@ internal sealed class ScanState
 		double result;
 		if (this.channelValues != null)
 		{
-			result = this.channelValues[(int)channel];
+			result = this.channelValues[channel];
 		}
 		else
 		{
@@ -836,12 +836,12 @@ internal sealed class ScanState
 
 	public bool IsChannelEnabled(ushort channel)
 	{
-		return this.channelEnabled[(int)channel];
+		return this.channelEnabled[channel];
 	}
 
 	public bool GetChannelFlag(ushort channel)
 	{
-		return this.channelFlags[(int)channel];
+		return this.channelFlags[channel];
 	}
 
 	public bool HasAnyChannelEnabled()
@@ -856,7 +856,7 @@ internal sealed class ScanState
 		{
 			// Scans channels 0 to 9 and stops at the first enabled one.
 			ushort channel = 0;
-			while ((int)channel < 10)
+			while (channel < 10)
 			{
 				if (this.IsChannelEnabled(channel))
 				{
@@ -871,17 +871,17 @@ internal sealed class ScanState
 
 	public bool GetChannelMask(ushort channel)
 	{
-		return this.channelMasks[(int)channel];
+		return this.channelMasks[channel];
 	}
 
 	public ushort GetChannelCode(ushort channel)
 	{
-		return this.channelCodes[(int)channel];
+		return this.channelCodes[channel];
 	}
 
 	public double GetChannelOffset(ushort channel)
 	{
-		return this.channelOffsets[(int)channel];
+		return this.channelOffsets[channel];
 	}
 
 	public void SetPausedState(bool paused, bool recording)

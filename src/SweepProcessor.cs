@@ -236,7 +236,7 @@ sealed class SweepProcessor
         // buffered sweeps.
         if (this.state.GetIsPaused() && this.state.GetDisplayMode() == TraceData.AppMode.MODE_WIFI_ANALYZER)
         {
-            result = this.BuildChannelTraces(buffer, (ushort)0);
+            result = this.BuildChannelTraces(buffer, 0);
         }
         else if (this.state.GetIsRecording())
         {
@@ -248,14 +248,14 @@ sealed class SweepProcessor
                 // which is locked for the duration.
                 if (this.state.GetIsLocked())
                 {
-                    result = this.BuildSweepTraces(buffer, true, (ushort)0, false);
+                    result = this.BuildSweepTraces(buffer, true, 0, false);
                 }
                 else
                 {
                     try
                     {
                         Monitor.Enter(this.sampleBuffer);
-                        result = this.BuildTraceHistory(this.sampleBuffer, (ushort)0);
+                        result = this.BuildTraceHistory(this.sampleBuffer, 0);
                     }
                     finally
                     {
@@ -268,7 +268,7 @@ sealed class SweepProcessor
         {
             // Normal live path. New traces come in with redraw true, and idle ticks come in with
             // redraw false, which also refreshes max hold.
-            result = this.BuildSweepTraces(buffer, redraw, (ushort)0, false);
+            result = this.BuildSweepTraces(buffer, redraw, 0, false);
         }
         return result;
     }
@@ -516,7 +516,7 @@ sealed class SweepProcessor
             bool[] enabled = new bool[5]{ showRealtime, showAverage, showMax, showMin, showMaxHold };
             // The frequency axis comes from the newest complete sweep when one exists, otherwise
             // from the snapshot.
-            ushort pointCount = (ushort)((lastTrace != null) ? lastTrace.GetPointCount() : snapshot.GetPointCount());
+            ushort pointCount = (lastTrace != null) ? lastTrace.GetPointCount() : snapshot.GetPointCount();
             double startFrequency = (lastTrace != null) ? lastTrace.GetStart() : snapshot.GetStart();
             double step = (lastTrace != null) ? lastTrace.GetStep() : snapshot.GetStep();
             double endFrequency = (lastTrace != null) ? lastTrace.GetEnd() : snapshot.GetEnd();
@@ -560,8 +560,8 @@ sealed class SweepProcessor
                 reduce = pointCount > 1500;
                 if (reduce)
                 {
-                    decimation = ((int)pointCount + 1199) / 1200;
-                    reducedCount = (ushort)Math.Min((int)reducedCount, ((int)pointCount - 1) / decimation);
+                    decimation = (pointCount + 1199) / 1200;
+                    reducedCount = (ushort)Math.Min(reducedCount, (pointCount - 1) / decimation);
                     double reducedStep = (endFrequency - startFrequency) / (reducedCount - 1.0);
                     for (int type = 0; type < 5; type++)
                     {
@@ -619,11 +619,11 @@ sealed class SweepProcessor
                 // History exists when the snapshot is current and any sweep is stored, or when at
                 // least two sweeps are stored. In the second case the newest stored sweep is the
                 // current one and is left out of the history.
-                if ((fromSnapshot && buffer.GetCount() > (ushort)0) || (!fromSnapshot && buffer.GetCount() > (ushort)1 && lastIndex > 0))
+                if ((fromSnapshot && buffer.GetCount() > 0) || (!fromSnapshot && buffer.GetCount() > 1 && lastIndex > 0))
                 {
                     if (showMin | showMax | showAverage)
                     {
-                        ushort newestIndex = (ushort)0;
+                        ushort newestIndex = 0;
                         if (fromSnapshot)
                         {
                             newestIndex = lastIndex;
@@ -637,7 +637,7 @@ sealed class SweepProcessor
                         // sweeps 7, 8, 9 plus the current one make four samples. A code of 0 or 1,
                         // or one larger than the buffer, falls back to all history from 0.
                         int oldestIndex = (int)(newestIndex + 2 - (long)(ulong)sweepCode);
-                        if (oldestIndex < 0 || oldestIndex > (int)newestIndex)
+                        if (oldestIndex < 0 || oldestIndex > newestIndex)
                         {
                             oldestIndex = 0;
                         }
@@ -667,7 +667,7 @@ sealed class SweepProcessor
                     // averages every sample, for example (-70 + -80 + -90) / 3 = -80.
                     if (averageCount > 1)
                     {
-                        averageSum /= (double)averageCount;
+                        averageSum /= averageCount;
                     }
                     double averageLevel = TraceData.ConvertUnits(TraceData.ScaleUnit.DBM, averageSum + levelOffset, this.state.GetBand());
                     traces[1].SetPoint(point, (float)averageLevel);
@@ -714,7 +714,7 @@ sealed class SweepProcessor
             // X positions are built once from the first enabled trace. All enabled traces share
             // the same axis and point count, reduced or full.
             float[] xPositions = null;
-            ushort outputCount = (ushort)sampleCount;
+            ushort outputCount = sampleCount;
             for (int type = 0; type < 5; type++)
             {
                 if (enabled[type])
@@ -725,7 +725,7 @@ sealed class SweepProcessor
                     if (xPositions == null)
                     {
                         outputCount = selectedTraces[type].GetPointCount();
-                        if (outputCount > (ushort)0)
+                        if (outputCount > 0)
                         {
                             xPositions = new float[outputCount];
                             for (ushort position = 0; position < outputCount; position++)
@@ -750,7 +750,7 @@ sealed class SweepProcessor
             System.Drawing.Bitmap image = null;
             // A waterfall image is produced only while locked and with stored sweeps. Otherwise
             // image stays null in the frame update.
-            if (this.state.GetIsLocked() && buffer.GetCount() > (ushort)0)
+            if (this.state.GetIsLocked() && buffer.GetCount() > 0)
             {
                 double[] markerFrequencies = null;
                 if (drawSpectrogram)
@@ -783,16 +783,16 @@ sealed class SweepProcessor
             for (ushort type = 0; type < 5; type++)
             {
                 float[] values = null;
-                if (enabled[(int)type] && outputCount > (ushort)0)
+                if (enabled[type] && outputCount > 0)
                 {
                     values = new float[outputCount];
                     for (ushort position = 0; position < outputCount; position++)
                     {
-                        float amplitude = selectedTraces[(int)type].GetValue(position);
+                        float amplitude = selectedTraces[type].GetValue(position);
                         values[position] = this.AmplitudeToY(amplitude);
                     }
                 }
-                yPositions[(int)type] = values;
+                yPositions[type] = values;
             }
             SweepFrame frame = new SweepFrame(xPositions, yPositions, this.state.GetLeftMargin(), this.state.GetRightMargin(), this.state.GetPaddingB());
             this.state.UpdateScan(frame, markers, image, extraListA, extraListB);
@@ -859,7 +859,7 @@ sealed class SweepProcessor
             }
             // Sweeps with more than 59 points are not treated as channel data. The method returns
             // false without touching the state.
-            if (channelCount > (ushort)59)
+            if (channelCount > 59)
             {
                 return false;
             }
@@ -909,7 +909,7 @@ sealed class SweepProcessor
                 double peakLevel = level;
                 // Same history window rule as the swept traces, but only the highest level is kept
                 // per channel.
-                if ((fromSnapshot && buffer.GetCount() > (ushort)0) || (!fromSnapshot && buffer.GetCount() > (ushort)1 && lastIndex > 0))
+                if ((fromSnapshot && buffer.GetCount() > 0) || (!fromSnapshot && buffer.GetCount() > 1 && lastIndex > 0))
                 {
                     ushort newestIndex = 0;
                     if (fromSnapshot)
@@ -921,11 +921,11 @@ sealed class SweepProcessor
                         newestIndex = (ushort)(lastIndex - 1);
                     }
                     int oldestIndex = (int)(newestIndex + 2 - (long)(ulong)historyDepth);
-                    if (oldestIndex < 0 || oldestIndex > (int)newestIndex)
+                    if (oldestIndex < 0 || oldestIndex > newestIndex)
                     {
                         oldestIndex = 0;
                     }
-                    for (int history = oldestIndex; history <= (int)newestIndex; history++)
+                    for (int history = oldestIndex; history <= newestIndex; history++)
                     {
                         CalibrationCurve historyTrace = buffer.GetTrace((ushort)history);
                         if (historyTrace != null)
@@ -947,7 +947,7 @@ sealed class SweepProcessor
                 }
                 else if (this.state.IsBand13())
                 {
-                    position = (double)TraceStatistics.GetBand13Channel(channel).Frequency;
+                    position = TraceStatistics.GetBand13Channel(channel).Frequency;
                 }
                 else if (this.state.IsBand28())
                 {
@@ -955,7 +955,7 @@ sealed class SweepProcessor
                 }
                 else
                 {
-                    position = (double)TraceStatistics.GetChannel(channel).Frequency;
+                    position = TraceStatistics.GetChannel(channel).Frequency;
                 }
                 double displayLevel = TraceData.ConvertUnits(TraceData.ScaleUnit.DBM, peakLevel + levelOffset, this.state.GetBand());
                 channelPoints.Add(position, displayLevel, baseLevel);
@@ -1319,7 +1319,7 @@ sealed class SweepProcessor
             // decimation 2: point 2 writes the minimum of points 0 to 2, point 4 writes the
             // maximum of points 0 to 4, and point 6 writes the minimum of points 3 to 6, so both
             // dips and peaks survive reduction.
-            if (point > (ushort)0 && (int)point % decimation == 0)
+            if (point > 0 && point % decimation == 0)
             {
                 // Stops writing once every slot of the target is written.
                 if (targetIndex >= target.GetPointCount())
@@ -1342,7 +1342,7 @@ sealed class SweepProcessor
                         maxLevel = -140.0;
                         updateCounter = 0;
                     }
-                    targetIndex = (ushort)((int)targetIndex + 1);
+                    targetIndex = (ushort)(targetIndex + 1);
                 }
             }
         }
@@ -1425,7 +1425,7 @@ sealed class SweepProcessor
                             // A marker whose frequency lies outside the trace's span gets no
                             // value, so PopulateMarkerInfo shows the missing-value text for it.
                             bool inRange = trace != null && this.IsInDisplayRange(frequency, trace);
-                            if ((trace != null && (int)trace.GetPointCount() > 1) & inRange)
+                            if ((trace != null && trace.GetPointCount() > 1) & inRange)
                             {
                                 markerLevel = (float)trace.InterpolateValue(frequency);
                                 table.SetMarker((ushort)channel, (TraceData.Marker)type, markerLevel, this.AmplitudeToY(markerLevel), this.FrequencyToX((float)frequency));
@@ -1588,7 +1588,7 @@ sealed class SweepProcessor
             {
                 double frequency = table.GetFrequency(row);
                 // Rows are titled from 1, so table row 0 is shown as marker 1.
-                table.SetTitle(StringLookup.GetString(-1377293291) + ((int)row + 1).ToString() + StringLookup.GetString(-1377274994) + frequency.ToString(StringLookup.GetString(-1377211617)), row);
+                table.SetTitle(StringLookup.GetString(-1377293291) + (row + 1).ToString() + StringLookup.GetString(-1377274994) + frequency.ToString(StringLookup.GetString(-1377211617)), row);
                 for (int type = 0; type < 5; type++)
                 {
                     string text = string.Empty;
@@ -1616,7 +1616,7 @@ sealed class SweepProcessor
                 // The delta is taken against the row named by the channel code, using frequencies
                 // already adjusted by ApplyStoredTraces.
                 double difference = storedFrequency - table.GetFrequency(reference);
-                table.SetDeltaTitle(StringLookup.GetString(-1377211588) + ((int)row + 1).ToString() + StringLookup.GetString(-1377211602) + ((int)reference + 1).ToString() + StringLookup.GetString(-1377252009), row);
+                table.SetDeltaTitle(StringLookup.GetString(-1377211588) + (row + 1).ToString() + StringLookup.GetString(-1377211602) + (reference + 1).ToString() + StringLookup.GetString(-1377252009), row);
                 table.SetDeltaText(difference.ToString(StringLookup.GetString(-1377277156)) + StringLookup.GetString(-1377231093), row, this.state.GetIsEnabled());
                 for (ushort type = 0; type < 5; type++)
                 {
@@ -1664,7 +1664,7 @@ sealed class SweepProcessor
                 {
                     // The waterfall bitmap is one pixel per trace point wide and as many rows high
                     // as GetFirstIndex returns. A width change starts a fresh image.
-                    renderer.SetImage(this.GetDeviceBitmap(trace.GetPointCount(), (int)this.state.GetFirstIndex(), false));
+                    renderer.SetImage(this.GetDeviceBitmap(trace.GetPointCount(), this.state.GetFirstIndex(), false));
                     if (renderer.GetImage() != null)
                     {
                         float minLimit;
@@ -1703,7 +1703,7 @@ sealed class SweepProcessor
                 {
                     // A marker-only update redraws lines over the cached image without adding a
                     // new row.
-                    renderer.SetImage(this.GetDeviceBitmap(trace.GetPointCount(), (int) state.GetFirstIndex(), false));
+                    renderer.SetImage(this.GetDeviceBitmap(trace.GetPointCount(), state.GetFirstIndex(), false));
                     if (renderer.GetImage() != null)
                     {
                         image = renderer.CreateLinedBitmap(trace, markerFrequencies, state.GetLastIndex(), 0.0f);
@@ -1745,7 +1745,7 @@ sealed class SweepProcessor
             // index moves to the newest row of that derived buffer.
             if (this.state.GetIsFiltered())
             {
-                source = renderer.ComputeRunningMax((ushort)(this.state.GetSweepMode() == TraceData.SweepMode.LIVE ? buffer.GetCount() : traceIndex + 1), buffer, (ushort)(int)this.state.GetFirstIndex());
+                source = renderer.ComputeRunningMax((ushort)(this.state.GetSweepMode() == TraceData.SweepMode.LIVE ? buffer.GetCount() : traceIndex + 1), buffer, (ushort)this.state.GetFirstIndex());
                 traceIndex = (ushort)(source.GetCount() - 1);
             }
             else
@@ -1763,7 +1763,7 @@ sealed class SweepProcessor
             // and no image is returned.
             if (traces != null && traces.Any((CalibrationCurve trace) => trace != null && trace.GetPointCount() > 0))
             {
-                renderer.SetImage(this.GetDeviceBitmap(traces[0].GetPointCount(), (int)this.state.GetFirstIndex(), false));
+                renderer.SetImage(this.GetDeviceBitmap(traces[0].GetPointCount(), this.state.GetFirstIndex(), false));
                 float floorLevel = this.state.GetFloorLevel();
                 float span = this.state.GetSpan();
                 // Floor and span come back from the renderer and are saved, so later panel updates
@@ -1798,7 +1798,7 @@ sealed class SweepProcessor
     /// </summary>
     private CalibrationCurve[] BuildSpectrogramTraces(SampleBuffer buffer, ushort count, ushort newestIndex)
     {
-        CalibrationCurve[] result = new CalibrationCurve[(int)count];
+        CalibrationCurve[] result = new CalibrationCurve[count];
         ushort firstIndex = 0;
         if (newestIndex > count - 1)
         {
@@ -1825,11 +1825,11 @@ sealed class SweepProcessor
             levelOffset = this.state.GetLevel();
             if (reduce)
             {
-                decimation = ((int)pointCount + 1199) / 1200;
-                target = new CalibrationCurve(source.GetStart(), source.GetStep() * decimation, (ushort)(((int)pointCount - 1) / decimation));
+                decimation = (pointCount + 1199) / 1200;
+                target = new CalibrationCurve(source.GetStart(), source.GetStep() * decimation, (ushort)((pointCount - 1) / decimation));
             }
             ushort targetIndex = 0;
-            for (ushort point = 0; (int)point < (int)pointCount; point++)
+            for (ushort point = 0; point < pointCount; point++)
             {
                 double value = source.GetCorrectedValue(point, null, false);
                 double level = TraceData.ConvertUnits(TraceData.ScaleUnit.DBM, value + levelOffset, this.state.GetBand());
@@ -1842,7 +1842,7 @@ sealed class SweepProcessor
                     target.SetPoint(point, (float)level);
                 }
             }
-            result[(int)outputIndex] = target;
+            result[outputIndex] = target;
             outputIndex++;
         }
         return result;

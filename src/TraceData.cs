@@ -137,7 +137,7 @@ internal partial class TraceData
     {
         timestamp = System.DateTime.Now;
         PointCount = pointCount;
-        Samples = new short[(int)PointCount];
+        Samples = new short[PointCount];
         for (int i = 0; i < PointCount; i++)
         {
             Samples[i] = -32768;
@@ -151,7 +151,7 @@ internal partial class TraceData
     {
         timestamp = time;
         PointCount = (ushort)samples.Length;
-        Samples = new short[(int)PointCount];
+        Samples = new short[PointCount];
         System.Array.Copy(samples, Samples, PointCount);
     }
 
@@ -178,7 +178,7 @@ internal partial class TraceData
     public float GetReferenceLevel()
     {
         // Example: a stored 1250 reads back as 12.5.
-        return (float)(int)ReferenceLevel / 100f;
+        return ReferenceLevel / 100f;
     }
 
     public void SetReferenceLevel(float level)
@@ -267,7 +267,7 @@ internal partial class TraceData
         }
         try
         {
-            target = new byte[(int)GetPointCount()];
+            target = new byte[GetPointCount()];
             rawData.CopyTo(target, 0);
         }
         catch (System.Exception ex)
@@ -298,7 +298,7 @@ internal partial class TraceData
                 {
                     try
                     {
-                        byte code = System.Convert.ToByte(System.Math.Round((float)(int)sample * -0.02f));
+                        byte code = System.Convert.ToByte(System.Math.Round(sample * -0.02f));
                         label += System.Convert.ToChar(code);
                     }
                     catch
@@ -330,7 +330,7 @@ internal partial class TraceData
     {
         if (index < PointCount)
         {
-            Samples[(int)index] = value;
+            Samples[index] = value;
         }
     }
 
@@ -390,17 +390,17 @@ internal partial class TraceData
         {
             Interlocked.Add(ref sum, subtotal);
         });
-        return (float)sum / ((float)(int)PointCount * 100f);
+        return sum / (PointCount * 100f);
     }
 
     public float GetMaxValue()
     {
-        return (float)(int)Samples[checked((int)IndexOfMax())] / 100f;
+        return Samples[IndexOfMax()] / 100f;
     }
 
     public float GetMinValue()
     {
-        return (float)(int)Samples[checked((int)IndexOfMin())] / 100f;
+        return Samples[IndexOfMin()] / 100f;
     }
 
     /// <summary>
@@ -411,13 +411,13 @@ internal partial class TraceData
     /// </summary>
     public double GetPowerDbm()
     {
-        double power = -140f + (float)(int)ReferenceLevel / 100f;
+        double power = -140f + ReferenceLevel / 100f;
         double linearSum = 0.0;
         checked
         {
             for (ushort i = 0; i < PointCount; i++)
             {
-                linearSum += DbToLinear((float)(int)Samples[i] / 100f);
+                linearSum += DbToLinear(Samples[i] / 100f);
             }
             if (linearSum > 0.0)
             {

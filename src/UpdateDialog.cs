@@ -63,36 +63,36 @@ internal sealed class UpdateDialog : Form
         this.rdoOther.Size = this.btnYes.Size;
         this.btnUpdate.Size = this.btnYes.Size;
         //buttonの再設定
-        this.btnYes.Image = (Image)ResourceStrings.GetBitmap008();
+        this.btnYes.Image = ResourceStrings.GetBitmap008();
         this.btnYes.Text = string.Empty;
         this.btnYes.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
         this.btnYes.FlatAppearance.BorderSize = 0;
-        this.btnNo.Image = (Image)ResourceStrings.GetBitmap003();
+        this.btnNo.Image = ResourceStrings.GetBitmap003();
         this.btnNo.FlatStyle = this.btnYes.FlatStyle;
         this.btnNo.FlatAppearance.BorderSize = this.btnYes.FlatAppearance.BorderSize;
         this.btnNo.Text = string.Empty;
 
-        this.btnUpdate.Image = (Image)ResourceStrings.GetBitmap004();
+        this.btnUpdate.Image = ResourceStrings.GetBitmap004();
         this.btnUpdate.FlatStyle = this.btnYes.FlatStyle;
         this.btnUpdate.FlatAppearance.BorderSize = this.btnYes.FlatAppearance.BorderSize;
         this.btnUpdate.Text = string.Empty;
 
         //RadioButtonIVI
-        this.rdoIVI.Image = (Image)ResourceStrings.GetBitmap005();
+        this.rdoIVI.Image = ResourceStrings.GetBitmap005();
         this.rdoIVI.FlatStyle = this.btnYes.FlatStyle;
         this.rdoIVI.Text = string.Empty;
         this.rdoIVI.FlatAppearance.CheckedBackColor = SystemColors.Control;
         this.rdoIVI.FlatAppearance.BorderSize = this.btnYes.FlatAppearance.BorderSize;
 
         //RadioButtonIVV
-        this.rdoIVV.Image = (Image)ResourceStrings.GetBitmap002();
+        this.rdoIVV.Image = ResourceStrings.GetBitmap002();
         this.rdoIVV.FlatStyle = this.btnYes.FlatStyle;
         this.rdoIVV.FlatAppearance.BorderSize = this.btnYes.FlatAppearance.BorderSize;
         this.rdoIVV.Text = string.Empty;
         this.rdoIVV.FlatAppearance.CheckedBackColor = SystemColors.Control;
 
         //RadioButtonOther
-        this.rdoOther.Image = (Image)ResourceStrings.GetBitmap007();
+        this.rdoOther.Image = ResourceStrings.GetBitmap007();
         this.rdoOther.FlatStyle = this.btnYes.FlatStyle;
         this.rdoOther.FlatAppearance.BorderSize = this.btnYes.FlatAppearance.BorderSize;
         this.rdoOther.Text = string.Empty;
@@ -309,14 +309,14 @@ internal sealed class UpdateDialog : Form
         if (rdoIVI.Checked)
         {
             txtMessage.Text = strOtherMessage;
-            this.rdoIVI.Image = (Image)ResourceStrings.GetBitmap005();
-            this.rdoIVV.Image = (Image)ResourceStrings.GetBitmap002();
+            this.rdoIVI.Image = ResourceStrings.GetBitmap005();
+            this.rdoIVV.Image = ResourceStrings.GetBitmap002();
         }
         else
         {
             txtMessage.Text = strTextMessage;
-            this.rdoIVI.Image = (Image)ResourceStrings.GetBitmap006();
-            this.rdoIVV.Image = (Image)ResourceStrings.GetBitmap001();
+            this.rdoIVI.Image = ResourceStrings.GetBitmap006();
+            this.rdoIVV.Image = ResourceStrings.GetBitmap001();
         }
     }
 
@@ -431,7 +431,7 @@ internal sealed class UpdateDialog : Form
         // lblMessage
         // 
         lblMessage.AutoSize = true;
-        lblMessage.Font = new System.Drawing.Font(StringLookup.GetString(-1377276823), 11.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+        lblMessage.Font = new System.Drawing.Font(StringLookup.GetString(-1377276823), 11.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
         lblMessage.ForeColor = System.Drawing.Color.Blue;
         lblMessage.Location = new System.Drawing.Point(25, 16);
         lblMessage.Name = StringLookup.GetString(-1377269300);
@@ -443,7 +443,7 @@ internal sealed class UpdateDialog : Form
         // btnYes
         // 
         btnYes.AutoSize = true;
-        btnYes.Font = new System.Drawing.Font(StringLookup.GetString(-1377276823), 14.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+        btnYes.Font = new System.Drawing.Font(StringLookup.GetString(-1377276823), 14.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
         btnYes.Location = new System.Drawing.Point(348, 444);
         btnYes.Name = StringLookup.GetString(-1377268162);
         btnYes.Size = new System.Drawing.Size(135, 44);
@@ -456,7 +456,7 @@ internal sealed class UpdateDialog : Form
         // 
         btnNo.AutoSize = true;
         btnNo.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-        btnNo.Font = new System.Drawing.Font(StringLookup.GetString(-1377276823), 14.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+        btnNo.Font = new System.Drawing.Font(StringLookup.GetString(-1377276823), 14.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
         btnNo.Location = new System.Drawing.Point(32, 444);
         btnNo.Name = StringLookup.GetString(-1377259948);
         btnNo.Size = new System.Drawing.Size(135, 44);
@@ -479,7 +479,7 @@ internal sealed class UpdateDialog : Form
         rdoIVI.Appearance = System.Windows.Forms.Appearance.Button;
         rdoIVI.AutoSize = true;
         rdoIVI.Checked = true;
-        rdoIVI.Font = new System.Drawing.Font(StringLookup.GetString(-1377276823), 14.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+        rdoIVI.Font = new System.Drawing.Font(StringLookup.GetString(-1377276823), 14.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
         rdoIVI.Location = new System.Drawing.Point(278, 64);
         rdoIVI.Margin = new System.Windows.Forms.Padding(3, 4, 3, 4);
         rdoIVI.Name = StringLookup.GetString(-1377282729);
@@ -495,7 +495,7 @@ internal sealed class UpdateDialog : Form
         // 
         rdoIVV.Appearance = System.Windows.Forms.Appearance.Button;
         rdoIVV.AutoSize = true;
-        rdoIVV.Font = new System.Drawing.Font(StringLookup.GetString(-1377276823), 14.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+        rdoIVV.Font = new System.Drawing.Font(StringLookup.GetString(-1377276823), 14.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
         rdoIVV.Location = new System.Drawing.Point(278, 105);
         rdoIVV.Margin = new System.Windows.Forms.Padding(3, 4, 3, 4);
         rdoIVV.Name = StringLookup.GetString(-1377282755);
@@ -510,7 +510,7 @@ internal sealed class UpdateDialog : Form
         // 
         rdoOther.Appearance = System.Windows.Forms.Appearance.Button;
         rdoOther.AutoSize = true;
-        rdoOther.Font = new System.Drawing.Font(StringLookup.GetString(-1377276823), 14.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+        rdoOther.Font = new System.Drawing.Font(StringLookup.GetString(-1377276823), 14.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
         rdoOther.Location = new System.Drawing.Point(278, 146);
         rdoOther.Margin = new System.Windows.Forms.Padding(3, 4, 3, 4);
         rdoOther.Name = StringLookup.GetString(-1377282213);
@@ -539,7 +539,7 @@ internal sealed class UpdateDialog : Form
         // txtMessage
         // 
         txtMessage.BackColor = System.Drawing.Color.White;
-        txtMessage.Font = new System.Drawing.Font(StringLookup.GetString(-1377268088), 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+        txtMessage.Font = new System.Drawing.Font(StringLookup.GetString(-1377268088), 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
         txtMessage.Location = new System.Drawing.Point(29, 218);
         txtMessage.Multiline = true;
         txtMessage.Name = StringLookup.GetString(-1377282813);
@@ -551,7 +551,7 @@ internal sealed class UpdateDialog : Form
         // btnUpdate
         // 
         btnUpdate.AutoSize = true;
-        btnUpdate.Font = new System.Drawing.Font(StringLookup.GetString(-1377276823), 14.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+        btnUpdate.Font = new System.Drawing.Font(StringLookup.GetString(-1377276823), 14.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
         btnUpdate.Location = new System.Drawing.Point(187, 444);
         btnUpdate.Name = StringLookup.GetString(-1377285412);
         btnUpdate.Size = new System.Drawing.Size(135, 44);
@@ -627,7 +627,7 @@ internal sealed class UpdateDialog : Form
             {
                 LogMessage(StringLookup.GetString(-1377269180));
             }
-            pctFileInfo.Image = (Image)AppPaths.Assets.UpdatePreview;
+            pctFileInfo.Image = AppPaths.Assets.UpdatePreview;
 
             showScreenshotQuestion();
             // end set file information
