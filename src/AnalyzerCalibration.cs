@@ -255,8 +255,7 @@ internal sealed partial class Analyzer : IDisposable
                 failMessage = StringLookup.GetString(-1377238253);
                 this.LogMessage(failMessage, false);
                 this.RaiseError(failMessage);
-                Analyzer.CalibrationResult result = Analyzer.CalibrationResult.FAILED;
-                return result;
+                return Analyzer.CalibrationResult.FAILED;
             }
             text = "Diff:" + (diff / 1000.0).ToString() + " KHz, Cap:" + this.levelHigh.ToString("X2");
             this.LogMessage(text + ", Flag:" + direction.ToString() + ", Anchor Step:" + remainingSteps.ToString() + ", Transmission Power(dBm):" + this.centerFrequency.ToString(), true);

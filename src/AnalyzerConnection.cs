@@ -68,11 +68,11 @@ internal sealed partial class Analyzer : IDisposable
 
     private void UpdateSweepInfo()
     {
-        double num;
-        double num2;
-        activeSampler.GetFrequencyRange(out num, out num2, calibrationTable);
-        SetDisplaySecondMarker(num2 - 5);
-        SetDisplayMarker(num + 15);
+        double highest;
+        double lowest;
+        activeSampler.GetFrequencyRange(out highest, out lowest, calibrationTable);
+        SetDisplaySecondMarker(lowest - 5);
+        SetDisplayMarker(highest + 15);
         SetMarkerDistance(activeSampler.GetSweep(0).GetStart());
         searchSpan = activeSampler.GetSweep(0).GetStep();
         sweepSettings.SetMaxIndex((ushort)(activeSampler.GetSweep(0).GetPointCount() - 1));
@@ -693,11 +693,11 @@ internal sealed partial class Analyzer : IDisposable
         }
         activeSampler.AddSweep(curve);
         isOffline = true;
-        double num2;
-        double num3;
-        activeSampler.GetFrequencyRange(out num2, out num3, calibrationTable);
-        SetDisplaySecondMarker(num3 - 5.0);
-        SetDisplayMarker(num2 + 15.0);
+        double highest;
+        double lowest;
+        activeSampler.GetFrequencyRange(out highest, out lowest, calibrationTable);
+        SetDisplaySecondMarker(lowest - 5.0);
+        SetDisplayMarker(highest + 15.0);
         CalibrationCurve sweep = activeSampler.GetSweep(0);
         SetMarkerDistance(sweep.GetStart());
         searchSpan = sweep.GetStep();

@@ -1781,7 +1781,7 @@ internal sealed partial class Analyzer : IDisposable
     {
         int cnt;
         byte[] dtBuff;
-        float hmm;
+        float level;
         ushort channelPoints;
         ushort headerSz;
 
@@ -1855,8 +1855,8 @@ internal sealed partial class Analyzer : IDisposable
             else if (cntBuffPos >= 2 && cntBuffPos < headerSz + 2)
             {
                 // Each byte is a level in negative half steps: 90 becomes −45.0.
-                hmm = dtBuff[cnt] / -2f;
-                values[cntBuffPos - 2] = hmm;
+                level = dtBuff[cnt] / -2f;
+                values[cntBuffPos - 2] = level;
                 cnt++;
             }
             else
@@ -2096,18 +2096,18 @@ internal sealed partial class Analyzer : IDisposable
             if (harmonicIndex < this.harmonicRecords.Count)
             {
                 Record zndChItem = this.harmonicRecords[this.harmonicRecords.Count - 1];
-                ushort num2 = ComputeHarmonicSize(zndChItem.GetNumber());
-                num += (ushort)(num2 - 1);
+                ushort harmonicSize = ComputeHarmonicSize(zndChItem.GetNumber());
+                num += (ushort)(harmonicSize - 1);
                 harmonicIndex++;
             }
         }
-        bool flag2 = (this.recordCounter == this.GetRecordCount());
-        if (!flag2)
+        bool allRead = (this.recordCounter == this.GetRecordCount());
+        if (!allRead)
         {
             LogMessage(StringLookup.GetString(-1377234828), true);
         }
 
-        return flag2;
+        return allRead;
     }
 
     /// <summary>

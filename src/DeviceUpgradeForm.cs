@@ -1771,9 +1771,9 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 		}
 
 		deviceNameLabel.Text = UiResources.fws() + analyzer.GetModelDescription();
-		string text2 = analyzer.GetReply();
-		replyLabel.Text = UiResources.fvv() + text2;
-		replyLabel.Visible = !string.IsNullOrEmpty(text2);
+		string reply = analyzer.GetReply();
+		replyLabel.Text = UiResources.fvv() + reply;
+		replyLabel.Visible = !string.IsNullOrEmpty(reply);
 		modelLabel.Text = UiResources.fwg() + analyzer.GetMainModelText();
 		if (string.IsNullOrEmpty(analyzer.GetMainboardSerial())) {
 			mainboardLabel.Text = string.Empty;
@@ -1781,10 +1781,10 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 			mainboardLabel.Text = UiResources.fwh() + analyzer.GetMainboardSerial() + StringLookup.GetString(-1377277305) + analyzer.GetSerialSuffix(false) + StringLookup.GetString(-1377288293);
 		}
 
-		string text3 = analyzer.GetExpansionModelText();
-		expansionLabel.Visible = text3 != UiResources.fwl();
-		expansionDetailLabel.Visible = text3 != UiResources.fwl();
-		expansionLabel.Text = UiResources.fwa() + text3;
+		string expansionText = analyzer.GetExpansionModelText();
+		expansionLabel.Visible = expansionText != UiResources.fwl();
+		expansionDetailLabel.Visible = expansionText != UiResources.fwl();
+		expansionLabel.Text = UiResources.fwa() + expansionText;
 		if (string.IsNullOrEmpty(analyzer.GetMainSerial())) {
 			expansionDetailLabel.Text = string.Empty;
 		} else {
@@ -2504,9 +2504,9 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 			}
 
 			if (analyzer != null) {
-				string text2 = analyzer.TakeLog();
-				if (!string.IsNullOrEmpty(text2)) {
-					Log(text2);
+				string analyzerLog = analyzer.TakeLog();
+				if (!string.IsNullOrEmpty(analyzerLog)) {
+					Log(analyzerLog);
 				}
 			}
 		} catch (System.Exception ex) {
@@ -2607,9 +2607,9 @@ internal sealed class DeviceUpgradeForm : System.Windows.Forms.Form {
 				}
 
 				if (!flag && !AppPaths.NeedsOfflineFile()) {
-					string text2 = StringLookup.GetString(-1377283603) + System.Environment.NewLine;
-					Log(text2);
-					ShowMessage(text2, this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377276242), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+					string message = StringLookup.GetString(-1377283603) + System.Environment.NewLine;
+					Log(message);
+					ShowMessage(message, this, AppPaths.MessageFlags.Error, StringLookup.GetString(-1377276242), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, false, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 					nextButton.Visible = false;
 					Close();
 				} else {

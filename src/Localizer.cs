@@ -145,10 +145,10 @@ internal static class Localizer
 			{
 				if ((control is Label || control is TextBox || control is Button || control is CheckBox) && control.Tag != null)
 				{
-					string text2 = Translate(control.Tag.ToString());
-					if (!string.IsNullOrEmpty(text2))
+					string translated = Translate(control.Tag.ToString());
+					if (!string.IsNullOrEmpty(translated))
 					{
-						control.Text = text2;
+						control.Text = translated;
 					}
 				}
 			}

@@ -80,47 +80,46 @@ internal sealed class SampleTable
   /// </summary>
   private void Interpolate(ref float[] array)
   {
-    int num1 = -1;
-    int num2 = -1;
-    float num3 = -1E+10f;
-    float num4 = -1E+10f;
+    int nextIndex = -1;
+    int lastIndex = -1;
+    float lastValue = -1E+10f;
+    float nextValue = -1E+10f;
     for (int index = 0; index < array.Length; ++index)
     {
-      float num5 = array[index];
-      if ((double) num3 == -10000000000.0)
+      float value = array[index];
+      if ((double) lastValue == -10000000000.0)
       {
-        if ((double) num5 != -10000000000.0)
+        if ((double) value != -10000000000.0)
         {
-          num3 = num5;
-          num2 = index;
+          lastValue = value;
+          lastIndex = index;
         }
         else
           array[index] = 0.0f;
       }
-      else if ((double) num4 == -10000000000.0)
+      else if ((double) nextValue == -10000000000.0)
       {
-        if ((double) num5 != -10000000000.0)
+        if ((double) value != -10000000000.0)
         {
-          num4 = num5;
-          int num6;
-          num1 = num6 = index;
-          if (num6 - num2 > 1)
+          nextValue = value;
+          nextIndex = index;
+          if (nextIndex - lastIndex > 1)
           {
-            float num7 = (float) (((double) num4 - (double) num3) / (num1 - (double) num2));
+            float slope = (float) (((double) nextValue - (double) lastValue) / (nextIndex - (double) lastIndex));
             int index1 = 1;
-            for (int index2 = num2 + 1; index2 < num1; ++index2)
+            for (int index2 = lastIndex + 1; index2 < nextIndex; ++index2)
             {
-              array[index2] = (float) ((double) num3 + index1 * (double) num7);
+              array[index2] = (float) ((double) lastValue + index1 * (double) slope);
               ++index1;
             }
           }
-          num3 = num4;
-          num2 = num1;
-          num4 = -1E+10f;
-          num1 = 0;
+          lastValue = nextValue;
+          lastIndex = nextIndex;
+          nextValue = -1E+10f;
+          nextIndex = 0;
         }
         else
-          array[index] = num3;
+          array[index] = lastValue;
       }
     }
   }
@@ -148,14 +147,14 @@ internal sealed class SampleTable
   /// </summary>
   private void FillForward()
   {
-    float num1 = 0.0f;
+    float last = 0.0f;
     for (int index = 0; index < this.Values.Length; ++index)
     {
-      float num2 = this.Values[index];
-      if ((double) num2 == -10000000000.0)
-        this.Values[index] = num1;
+      float value = this.Values[index];
+      if ((double) value == -10000000000.0)
+        this.Values[index] = last;
       else
-        num1 = num2;
+        last = value;
     }
   }
 
