@@ -43,7 +43,7 @@ internal sealed partial class Analyzer : IDisposable
         do
         {
             // The wait lets the device finish at least one sweep with the new code before
-            // ReceiveData reads it back.
+            // ReadResponse reads it back.
             System.Threading.Thread.Sleep(1000 * waitSeconds);
             string response;
             this.ReadResponse(true, out response);
@@ -760,7 +760,7 @@ internal sealed partial class Analyzer : IDisposable
         }
         this.PublishState();
         System.Threading.Thread.Sleep(500);
-        // After a 500 ms settle, one ReceiveData call reads whatever the device sent in reply to
+        // After a 500 ms settle, one ReadResponse call reads whatever the device sent in reply to
         // the published state.
         string response = string.Empty;
         this.ReadResponse(true, out response);
